@@ -1,0 +1,16 @@
+using SimpleJSON;
+
+
+namespace SimpleJSON
+{
+	/// <summary>
+	/// Static entry point that hands the text straight to JSONNode.Parse.
+	/// </summary>
+	public static class JSON
+	{
+		public static JSONNode Parse (string aJSON)
+		{
+			return JSONNode.Parse (aJSON);
+		}
+	}
+}
