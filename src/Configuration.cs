@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using AlbeTix;
 using AlbeTix.Social.Facebook;
 using AlbeTix.Parse;
-using AlbeTix.PushNotification;
-using AlbeTix.IAP;
 
 using AlbeTix.BxAds.CrossPromotion;
 

@@ -165,7 +165,7 @@ public class DailyGiftBox : MonoBehaviour {
 	private void CreateGift()
 	{
 		text_quantity.text = GetPointLanguage(gift.Quantity);
-		if(gift.Surprise == eDailyGift.coins)
+		if(gift.Surprise == eDailyGift.coin)
 		{
 			_instanceSurprice = Instantiate(_modelCoins, _PointShowGift.position, _PointShowGift.rotation) as GameObject;
 		}

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using Parse;
 
 public class Game : MonoBehaviour, IBXListener
 {

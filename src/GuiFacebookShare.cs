@@ -57,16 +57,16 @@ public class GuiFacebookShare : MonoBehaviour
         // prefab's text in place.
         if (Configuration.Instance.LastGui == eScene.characterunlocked)
         {
-            _TextLine1.text = IxviRo.GetInstance().GetLanguageValue("share1character_text");
-            _TextLine2.text = IxviRo.GetInstance().GetLanguageValue("share2character_text");
+            _TextLine1.text = BxAds.GetInstance().GetLanguageValue("share1character_text");
+            _TextLine2.text = BxAds.GetInstance().GetLanguageValue("share2character_text");
         }else if (Configuration.Instance.LastGui == eScene.showscore)
         {
-            _TextLine1.text = IxviRo.GetInstance().GetLanguageValue("share1score_text");
-            _TextLine2.text = IxviRo.GetInstance().GetLanguageValue("share2score_text");
+            _TextLine1.text = BxAds.GetInstance().GetLanguageValue("share1score_text");
+            _TextLine2.text = BxAds.GetInstance().GetLanguageValue("share2score_text");
         }
 
-        _TextYes.text = IxviRo.GetInstance().GetLanguageValue("yesnocoins_text");
-        _TextNo.text = IxviRo.GetInstance().GetLanguageValue("nonocoins_text");
+        _TextYes.text = BxAds.GetInstance().GetLanguageValue("yesnocoins_text");
+        _TextNo.text = BxAds.GetInstance().GetLanguageValue("nonocoins_text");
     }
 
 	void Update () 
@@ -323,7 +323,7 @@ public class GuiFacebookShare : MonoBehaviour
     {
         // Russian text uses its own font, and the renderer material must change with it or the
         // glyphs render wrong.
-        if (IxviRo.GetInstance().GetApplicationLanguaje() == "ru")
+        if (BxAds.GetInstance().GetApplicationLanguaje() == "ru")
         {
             _TextLine1.font = Game.Instance.getPrefabsList().RussianFont;
             _TextLine2.font = Game.Instance.getPrefabsList().RussianFont;

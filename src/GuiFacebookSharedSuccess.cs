@@ -78,26 +78,26 @@ public class GuiFacebookSharedSuccess : MonoBehaviour
             // SendGift takes priority over Invite, and Invite over the plain share texts.
             if (_sendGift)
             {
-                _text1.text = IxviRo.GetInstance().GetLanguageValue("facebook_sendgift_failed1");
-                _text2.text = IxviRo.GetInstance().GetLanguageValue("facebook_sendgift_failed2");
+                _text1.text = BxAds.GetInstance().GetLanguageValue("facebook_sendgift_failed1");
+                _text2.text = BxAds.GetInstance().GetLanguageValue("facebook_sendgift_failed2");
 
             }else
                 if (_invite)
                 {
-                    _text1.text = IxviRo.GetInstance().GetLanguageValue("facebook_invite_failed1");
-                    _text2.text = IxviRo.GetInstance().GetLanguageValue("facebook_invite_failed2");
+                    _text1.text = BxAds.GetInstance().GetLanguageValue("facebook_invite_failed1");
+                    _text2.text = BxAds.GetInstance().GetLanguageValue("facebook_invite_failed2");
                 }
                 else
                 {
                     if (_login)
                     {
-                        _text1.text = IxviRo.GetInstance().GetLanguageValue("facebookshare_failed3");
+                        _text1.text = BxAds.GetInstance().GetLanguageValue("facebookshare_failed3");
                     }
                     else
                     {
-                        _text1.text = IxviRo.GetInstance().GetLanguageValue("facebookshare_failed1");
+                        _text1.text = BxAds.GetInstance().GetLanguageValue("facebookshare_failed1");
                     }
-                    _text2.text = IxviRo.GetInstance().GetLanguageValue("facebookshare_failed2");
+                    _text2.text = BxAds.GetInstance().GetLanguageValue("facebookshare_failed2");
                 }
         }
         else
@@ -106,14 +106,14 @@ public class GuiFacebookSharedSuccess : MonoBehaviour
             // unchanged.
             if (_sendGift)
             {
-                _text1.text = IxviRo.GetInstance().GetLanguageValue("facebook_sendgift_success1");
-                _text2.text = IxviRo.GetInstance().GetLanguageValue("facebook_sendgift_success2");
+                _text1.text = BxAds.GetInstance().GetLanguageValue("facebook_sendgift_success1");
+                _text2.text = BxAds.GetInstance().GetLanguageValue("facebook_sendgift_success2");
             }
             else
                 if (_invite)
                 {
-                    _text1.text = IxviRo.GetInstance().GetLanguageValue("facebook_invite_success1");
-                    _text2.text = IxviRo.GetInstance().GetLanguageValue("facebook_invite_success2");
+                    _text1.text = BxAds.GetInstance().GetLanguageValue("facebook_invite_success1");
+                    _text2.text = BxAds.GetInstance().GetLanguageValue("facebook_invite_success2");
                 }
         }
 	}

@@ -38,7 +38,7 @@ public class GuiFreeCoins : MonoBehaviour
 
         // Example: with a reward of 49.9 and no property, 49 coins are added; the stock is saved
         // right away so the grant is kept even if the pop-up is never closed.
-        int freecoins = IxviRo.GetInstance().GetIntProperty("freecoins", Mathf.FloorToInt( _rewardCoinsQuantity));
+        int freecoins = BxAds.GetInstance().GetIntProperty("freecoins", Mathf.FloorToInt( _rewardCoinsQuantity));
         MyStore.Instance.FindCoin().Stock += freecoins;
         MyStore.Instance.Save();
 
@@ -147,24 +147,24 @@ public class GuiFreeCoins : MonoBehaviour
         // The "#,#" format prints 0 as an empty string, so a grant of zero shows no number.
         string result = value.ToString();
 
-        if (IxviRo.GetInstance().GetApplicationLanguaje() == "es")
+        if (BxAds.GetInstance().GetApplicationLanguaje() == "es")
         {
             // Example: 12345 becomes "12.345" for es, ru and pt, and "12,345" for en, going by the
             // comma separator these replacements expect.
             result = value.ToString("#,#").Replace(",", ".");
         }
         else
-            if (IxviRo.GetInstance().GetApplicationLanguaje() == "en")
+            if (BxAds.GetInstance().GetApplicationLanguaje() == "en")
             {
                 result = value.ToString("#,#");
             }
             else
-                if (IxviRo.GetInstance().GetApplicationLanguaje() == "ru")
+                if (BxAds.GetInstance().GetApplicationLanguaje() == "ru")
                 {
                     result = value.ToString("#,#").Replace(",", ".");
                 }
                 else
-                    if (IxviRo.GetInstance().GetApplicationLanguaje() == "pt")
+                    if (BxAds.GetInstance().GetApplicationLanguaje() == "pt")
                     {
                         result = value.ToString("#,#").Replace(",", ".");
                     }

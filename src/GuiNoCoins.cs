@@ -43,15 +43,15 @@ public class GuiNoCoins : MonoBehaviour
 		_TextLine1.transform.localPosition-=Vector3.up*0.35f;
 		// Runs after SetTexts and overrides the "nonocoins_text" set there, so the no button reads
 		// "accept_text".
-		_TextNo.text=IxviRo.GetInstance().GetLanguageValue("accept_text");
+		_TextNo.text=BxAds.GetInstance().GetLanguageValue("accept_text");
 	}
 	
 	private void SetTexts()
 	{
-		_TextLine1.text=IxviRo.GetInstance().GetLanguageValue("line1nocoins_text");
-		_TextLine2.text=IxviRo.GetInstance().GetLanguageValue("line2nocoins_text");
-		_TextYes.text=IxviRo.GetInstance().GetLanguageValue("yesnocoins_text");
-		_TextNo.text=IxviRo.GetInstance().GetLanguageValue("nonocoins_text");
+		_TextLine1.text=BxAds.GetInstance().GetLanguageValue("line1nocoins_text");
+		_TextLine2.text=BxAds.GetInstance().GetLanguageValue("line2nocoins_text");
+		_TextYes.text=BxAds.GetInstance().GetLanguageValue("yesnocoins_text");
+		_TextNo.text=BxAds.GetInstance().GetLanguageValue("nonocoins_text");
 	}
 	
 	void Update ()
@@ -131,7 +131,7 @@ public class GuiNoCoins : MonoBehaviour
 	}
 	private void SetFontToTexts()
 	{
-		if(IxviRo.GetInstance().GetApplicationLanguaje()=="ru")
+		if(BxAds.GetInstance().GetApplicationLanguaje()=="ru")
 		{
 			_TextLine1.font = Game.Instance.getPrefabsList().RussianFont;
 			_TextLine2.font =  Game.Instance.getPrefabsList().RussianFont;

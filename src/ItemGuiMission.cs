@@ -43,13 +43,13 @@ public class ItemGuiMission : MonoBehaviour
 	public void SetTexts(Mission pMission)
 	{
 		//DESCRIPCION DE LA MISION
-		string lDescription = string.Format(IxviRo.GetInstance().GetLanguageValue("mission_desc_" + pMission.Type),pMission.Quantity);
+		string lDescription = string.Format(BxAds.GetInstance().GetLanguageValue("mission_desc_" + pMission.Type),pMission.Quantity);
 
 		// Missions at or below MaxOneRunTier get the extra "one run" suffix appended to the
 		// description.
 		if (pMission.Tier <= pMission.MaxOneRunTier)
 		{
-			lDescription = lDescription +" "+ IxviRo.GetInstance().GetLanguageValue("mission_desc_onerun");
+			lDescription = lDescription +" "+ BxAds.GetInstance().GetLanguageValue("mission_desc_onerun");
 		}
 
 		// Divide los textos, y añade \n's para que entre en una linea
@@ -60,16 +60,16 @@ public class ItemGuiMission : MonoBehaviour
 		//TIEMPO RESTANTE
 		if(pMission.State == eMissionState.completed)
 		{
-			_textLeft.text = IxviRo.GetInstance().GetLanguageValue("mission_completed");
+			_textLeft.text = BxAds.GetInstance().GetLanguageValue("mission_completed");
 		}
 		else
 		{
 			// Remaining count is Quantity minus Progress, formatted with group separators, e.g.
 			// 1500 - 200 shows "1,300".
-			_textLeft.text = (pMission.Quantity - pMission.Progress).ToString("n0") +" "+ IxviRo.GetInstance().GetLanguageValue("mission_left");
+			_textLeft.text = (pMission.Quantity - pMission.Progress).ToString("n0") +" "+ BxAds.GetInstance().GetLanguageValue("mission_left");
 		}
 		//RECOMPENSA EN TEXTO, TIPO, Y PROGRESSBAR
-		_textReward.text = IxviRo.GetInstance().GetLanguageValue("mission_individual_reward") + pMission.RewardQuantity.ToString("n0");
+		_textReward.text = BxAds.GetInstance().GetLanguageValue("mission_individual_reward") + pMission.RewardQuantity.ToString("n0");
 		
 		// Fraction of completion fed to the shader, e.g. 3 of 12 gives 0.25; a Quantity of zero
 		// makes this a float division by zero.
@@ -105,12 +105,12 @@ public class ItemGuiMission : MonoBehaviour
 		}
 
 		//DESCRIPCION DE LA MISION 
-		_textDescription.text = IxviRo.GetInstance().GetLanguageValue("mission_reward_title")+
+		_textDescription.text = BxAds.GetInstance().GetLanguageValue("mission_reward_title")+
 								" "+pMission.MissionQuantity+"/"+pMission.MissionQuantity;
 
 		//RECOMPENSA EN TEXTO, TIPO, Y PROGRESSBAR
-		_textReward.text = IxviRo.GetInstance().GetLanguageValue("mission_reward_"+pMission.Reward)+ " x" + quantity ;
-		_textLeft.text = IxviRo.GetInstance().GetLanguageValue("mission_completed");
+		_textReward.text = BxAds.GetInstance().GetLanguageValue("mission_reward_"+pMission.Reward)+ " x" + quantity ;
+		_textLeft.text = BxAds.GetInstance().GetLanguageValue("mission_completed");
 
 		//Si esta completado o recompensado la barra esta completa
 			_progressBar.renderer.material.SetFloat("_Height", 1f);

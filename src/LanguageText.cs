@@ -30,7 +30,7 @@ public class LanguageText : MonoBehaviour {
 
 	void changeLanguage(){
 		_text = GetComponent<TextMesh>(); //Coge el componente text en la Awake
-		_lang = IxviRo.GetInstance().GetApplicationLanguaje(); //Coge el lenguage actual
+		_lang = BxAds.GetInstance().GetApplicationLanguaje(); //Coge el lenguage actual
 
 		// The color is read before the material swap because assigning a new material would lose
 		// the tint, and it is restored at the end.
@@ -52,7 +52,7 @@ public class LanguageText : MonoBehaviour {
 		
 		if(_id!=string.Empty)
 		{
-			_text.text = IxviRo.GetInstance().GetLanguageValue(_id);
+			_text.text = BxAds.GetInstance().GetLanguageValue(_id);
 
 			// A _charDivision of zero means no wrapping.
 			if(_charDivision != 0){

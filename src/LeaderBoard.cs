@@ -1,7 +1,6 @@
 using UnityEngine;
 using DebugWrapper;
 
-using Parse;
 /// <summary>
 /// Kept across scenes; the score methods are empty and do nothing.
 /// </summary>

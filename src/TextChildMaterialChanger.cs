@@ -25,7 +25,7 @@ public class TextChildMaterialChanger : MonoBehaviour {
 				// The color is saved first because the material swap would otherwise replace it.
 				Color _TextMeshColor = _text.color; //Guarda el color de la TextMesh
 				
-				if(IxviRo.GetInstance().GetApplicationLanguaje()=="ru"){ //Si es ruso
+				if(BxAds.GetInstance().GetApplicationLanguaje()=="ru"){ //Si es ruso
 					_text.renderer.material = Game.Instance.getPrefabsList().Russian3DTextMaterial; //Cambia el Material el de ruso
 				}
 				else{

@@ -85,3 +85,190 @@ public enum eStreetType
 	beachLast 			= 22,
 	test				= 23,
 };
+
+
+public enum eGameState
+{
+	wait,
+	play,
+	running,
+	pause,
+	lose,
+	tutorial,
+	showcontinuar,
+	showgameover,
+	showreward,
+};
+
+
+public enum eCharacterState
+{
+	Wait,
+	Init,
+	InitGame,
+	Idle,
+	Running,
+	Jumping,
+	ShoesJumping,
+	PogoJumping,
+	JetPackJumping,
+	Crouching,
+	Falling,
+	PreGround,
+	Turning,
+	Returning,
+	Lose,
+	Atrapa,
+	LoseGame,
+	Reward,
+	ShowBoard,
+	changeAnimation,
+};
+
+
+public enum ePowerUpType
+{
+	coin,
+	shoes,
+	pogo,
+	jetpack,
+	magnet,
+	scoremultiplier,
+	surprisebox,
+	board,
+};
+
+
+public enum eSurpriseType
+{
+	coins1,
+	coins2,
+	coins3,
+	coins4,
+	coins5,
+	boards1,
+	boards2,
+	boards3,
+	boards4,
+	boards5,
+	keys1,
+	keys2,
+	keys3,
+	keys4,
+	keys5,
+};
+
+
+public enum eTutorialState
+{
+	ready,
+	jump,
+	crouch,
+	turnleft,
+	turnright,
+	dobletap,
+	finish,
+};
+
+
+public enum eScene
+{
+	none,
+	mainmenu,
+	store,
+	pause,
+	gameover,
+	showscore,
+	facebook,
+	characterunlocked,
+};
+
+
+public enum eSkinType
+{
+	skin0				= 0,
+	skin1				= 1,
+	skin2				= 2,
+	skinFree1Navidad	= 100,
+	NONE				= -1,
+};
+
+
+public enum eCarril
+{
+	left,
+	center,
+	right,
+};
+
+
+public enum eMissionState
+{
+	bloqued = 0,
+	active,
+	completed,
+};
+
+
+public enum eMissionRewardState
+{
+	bloqued = 0,
+	active,
+	rewarded,
+};
+
+
+public enum eMissionType
+{
+	score,
+	coins,
+	shoes,
+	magnets,
+	pogos,
+	multipliers,
+	surpriseboxs,
+	boards,
+	rubies,
+	jumps,
+	crouchs,
+	sideBusCollision,
+	sewers,
+};
+
+
+public enum eMissionReward
+{
+	coins,
+	boards,
+	rubies,
+	multiplier,
+};
+
+
+public enum ePlayerLikeState
+{
+	Default = 0,
+	rated,
+};
+
+
+public enum eDailyGift
+{
+	coin,
+	ruby,
+	board,
+	surprise,
+	character,
+	skin,
+};
+
+
+public struct sDailyGift
+{
+	public eDailyGift Gift;
+	public eDailyGift Surprise;
+	public int Quantity;
+	public eBoardType Board;
+	public eCharacterType Character;
+	public eSkinType Skin;
+};
