@@ -109,7 +109,7 @@ public class Configuration
 		PlayerPrefs.DeleteAll();
 		MyStore.Instance.ResetStore();
 		setTutorialFinished();
-		_sound = true;
+		_sound = false;
 		changeSound();
 	}
 

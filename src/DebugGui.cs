@@ -208,13 +208,13 @@ public class DebugGui : MonoBehaviour
     private void SizeUp()
     {
         _text.transform.localScale *= 1.1f;
-        PlayerPrefs.SetFloat("DebugText_Size", _text.transform.localScale.magnitude);
+        PlayerPrefs.SetFloat("DebugText_Size", PlayerPrefs.GetFloat("DebugText_Size", 1) * 1.1f);
     }
 
     private void SizeDown()
     {
         _text.transform.localScale /= 1.1f;
-        PlayerPrefs.SetFloat("DebugText_Size", _text.transform.localScale.magnitude);
+        PlayerPrefs.SetFloat("DebugText_Size", PlayerPrefs.GetFloat("DebugText_Size", 1) / 1.1f);
     }
 
     private void Clear()

@@ -79,8 +79,8 @@ public class GuiHud : MonoBehaviour
       if(!Configuration.Instance.getTutorialFinished())
       {
          onTutorial = true;
-         // Pause stays hidden during the tutorial; Update shows it again once the game state
-         // becomes running.
+         // Pause stays hidden during the tutorial; Update shows it again once the tutorial
+         // switches the game to play.
          btn_pause.SetActive(false);
       }
 
@@ -157,7 +157,7 @@ public class GuiHud : MonoBehaviour
    void Update()
    {
       // activeSelf is checked so the pause button is only re-enabled once, when the tutorial ends.
-      if(onTutorial && !btn_pause.activeSelf && Game.Instance.GameState == eGameState.running)
+      if(onTutorial && !btn_pause.activeSelf && Game.Instance.GameState == eGameState.play)
       {
          onTutorial = false;
          btn_pause.SetActive(true);

@@ -372,6 +372,8 @@ public class GuiMainMenu : MonoBehaviour
 
    private void MoreRuby()
    {
+      GameObject.Instantiate(Game.Instance.getPrefabsList().getGui("GuiPurchaseRuby"),
+                             _camera.transform.position, Quaternion.identity);
    }
    private void Play()
    {

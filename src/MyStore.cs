@@ -133,6 +133,7 @@ public class MyStore : Store
 	/// </summary>
 	public void SyncParse(SyncParsedelegate callback)
 	{
+		_syncParsefinished = false;
 		StartCoroutine(SyncParseCoroutine(callback));
 		
 		_storageParse.Read (delegate(Market.StorageParse sp, bool result) 

@@ -7,6 +7,7 @@ using UnityEngine;
 public class ObjectScaler : MonoBehaviour {
 	[SerializeField]
 	eCharacterType _characterType; //Solo si es un personaje y si no el parent es el gui de boards
+	[SerializeField]
 	int _index; // Solo si es un board y si no el parent el gui de personajes
 
 	public eCharacterType CharacterType{
