@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+// The game keeps static singletons, so its tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game in this process as the README's start command does: the game's and the SDK
+/// stand-ins' statics back to what a fresh program start has, then the host's runner with its own
+/// writer, fed one command at a time.
+/// </summary>
+public static class GameStart
+{
+	public static string NewFolder()
+	{
+		return Directory.CreateTempSubdirectory("game-test-").FullName;
+	}
+
+	/// <summary>One start of the program with these commands; ends with quit when the game has not ended; returns the output.</summary>
+	public static string Run(string saveFolder, string cloudFolder, params string[] commands)
+	{
+		ResetStatics();
+		StringWriter output = new StringWriter();
+		Runner runner = new Runner(output);
+		runner.Start(saveFolder, cloudFolder, 1);
+		foreach (string command in commands)
+		{
+			runner.Execute(command);
+		}
+		runner.Execute("quit");
+		return output.ToString();
+	}
+
+	private static void ResetStatics()
+	{
+		foreach (Assembly assembly in new[] { typeof(Game).Assembly, typeof(BxAds).Assembly })
+		{
+			foreach (Type type in assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!f.IsLiteral && !f.IsInitOnly)
+					{
+						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+					}
+				}
+				if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+			}
+		}
+	}
+}
