@@ -15,8 +15,8 @@ public class FacebookManager : MonoBehaviour
 	private FacebookClient _cliente;
 
 	/// <summary>
-	/// The cloud copy of the signed-in user. Before sign-in it has no user, so it is not available
-	/// and reads as empty.
+	/// The cloud copy of the signed-in user: made at start for a session kept from an earlier start,
+	/// otherwise on sign-in. Without a user or a cloud it is not available and reads as empty.
 	/// </summary>
 	public Parser storage { get; private set; }
 
@@ -32,38 +32,68 @@ public class FacebookManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A failed sign-in calls back false at once. Without a cloud the callback comes right after
-	/// sign-in; a cloud copy that fails to load is not merged, so it is never overwritten by a later
-	/// save of the local values.
+	/// A session kept from an earlier start is synced as a sign-in is, once every Start has run, so
+	/// the store has loaded its products before the cloud copy is merged into them.
+	/// </summary>
+	private void Start()
+	{
+		if (IsLoggedIn)
+		{
+			Invoke("syncOnStart", 0f);
+		}
+	}
+
+	private void syncOnStart()
+	{
+		sync(delegate(bool logged) { });
+	}
+
+	/// <summary>
+	/// A failed sign-in calls back false at once; otherwise the callback comes once the cloud copy
+	/// has been merged.
 	/// </summary>
 	public void Login(LoginDelegate callback)
 	{
 		_cliente.Login(delegate(bool logged)
 		{
-			if (!logged)
+			if (logged)
+			{
+				sync(callback);
+			}
+			else
 			{
 				callback(false);
-				return;
 			}
+		});
+	}
 
+	/// <summary>
+	/// Loads the user's cloud copy and hands it to Configuration, which merges the store and the
+	/// settings and calls back. Without a cloud the callback comes at once; a copy that fails to load
+	/// is not handed on, so a later save of the local values never overwrites it.
+	/// </summary>
+	private void sync(LoginDelegate callback)
+	{
+		if (!storage.available)
+		{
 			storage = new Parser(_cliente.UserId);
-			if (!storage.available)
+		}
+		if (!storage.available)
+		{
+			callback(true);
+			return;
+		}
+
+		storage.Load(delegate(Parser loaded, bool result)
+		{
+			if (result)
+			{
+				Configuration.Instance.LoadSyncFacebook(loaded, delegate { callback(true); });
+			}
+			else
 			{
 				callback(true);
-				return;
 			}
-
-			storage.Load(delegate(Parser loaded, bool result)
-			{
-				if (result)
-				{
-					Configuration.Instance.LoadSyncFacebook(loaded, delegate { callback(true); });
-				}
-				else
-				{
-					callback(true);
-				}
-			});
 		});
 	}
 
