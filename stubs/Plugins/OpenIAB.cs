@@ -52,9 +52,11 @@ namespace OnePF
 	{
 		public static event Action<Purchase> purchaseSucceededEvent;
 		public static event Action<int, string> purchaseFailedEvent;
-		public static event Action<string> transactionRestoredEvent;
 		public static event Action restoreSucceededEvent;
+#pragma warning disable 67 // never raised: a restore finds nothing and does not fail
+		public static event Action<string> transactionRestoredEvent;
 		public static event Action<string> restoreFailedEvent;
+#pragma warning restore 67
 
 		internal static void PurchaseSucceeded(Purchase purchase)
 		{
