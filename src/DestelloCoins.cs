@@ -8,6 +8,9 @@ public class DestelloCoins : MonoBehaviour
 {
 	[SerializeField]
 	private ParticleSystem _particulas;
+	// Particles in the burst of one coin.
+	[SerializeField]
+	private int _cantidad = 10;
 
 	/// <summary>
 	/// Nothing sparkles until the first coin.
@@ -19,12 +22,11 @@ public class DestelloCoins : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts the sparkle again from the beginning, even while the last one still plays.
+	/// A new burst replaces what is left of the last one.
 	/// </summary>
 	public void Reset()
 	{
-		_particulas.Stop();
 		_particulas.Clear();
-		_particulas.Play();
+		_particulas.Emit(_cantidad);
 	}
 }
