@@ -342,7 +342,7 @@ public static class Scene
 			float[] xs = v.EnumerateArray().Select(x => (float)x.GetDouble()).ToArray();
 			return Activator.CreateInstance(t, xs.Cast<object>().ToArray());
 		}
-		object obj = current ?? Activator.CreateInstance(t, true);
+		object obj = current ?? New(t);
 		SetFields(obj, v, owner);
 		return obj;
 	}
@@ -353,7 +353,7 @@ public static class Scene
 		if (t == typeof(string)) return string.Empty;
 		if (typeof(Object).IsAssignableFrom(t)) return IsGameType(t) ? null : Placeholder(owner, name, t, null);
 		if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-		if (IsList(t) || IsSerializableClass(t)) return Activator.CreateInstance(t, true);
+		if (IsList(t) || IsSerializableClass(t)) return New(t);
 		return t.IsValueType ? Activator.CreateInstance(t) : null;
 	}
 
@@ -464,8 +464,14 @@ public static class Scene
 	static bool IsSerializableClass(Type t)
 	{
 		return t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
-			&& (t.IsDefined(typeof(SerializableAttribute), false) || t.Namespace == "UnityEngine")
-			&& t.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null;
+			&& (t.IsDefined(typeof(SerializableAttribute), false) || t.Namespace == "UnityEngine");
+	}
+
+	/// <summary>A new instance of a serialized class, through its parameterless constructor when it has one.</summary>
+	static object New(Type t)
+	{
+		return t.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null
+			? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 	}
 
 	static bool IsList(Type t)
