@@ -136,9 +136,9 @@ public class Runner
 		Touch(start, Vector2.zero, TouchPhase.Began, 1);
 		for (int i = 1; i <= 3; i++)
 		{
-			Touch(start + d * (i / 4f), d / 4f, TouchPhase.Moved, 1);
+			Touch(start + d * (i / 4f), d * 0.25f, TouchPhase.Moved, 1);
 		}
-		Touch(start + d, d / 4f, TouchPhase.Ended, 1);
+		Touch(start + d, d * 0.25f, TouchPhase.Ended, 1);
 		Wait(0.1f);
 		Print("swiped " + direction);
 	}
