@@ -1,0 +1,567 @@
+// Stand-in for the game engine's player loop (Unity 4 API): the scene's objects, messages by name,
+// the frame (Start, FixedUpdate with physics, Update, Invoke, coroutines, LateUpdate, end-of-frame
+// coroutines, destroys) and Time. Internal; the host drives it through EngineHost.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float time { get; internal set; }
+		public static float fixedDeltaTime { get; set; }
+		public static float timeScale { get; set; }
+		public static int frameCount { get { return Engine.frame; } }
+	}
+
+	internal static class Engine
+	{
+		private class Invocation
+		{
+			public MonoBehaviour owner;
+			public string method;
+			public float at;
+			public float repeat;
+		}
+
+		internal static List<GameObject> _objects = new List<GameObject>();
+		internal static List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
+		internal static List<Collider> _colliders = new List<Collider>();
+		internal static List<Rigidbody> _rigidbodies = new List<Rigidbody>();
+		internal static List<Animation> _animations = new List<Animation>();
+		private static List<Invocation> _invokes = new List<Invocation>();
+		private static List<Coroutine> _coroutines = new List<Coroutine>();
+		private static List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
+		private static Dictionary<Type, Dictionary<string, MethodInfo[]>> _methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
+		private static int _order;
+		private static float _fixedAccumulator;
+		internal static int frame;
+
+		internal static void Reset ()
+		{
+			foreach (GameObject go in _objects)
+			{
+				go._destroyed = true;
+				foreach (Component c in go._components)
+				{
+					c._destroyed = true;
+				}
+			}
+			_objects.Clear();
+			_behaviours.Clear();
+			_colliders.Clear();
+			_rigidbodies.Clear();
+			_animations.Clear();
+			_invokes.Clear();
+			_coroutines.Clear();
+			_destroys.Clear();
+			_order = 0;
+			_fixedAccumulator = 0;
+			frame = 0;
+			Time.deltaTime = 0;
+			Time.unscaledDeltaTime = 0;
+			Time.time = 0;
+			Time.fixedDeltaTime = 0.02f;
+			Time.timeScale = 1;
+		}
+
+		// ---- Scene ----
+
+		internal static void AddTree (GameObject go)
+		{
+			_objects.Add(go);
+			foreach (Component c in go._components)
+			{
+				AddComponent(c);
+			}
+			foreach (Transform child in go._transform._children)
+			{
+				AddTree(child.gameObject);
+			}
+		}
+
+		internal static void AddComponent (Component c)
+		{
+			if (c is MonoBehaviour)
+			{
+				((MonoBehaviour)c)._order = ++_order;
+				_behaviours.Add((MonoBehaviour)c);
+			}
+			if (c is Collider)
+			{
+				_colliders.Add((Collider)c);
+			}
+			if (c is Rigidbody)
+			{
+				_rigidbodies.Add((Rigidbody)c);
+			}
+			if (c is Animation)
+			{
+				_animations.Add((Animation)c);
+			}
+		}
+
+		internal static IEnumerable<GameObject> SceneObjects ()
+		{
+			for (int i = 0; i < _objects.Count; i++)
+			{
+				GameObject go = _objects[i];
+				if (!go._destroyed && go.inScene)
+				{
+					yield return go;
+				}
+			}
+		}
+
+		// Brings the messages of a tree in line with its state: Awake on first activation, OnEnable /
+		// OnDisable as it comes alive or goes; coroutines stop when its object goes inactive.
+		internal static void Refresh (GameObject go)
+		{
+			foreach (Component c in go._components.ToArray())
+			{
+				Refresh(c);
+			}
+			foreach (Transform child in go._transform._children.ToArray())
+			{
+				Refresh(child.gameObject);
+			}
+		}
+
+		internal static void Refresh (Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb == null)
+			{
+				return;
+			}
+			bool alive = !mb._destroyed && mb._gameObject.alive;
+			if (alive && !mb._awoken)
+			{
+				mb._awoken = true;
+				Call(mb, "Awake", null);
+				alive = !mb._destroyed && mb._gameObject.alive;
+			}
+			bool enable = alive && mb.enabled;
+			if (enable && !mb._onEnabled)
+			{
+				mb._onEnabled = true;
+				Call(mb, "OnEnable", null);
+			}
+			else if (!enable && mb._onEnabled)
+			{
+				mb._onEnabled = false;
+				Call(mb, "OnDisable", null);
+			}
+			if (!alive)
+			{
+				StopCoroutines(mb);
+			}
+		}
+
+		// ---- Messages ----
+
+		private static MethodInfo[] Methods (Type type, string name)
+		{
+			Dictionary<string, MethodInfo[]> byName;
+			if (!_methods.TryGetValue(type, out byName))
+			{
+				byName = new Dictionary<string, MethodInfo[]>();
+				_methods[type] = byName;
+			}
+			MethodInfo[] found;
+			if (!byName.TryGetValue(name, out found))
+			{
+				List<MethodInfo> list = new List<MethodInfo>();
+				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
+						{
+							list.Add(m);
+						}
+					}
+				}
+				found = list.ToArray();
+				byName[name] = found;
+			}
+			return found;
+		}
+
+		// Calls the method of that name (any access): the one-parameter overload when a value is
+		// given, else the parameterless one. False when there is none.
+		internal static bool Call (MonoBehaviour mb, string name, object value)
+		{
+			MethodInfo[] methods = Methods(mb.GetType(), name);
+			if (methods.Length == 0)
+			{
+				return false;
+			}
+			MethodInfo chosen = null;
+			foreach (MethodInfo m in methods)
+			{
+				int n = m.GetParameters().Length;
+				if ((value != null && n == 1) || (value == null && n == 0))
+				{
+					chosen = m;
+					break;
+				}
+			}
+			if (chosen == null)
+			{
+				chosen = methods[0];
+			}
+			object[] args = null;
+			if (chosen.GetParameters().Length == 1)
+			{
+				Type pt = chosen.GetParameters()[0].ParameterType;
+				args = new object[] { value ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null) };
+			}
+			try
+			{
+				object result = chosen.Invoke(mb, args);
+				if (result is IEnumerator)
+				{
+					StartCoroutine(mb, (IEnumerator)result);
+				}
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
+			}
+			return true;
+		}
+
+		private static void Dispatch (string name)
+		{
+			foreach (MonoBehaviour mb in _behaviours.ToArray())
+			{
+				if (mb._started && mb._onEnabled && !mb._destroyed && Methods(mb.GetType(), name).Length > 0)
+				{
+					Call(mb, name, null);
+				}
+			}
+		}
+
+		private static void RunStarts ()
+		{
+			foreach (MonoBehaviour mb in _behaviours.ToArray())
+			{
+				if (!mb._started && mb._onEnabled && !mb._destroyed)
+				{
+					mb._started = true;
+					Call(mb, "Start", null);
+				}
+			}
+		}
+
+		// ---- Invoke ----
+
+		internal static void AddInvoke (MonoBehaviour mb, string method, float time, float repeat)
+		{
+			_invokes.Add(new Invocation { owner = mb, method = method, at = Time.time + time, repeat = repeat });
+		}
+
+		internal static void CancelInvoke (MonoBehaviour mb, string method)
+		{
+			_invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method));
+		}
+
+		internal static bool IsInvoking (MonoBehaviour mb, string method)
+		{
+			return _invokes.Exists(i => i.owner == mb && i.method == method);
+		}
+
+		private static void RunInvokes ()
+		{
+			List<Invocation> due = _invokes.FindAll(i => i.at <= Time.time);
+			due.Sort((a, b) => a.at.CompareTo(b.at));
+			foreach (Invocation i in due)
+			{
+				if (!_invokes.Contains(i))
+				{
+					continue;
+				}
+				if (i.repeat < 0 || Object.IsNull(i.owner))
+				{
+					_invokes.Remove(i);
+				}
+				else
+				{
+					i.at += Math.Max(i.repeat, 0.0001f);
+				}
+				if (!Object.IsNull(i.owner))
+				{
+					Call(i.owner, i.method, null);
+				}
+			}
+		}
+
+		// ---- Coroutines ----
+
+		internal static Coroutine StartCoroutine (MonoBehaviour mb, IEnumerator routine)
+		{
+			Coroutine c = new Coroutine();
+			c._owner = mb;
+			c._stack.Push(routine);
+			Advance(c);
+			if (!c._done)
+			{
+				_coroutines.Add(c);
+			}
+			return c;
+		}
+
+		internal static void StopCoroutines (MonoBehaviour mb)
+		{
+			foreach (Coroutine c in _coroutines)
+			{
+				if (c._owner == (object)mb)
+				{
+					c._done = true;
+				}
+			}
+			_coroutines.RemoveAll(c => c._done);
+		}
+
+		// Runs the coroutine to its next yield and records what it waits for.
+		private static void Advance (Coroutine c)
+		{
+			while (true)
+			{
+				IEnumerator top = c._stack.Peek();
+				bool more;
+				try
+				{
+					more = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+					more = false;
+					c._stack.Clear();
+				}
+				if (!more)
+				{
+					if (c._stack.Count > 0)
+					{
+						c._stack.Pop();
+					}
+					if (c._stack.Count == 0)
+					{
+						c._done = true;
+						return;
+					}
+					continue;
+				}
+				object y = top.Current;
+				if (y is IEnumerator)
+				{
+					c._stack.Push((IEnumerator)y);
+					continue;
+				}
+				c._wait = y;
+				c._frame = frame;
+				if (y is WaitForSeconds)
+				{
+					c._until = Time.time + ((WaitForSeconds)y)._seconds;
+				}
+				return;
+			}
+		}
+
+		private static void RunCoroutines (bool endOfFrame)
+		{
+			foreach (Coroutine c in _coroutines.ToArray())
+			{
+				if (c._done)
+				{
+					continue;
+				}
+				if (c._owner._destroyed || !c._owner._gameObject.alive)
+				{
+					c._done = true;
+					continue;
+				}
+				bool ready;
+				if (c._wait is WaitForEndOfFrame)
+				{
+					ready = endOfFrame;
+				}
+				else if (endOfFrame)
+				{
+					ready = false;
+				}
+				else if (c._wait is WaitForSeconds)
+				{
+					ready = Time.time >= c._until && frame > c._frame;
+				}
+				else if (c._wait is Coroutine)
+				{
+					ready = ((Coroutine)c._wait)._done;
+				}
+				else
+				{
+					ready = frame > c._frame;
+				}
+				if (ready)
+				{
+					Advance(c);
+				}
+			}
+			_coroutines.RemoveAll(c => c._done);
+		}
+
+		// ---- Destroy ----
+
+		internal static void QueueDestroy (Object obj, float t)
+		{
+			_destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+		}
+
+		private static void RunDestroys ()
+		{
+			List<KeyValuePair<Object, float>> due = _destroys.FindAll(d => d.Value <= Time.time);
+			_destroys.RemoveAll(d => d.Value <= Time.time);
+			foreach (KeyValuePair<Object, float> d in due)
+			{
+				DestroyNow(d.Key);
+			}
+		}
+
+		private static void DestroyNow (Object obj)
+		{
+			if (obj._destroyed)
+			{
+				return;
+			}
+			GameObject go = obj as GameObject;
+			Component comp = obj as Component;
+			if (go != null)
+			{
+				SendDestroyMessages(go);
+				Transform parent = go._transform._parent;
+				if (parent != null)
+				{
+					parent._children.Remove(go._transform);
+				}
+				MarkDestroyed(go);
+			}
+			else if (comp != null && !(comp is Transform))
+			{
+				SendDestroyMessages(comp);
+				comp._destroyed = true;
+				comp._gameObject._components.Remove(comp);
+				Forget(comp);
+			}
+			else
+			{
+				obj._destroyed = true;
+			}
+		}
+
+		private static void SendDestroyMessages (GameObject go)
+		{
+			foreach (Component c in go._components.ToArray())
+			{
+				SendDestroyMessages(c);
+			}
+			foreach (Transform child in go._transform._children.ToArray())
+			{
+				SendDestroyMessages(child.gameObject);
+			}
+		}
+
+		private static void SendDestroyMessages (Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb == null || mb._destroyed)
+			{
+				return;
+			}
+			if (mb._onEnabled)
+			{
+				mb._onEnabled = false;
+				Call(mb, "OnDisable", null);
+			}
+			if (mb._awoken)
+			{
+				Call(mb, "OnDestroy", null);
+			}
+		}
+
+		private static void MarkDestroyed (GameObject go)
+		{
+			go._destroyed = true;
+			_objects.Remove(go);
+			foreach (Component c in go._components)
+			{
+				c._destroyed = true;
+				Forget(c);
+			}
+			foreach (Transform child in go._transform._children)
+			{
+				MarkDestroyed(child.gameObject);
+			}
+		}
+
+		private static void Forget (Component c)
+		{
+			if (c is MonoBehaviour)
+			{
+				_behaviours.Remove((MonoBehaviour)c);
+				_invokes.RemoveAll(i => i.owner == (object)c);
+				StopCoroutines((MonoBehaviour)c);
+			}
+			if (c is Collider)
+			{
+				_colliders.Remove((Collider)c);
+			}
+			if (c is Rigidbody)
+			{
+				_rigidbodies.Remove((Rigidbody)c);
+			}
+			if (c is Animation)
+			{
+				_animations.Remove((Animation)c);
+			}
+		}
+
+		// ---- Frame ----
+
+		internal static void Step (float dt)
+		{
+			frame++;
+			Time.unscaledDeltaTime = dt;
+			float scaled = dt * Time.timeScale;
+			Time.time += scaled;
+			RunStarts();
+			_fixedAccumulator += scaled;
+			while (_fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
+			{
+				_fixedAccumulator -= Time.fixedDeltaTime;
+				Time.deltaTime = Time.fixedDeltaTime;
+				Dispatch("FixedUpdate");
+				Physics.Step(Time.fixedDeltaTime);
+				RunStarts();
+			}
+			Time.deltaTime = scaled;
+			RunStarts();
+			Dispatch("Update");
+			RunInvokes();
+			RunCoroutines(false);
+			foreach (Animation a in _animations.ToArray())
+			{
+				a.Advance(scaled);
+			}
+			Dispatch("LateUpdate");
+			RunCoroutines(true);
+			RunDestroys();
+			Input.EndFrame();
+		}
+	}
+}
