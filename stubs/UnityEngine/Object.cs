@@ -135,16 +135,18 @@ namespace UnityEngine
 		}
 
 		// Copies the serialized fields (public or [SerializeField], and every field of the engine's
-		// own types that is not [NonSerialized]); references into the copied tree point at the copies.
+		// own types that is not [NonSerialized]); references into the copied tree point at the copies;
+		// other fields keep the values the copy's constructor gave them.
 		private static void CopyFields (object from, object to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (IsSerialized(f))
+					object value = IsSerialized(f) ? CopyValue(f.GetValue(from), map) : Skip;
+					if (value != Skip)
 					{
-						f.SetValue(to, CopyValue(f.GetValue(from), map));
+						f.SetValue(to, value);
 					}
 				}
 			}
@@ -158,6 +160,9 @@ namespace UnityEngine
 			}
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.DeclaringType.Assembly == typeof(Object).Assembly;
 		}
+
+		// What the engine does not serialize (dictionaries, delegates...): the copy keeps its own.
+		private static readonly object Skip = new object();
 
 		private static object CopyValue (object v, Dictionary<object, object> map)
 		{
@@ -185,7 +190,8 @@ namespace UnityEngine
 				Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++)
 				{
-					copy.SetValue(CopyValue(a.GetValue(i), map), i);
+					object e = CopyValue(a.GetValue(i), map);
+					copy.SetValue(e == Skip ? null : e, i);
 				}
 				return copy;
 			}
@@ -194,7 +200,8 @@ namespace UnityEngine
 				IList list = (IList)Activator.CreateInstance(t);
 				foreach (object o in (IList)v)
 				{
-					list.Add(CopyValue(o, map));
+					object e = CopyValue(o, map);
+					list.Add(e == Skip ? null : e);
 				}
 				return list;
 			}
@@ -204,7 +211,7 @@ namespace UnityEngine
 				CopyFields(v, copy, map);
 				return copy;
 			}
-			return v;
+			return Skip;
 		}
 
 		// ---- Destroy ----

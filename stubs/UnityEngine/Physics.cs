@@ -100,26 +100,6 @@ namespace UnityEngine
 			other.WorldBox(out bmin, out bmax);
 			return amin.x < bmax.x && amax.x > bmin.x && amin.y < bmax.y && amax.y > bmin.y && amin.z < bmax.z && amax.z > bmin.z;
 		}
-
-		// The rigidbody or controller that moves this collider, if any.
-		internal bool Moving
-		{
-			get
-			{
-				if (this is CharacterController)
-				{
-					return true;
-				}
-				for (Transform t = transform; t != null; t = t._parent)
-				{
-					if (t.gameObject.GetComponent<Rigidbody>() != null)
-					{
-						return true;
-					}
-				}
-				return false;
-			}
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -209,6 +189,7 @@ namespace UnityEngine
 		{
 			_ignored.Clear();
 			_touching.Clear();
+			_moved.Clear();
 		}
 
 		public static void IgnoreLayerCollision (int layer1, int layer2, bool ignore)
@@ -379,11 +360,15 @@ namespace UnityEngine
 				return;
 			}
 			List<Collider> movers = new List<Collider>();
-			foreach (Collider c in Engine._colliders)
+			foreach (Component m in _moved)
 			{
-				if (c.Live && c.Moving && MovedWith(c))
+				if (m is Collider)
 				{
-					movers.Add(c);
+					movers.Add((Collider)m);
+				}
+				else if (!m._destroyed)
+				{
+					movers.AddRange(m.gameObject.GetComponentsInChildren<Collider>());
 				}
 			}
 			_moved.Clear();
@@ -405,23 +390,6 @@ namespace UnityEngine
 					}
 				}
 			}
-		}
-
-		private static bool MovedWith (Collider c)
-		{
-			if (_moved.Contains(c))
-			{
-				return true;
-			}
-			for (Transform t = c.transform; t != null; t = t._parent)
-			{
-				Rigidbody rb = t.gameObject.GetComponent<Rigidbody>();
-				if (rb != null && _moved.Contains(rb))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		private static KeyValuePair<Collider, Collider> Order (Collider a, Collider b)

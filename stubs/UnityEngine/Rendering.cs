@@ -339,7 +339,7 @@ namespace UnityEngine
 
 		public static void OpenURL (string url)
 		{
-			EngineHost.Output("OpenURL " + url);
+			EngineHost.Output?.Invoke("OpenURL " + url);
 		}
 	}
 
@@ -347,22 +347,22 @@ namespace UnityEngine
 	{
 		public static void Log (object message)
 		{
-			EngineHost.Log(message == null ? "Null" : message.ToString());
+			EngineHost.Log?.Invoke(message == null ? "Null" : message.ToString());
 		}
 
 		public static void LogWarning (object message)
 		{
-			EngineHost.Log("Warning: " + message);
+			EngineHost.Log?.Invoke("Warning: " + message);
 		}
 
 		public static void LogError (object message)
 		{
-			EngineHost.Log("Error: " + message);
+			EngineHost.Log?.Invoke("Error: " + message);
 		}
 
 		public static void LogException (Exception exception)
 		{
-			EngineHost.Log("Exception: " + exception);
+			EngineHost.Log?.Invoke("Exception: " + exception);
 		}
 
 		public static void DrawRay (Vector3 start, Vector3 dir)
