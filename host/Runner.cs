@@ -221,7 +221,8 @@ public class Runner
 		float bank = MyStore.Instance != null && Market.Store.Current != null ? MyStore.Instance.FindCoin().Stock : 0;
 		if (game != null)
 		{
-			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank);
+			string lane = game.getPlayer() == null ? "none" : new[] { "left", "center", "right" }[Mathf.Clamp(Mathf.RoundToInt(game.getPlayer().transform.position.x / Common.cLaneWidth), -1, 1) + 1];
+			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane);
 		}
 		foreach (GameObject screen in OpenScreens())
 		{
@@ -235,7 +236,7 @@ public class Runner
 					s.AppendLine("  " + go.name + ": " + text.text.Replace("\n", " "));
 				}
 				Collider c = go.GetComponent<Collider>();
-				if (c != null && c.enabled && go != screen) buttons.Add(go.name);
+				if (c != null && c.enabled && !(c is CharacterController) && go != screen) buttons.Add(go.name);
 			}
 			if (buttons.Count > 0) s.AppendLine("  buttons: " + string.Join(" ", buttons));
 		}

@@ -79,10 +79,11 @@ public static class Scene
 
 	static void BuildPrefabs()
 	{
+		// the characters are 1 to max-1 (the menu's avatars and SurpriseManager count from 1)
 		List<GameObject> players = new List<GameObject>();
 		foreach (eCharacterType t in Enum.GetValues(typeof(eCharacterType)))
 		{
-			if (t == eCharacterType.max) continue;
+			if (t == eCharacterType.character0 || t == eCharacterType.max) continue;
 			players.Add(Prefab("Player" + (int)t, "Player", go => Set(go.GetComponent<PlayerController>(), "_CharacterType", t),
 				typeof(CharacterController), typeof(PlayerController), typeof(PlayerAnimator)));
 		}
@@ -361,11 +362,13 @@ public static class Scene
 	{
 		if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) return Asset(t, name);
 		GameObject go = Child(owner, name);
-		if (t == typeof(GameObject))
+		if (t == typeof(GameObject) || t == typeof(Transform))
 		{
+			// art that the scripts may animate; a button is something to touch
+			if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
 			if (IsButton(name) && go.GetComponent<Collider>() == null) AddComponent(go, typeof(BoxCollider), name);
 		}
-		else if (t != typeof(Transform) && go.GetComponent(t) == null)
+		else if (go.GetComponent(t) == null)
 		{
 			AddComponent(go, t, name);
 		}
