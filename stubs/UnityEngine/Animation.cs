@@ -48,6 +48,8 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
+		public bool playAutomatically = true;
+		[NonSerialized] private bool _live;
 		internal List<AnimationClip> _clips = new List<AnimationClip>();
 		[NonSerialized] private Dictionary<string, AnimationState> _states;
 		[NonSerialized] private AnimationState _playing;
@@ -145,6 +147,17 @@ namespace UnityEngine
 				_playing.time = 0;
 			}
 			_playing = null;
+		}
+
+		// The default clip starts by itself when the animation comes alive.
+		internal void Refresh ()
+		{
+			bool live = !_destroyed && enabled && _gameObject.alive;
+			if (live && !_live && playAutomatically && clip != null)
+			{
+				Play(clip.name);
+			}
+			_live = live;
 		}
 
 		private void Start (AnimationState s)

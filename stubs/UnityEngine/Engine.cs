@@ -60,6 +60,7 @@ namespace UnityEngine
 			_coroutines.Clear();
 			_destroys.Clear();
 			_order = 0;
+			_mouseDownOn = null;
 			_fixedAccumulator = 0;
 			frame = 0;
 			Time.deltaTime = 0;
@@ -133,6 +134,11 @@ namespace UnityEngine
 
 		internal static void Refresh (Component c)
 		{
+			Animation an = c as Animation;
+			if (an != null)
+			{
+				an.Refresh();
+			}
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null)
 			{
@@ -533,6 +539,42 @@ namespace UnityEngine
 
 		// ---- Frame ----
 
+		private static GameObject _mouseDownOn;
+
+		// OnMouseDown to the object a beginning touch is aimed at (EngineHost.TouchTarget, when it has
+		// a live collider), OnMouseUp to the same object when the touch ends.
+		private static void MouseMessages ()
+		{
+			GameObject target = EngineHost.TouchTarget;
+			if (Input.GetMouseButtonDown(0) && target != null && target.alive)
+			{
+				Collider c = target.GetComponent<Collider>();
+				if (c != null && c.Live)
+				{
+					_mouseDownOn = target;
+					target.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+			if (Input.GetMouseButtonUp(0) && _mouseDownOn != null)
+			{
+				GameObject down = _mouseDownOn;
+				_mouseDownOn = null;
+				down.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		// OnApplicationPause(paused) to every live behaviour.
+		internal static void ApplicationPause (bool paused)
+		{
+			foreach (MonoBehaviour mb in _behaviours.ToArray())
+			{
+				if (mb._onEnabled && !mb._destroyed)
+				{
+					Call(mb, "OnApplicationPause", paused);
+				}
+			}
+		}
+
 		internal static void Step (float dt)
 		{
 			frame++;
@@ -551,6 +593,7 @@ namespace UnityEngine
 			}
 			Time.deltaTime = scaled;
 			RunStarts();
+			MouseMessages();
 			Dispatch("Update");
 			RunInvokes();
 			RunCoroutines(false);

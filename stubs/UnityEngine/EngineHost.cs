@@ -52,8 +52,9 @@ namespace UnityEngine
 			Engine.Refresh(go);
 		}
 
-		// Touches for the next frame (a Began touch also makes GetMouseButtonDown(0) true; the first
-		// touch sets Input.mousePosition).
+		// Touches for the next frame only (a Began touch also makes GetMouseButtonDown(0) true, an
+		// Ended one GetMouseButtonUp(0); the first touch sets Input.mousePosition). A touch held
+		// over several frames is set again for each (Moved or Stationary).
 		public static void SetTouches (params Touch[] touches)
 		{
 			Input.SetTouches(touches);
@@ -63,6 +64,13 @@ namespace UnityEngine
 		public static void PressKey (KeyCode key)
 		{
 			Input.PressKey(key);
+		}
+
+		// The phone sends the game to the background (true) or back (false): OnApplicationPause(paused)
+		// to every live behaviour.
+		public static void ApplicationPause (bool paused)
+		{
+			Engine.ApplicationPause(paused);
 		}
 
 		// The object the current touch is aimed at (the renderer's picking): a ray from

@@ -265,7 +265,8 @@ namespace UnityEngine
 				}
 				float d;
 				Vector3 normal;
-				if (Intersect(origin, ray.direction, min, max, out d, out normal) && d <= maxDistance)
+				// As in the engine, a ray that starts inside a box does not hit it.
+				if (Intersect(origin, ray.direction, min, max, out d, out normal) && d > 0 && d <= maxDistance)
 				{
 					RaycastHit h = new RaycastHit();
 					h._collider = c;

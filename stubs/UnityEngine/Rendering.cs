@@ -332,8 +332,10 @@ namespace UnityEngine
 
 	public static class Application
 	{
+		// Saves the prefs, as the engine does on quitting, and tells the host to end.
 		public static void Quit ()
 		{
+			PlayerPrefs.Save();
 			EngineHost.QuitRequested = true;
 		}
 
