@@ -316,12 +316,6 @@ namespace UnityEngine
 			_parameters[name] = value;
 		}
 
-		public int GetInteger (string name)
-		{
-			object v;
-			return _parameters.TryGetValue(name, out v) && v is int ? (int)v : 0;
-		}
-
 		public void SetTrigger (string name)
 		{
 			_parameters[name] = true;

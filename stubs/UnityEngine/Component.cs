@@ -41,8 +41,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T> (bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T> () { return _gameObject.GetComponentInParent<T>(); }
 
-		public bool CompareTag (string tag) { return _gameObject.CompareTag(tag); }
-
 		public void SendMessage (string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage (string methodName, object value) { _gameObject.SendMessage(methodName, value); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
@@ -65,8 +63,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -106,15 +102,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine);
 		}
 
-		public void StopAllCoroutines ()
-		{
-			Engine.StopCoroutines(this);
-		}
-
-		public static void print (object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class YieldInstruction

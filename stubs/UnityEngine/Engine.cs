@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	internal static class Engine

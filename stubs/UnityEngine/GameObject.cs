@@ -86,11 +86,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag (string tag)
-		{
-			return _tag == tag;
-		}
-
 		// ---- Components ----
 
 		public T AddComponent<T> () where T : Component
@@ -331,7 +326,7 @@ namespace UnityEngine
 		}
 
 		// Keeps the world position, rotation and scale, as the engine does.
-		public void SetParent (Transform value)
+		private void SetParent (Transform value)
 		{
 			if (value == _parent)
 			{
@@ -447,7 +442,7 @@ namespace UnityEngine
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
 		}
@@ -468,25 +463,25 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
-		public Vector3 TransformPoint (Vector3 p)
+		internal Vector3 TransformPoint (Vector3 p)
 		{
 			Vector3 local = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
 			return _parent == null ? local : _parent.TransformPoint(local);
 		}
 
-		public Vector3 InverseTransformPoint (Vector3 p)
+		internal Vector3 InverseTransformPoint (Vector3 p)
 		{
 			Vector3 q = _parent == null ? p : _parent.InverseTransformPoint(p);
 			Vector3 r = Quaternion.Inverse(_localRotation) * (q - _localPosition);
 			return new Vector3(Div(r.x, _localScale.x), Div(r.y, _localScale.y), Div(r.z, _localScale.z));
 		}
 
-		public Vector3 TransformDirection (Vector3 d)
+		internal Vector3 TransformDirection (Vector3 d)
 		{
 			return rotation * d;
 		}
 
-		public Vector3 InverseTransformDirection (Vector3 d)
+		internal Vector3 InverseTransformDirection (Vector3 d)
 		{
 			return Quaternion.Inverse(rotation) * d;
 		}

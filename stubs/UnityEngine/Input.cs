@@ -56,19 +56,9 @@ namespace UnityEngine
 
 		public static int touchCount { get { return _touches.Length; } }
 
-		public static Touch GetTouch (int index)
-		{
-			return _touches[index];
-		}
-
 		public static Vector3 mousePosition { get { return _mousePosition; } }
 
 		public static bool GetKeyDown (KeyCode key)
-		{
-			return _keysDown.Contains(key);
-		}
-
-		public static bool GetKey (KeyCode key)
 		{
 			return _keysDown.Contains(key);
 		}

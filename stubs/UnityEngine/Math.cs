@@ -19,15 +19,6 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public static implicit operator Vector2 (Vector3 v) { return new Vector2(v.x, v.y); }
-		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator * (Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-
-		public override string ToString ()
-		{
-			return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")";
-		}
 	}
 
 	[Serializable]
@@ -42,13 +33,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 			this.z = z;
-		}
-
-		public Vector3 (float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = 0;
 		}
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
@@ -318,25 +302,14 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-
 		public static float Abs (float f) { return Math.Abs(f); }
-		public static int Abs (int i) { return Math.Abs(i); }
 		public static float Min (float a, float b) { return Math.Min(a, b); }
-		public static int Min (int a, int b) { return Math.Min(a, b); }
-		public static float Max (float a, float b) { return Math.Max(a, b); }
-		public static int Max (int a, int b) { return Math.Max(a, b); }
 		public static float Sqrt (float f) { return (float)Math.Sqrt(f); }
 		public static float Floor (float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt (float f) { return (int)Math.Floor(f); }
 		public static int RoundToInt (float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 
 		public static float Clamp (float value, float min, float max)
-		{
-			return value < min ? min : (value > max ? max : value);
-		}
-
-		public static int Clamp (int value, int min, int max)
 		{
 			return value < min ? min : (value > max ? max : value);
 		}
@@ -413,7 +386,5 @@ namespace UnityEngine
 		{
 			return min + (float)_random.NextDouble() * (max - min);
 		}
-
-		public static float value { get { return (float)_random.NextDouble(); } }
 	}
 }

@@ -163,7 +163,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool isKinematic;
 
 		public Vector3 position
 		{
@@ -180,7 +179,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
+		private const int DefaultRaycastLayers = ~(1 << 2);
 
 		private static HashSet<int> _ignored = new HashSet<int>();
 		private static HashSet<KeyValuePair<Collider, Collider>> _touching = new HashSet<KeyValuePair<Collider, Collider>>();
@@ -350,7 +349,7 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody rb in Engine._rigidbodies.ToArray())
 			{
-				if (!rb._destroyed && rb.gameObject.alive && !rb.isKinematic && rb.velocity != Vector3.zero)
+				if (!rb._destroyed && rb.gameObject.alive && rb.velocity != Vector3.zero)
 				{
 					rb.transform.position += rb.velocity * dt;
 					_moved.Add(rb);
@@ -374,17 +373,30 @@ namespace UnityEngine
 			}
 			_moved.Clear();
 			_touching.RemoveWhere(p => !p.Key.Live || !p.Value.Live || !p.Key.Overlaps(p.Value));
+			List<Collider> live = Engine._colliders.FindAll(c => c.Live);
+			Vector3[] mins = new Vector3[live.Count], maxs = new Vector3[live.Count];
+			for (int i = 0; i < live.Count; i++)
+			{
+				live[i].WorldBox(out mins[i], out maxs[i]);
+			}
 			foreach (Collider m in movers)
 			{
-				foreach (Collider other in Engine._colliders.ToArray())
+				if (!m.Live)
 				{
-					if (other == m || !m.Live || !other.Live || !(m.isTrigger || other.isTrigger) || other.gameObject == m.gameObject
-						|| Ignored(m.gameObject.layer, other.gameObject.layer) || !m.Overlaps(other))
+					continue;
+				}
+				Vector3 amin, amax;
+				m.WorldBox(out amin, out amax);
+				for (int i = 0; i < live.Count; i++)
+				{
+					Collider other = live[i];
+					Vector3 bmin = mins[i], bmax = maxs[i];
+					if (other == m || !(m.isTrigger || other.isTrigger) || other.gameObject == m.gameObject || Ignored(m.gameObject.layer, other.gameObject.layer)
+						|| !(amin.x < bmax.x && amax.x > bmin.x && amin.y < bmax.y && amax.y > bmin.y && amin.z < bmax.z && amax.z > bmin.z))
 					{
 						continue;
 					}
-					KeyValuePair<Collider, Collider> pair = Order(m, other);
-					if (_touching.Add(pair))
+					if (_touching.Add(Order(m, other)))
 					{
 						Send(m, other);
 						Send(other, m);

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 		public bool orthographic;
-		[NonSerialized] private float _aspect = -1;
+		private float _aspect = -1;
 
 		public float aspect
 		{
@@ -166,12 +166,6 @@ namespace UnityEngine
 		{
 			_textures[propertyName] = texture;
 		}
-
-		public Texture GetTexture (string propertyName)
-		{
-			Texture t;
-			return _textures.TryGetValue(propertyName, out t) ? t : null;
-		}
 	}
 
 	public class Renderer : Component
@@ -306,19 +300,14 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		[NonSerialized] private int _particles;
 		public float startSpeed = 5f;
-
-		public int particleCount { get { return _particles; } }
 
 		public void Emit (int count)
 		{
-			_particles += count;
 		}
 
 		public void Clear ()
 		{
-			_particles = 0;
 		}
 
 		public void Play ()
@@ -350,11 +339,6 @@ namespace UnityEngine
 		public static void Log (object message)
 		{
 			EngineHost.Log?.Invoke(message == null ? "Null" : message.ToString());
-		}
-
-		public static void LogWarning (object message)
-		{
-			EngineHost.Log?.Invoke("Warning: " + message);
 		}
 
 		public static void LogError (object message)
