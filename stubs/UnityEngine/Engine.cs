@@ -35,7 +35,7 @@ namespace UnityEngine
 		private static List<Invocation> _invokes = new List<Invocation>();
 		private static List<Coroutine> _coroutines = new List<Coroutine>();
 		private static List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
-		private static Dictionary<Type, Dictionary<string, MethodInfo[]>> _methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
+		private static Dictionary<Type, Dictionary<string, Message[]>> _methods = new Dictionary<Type, Dictionary<string, Message[]>>();
 		private static int _order;
 		private static float _fixedAccumulator;
 		internal static int frame;
@@ -169,25 +169,32 @@ namespace UnityEngine
 
 		// ---- Messages ----
 
-		private static MethodInfo[] Methods (Type type, string name)
+		private class Message
 		{
-			Dictionary<string, MethodInfo[]> byName;
+			public MethodInfo method;
+			public Type parameter;
+		}
+
+		private static Message[] Methods (Type type, string name)
+		{
+			Dictionary<string, Message[]> byName;
 			if (!_methods.TryGetValue(type, out byName))
 			{
-				byName = new Dictionary<string, MethodInfo[]>();
+				byName = new Dictionary<string, Message[]>();
 				_methods[type] = byName;
 			}
-			MethodInfo[] found;
+			Message[] found;
 			if (!byName.TryGetValue(name, out found))
 			{
-				List<MethodInfo> list = new List<MethodInfo>();
+				List<Message> list = new List<Message>();
 				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				{
 					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
+						ParameterInfo[] ps = m.GetParameters();
+						if (m.Name == name && ps.Length <= 1 && !m.IsGenericMethodDefinition)
 						{
-							list.Add(m);
+							list.Add(new Message { method = m, parameter = ps.Length == 1 ? ps[0].ParameterType : null });
 						}
 					}
 				}
@@ -201,34 +208,28 @@ namespace UnityEngine
 		// given, else the parameterless one. False when there is none.
 		internal static bool Call (MonoBehaviour mb, string name, object value)
 		{
-			MethodInfo[] methods = Methods(mb.GetType(), name);
+			Message[] methods = Methods(mb.GetType(), name);
 			if (methods.Length == 0)
 			{
 				return false;
 			}
-			MethodInfo chosen = null;
-			foreach (MethodInfo m in methods)
+			Message chosen = methods[0];
+			foreach (Message m in methods)
 			{
-				int n = m.GetParameters().Length;
-				if ((value != null && n == 1) || (value == null && n == 0))
+				if ((value != null) == (m.parameter != null))
 				{
 					chosen = m;
 					break;
 				}
 			}
-			if (chosen == null)
-			{
-				chosen = methods[0];
-			}
 			object[] args = null;
-			if (chosen.GetParameters().Length == 1)
+			if (chosen.parameter != null)
 			{
-				Type pt = chosen.GetParameters()[0].ParameterType;
-				args = new object[] { value ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null) };
+				args = new object[] { value ?? (chosen.parameter.IsValueType ? Activator.CreateInstance(chosen.parameter) : null) };
 			}
 			try
 			{
-				object result = chosen.Invoke(mb, args);
+				object result = chosen.method.Invoke(mb, args);
 				if (result is IEnumerator)
 				{
 					StartCoroutine(mb, (IEnumerator)result);
@@ -241,10 +242,13 @@ namespace UnityEngine
 			return true;
 		}
 
+		// Behaviours added meanwhile wait for the next pass; the lists only shrink in RunDestroys.
 		private static void Dispatch (string name)
 		{
-			foreach (MonoBehaviour mb in _behaviours.ToArray())
+			int n = _behaviours.Count;
+			for (int i = 0; i < n; i++)
 			{
+				MonoBehaviour mb = _behaviours[i];
 				if (mb._started && mb._onEnabled && !mb._destroyed && Methods(mb.GetType(), name).Length > 0)
 				{
 					Call(mb, name, null);
@@ -254,8 +258,10 @@ namespace UnityEngine
 
 		private static void RunStarts ()
 		{
-			foreach (MonoBehaviour mb in _behaviours.ToArray())
+			int n = _behaviours.Count;
+			for (int i = 0; i < n; i++)
 			{
+				MonoBehaviour mb = _behaviours[i];
 				if (!mb._started && mb._onEnabled && !mb._destroyed)
 				{
 					mb._started = true;
@@ -428,14 +434,34 @@ namespace UnityEngine
 			_destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 
+		// Destroys what is due, and what their OnDestroy destroys, then drops them from the lists.
 		private static void RunDestroys ()
 		{
 			List<KeyValuePair<Object, float>> due = _destroys.FindAll(d => d.Value <= Time.time);
-			_destroys.RemoveAll(d => d.Value <= Time.time);
-			foreach (KeyValuePair<Object, float> d in due)
+			if (due.Count == 0)
 			{
-				DestroyNow(d.Key);
+				return;
 			}
+			while (due.Count > 0)
+			{
+				_destroys.RemoveAll(d => d.Value <= Time.time);
+				foreach (KeyValuePair<Object, float> d in due)
+				{
+					DestroyNow(d.Key);
+				}
+				due = _destroys.FindAll(d => d.Value <= Time.time);
+			}
+			_objects.RemoveAll(o => o._destroyed);
+			_behaviours.RemoveAll(o => o._destroyed);
+			_colliders.RemoveAll(o => o._destroyed);
+			_rigidbodies.RemoveAll(o => o._destroyed);
+			_animations.RemoveAll(o => o._destroyed);
+			_invokes.RemoveAll(i => i.owner._destroyed);
+			foreach (Coroutine c in _coroutines)
+			{
+				c._done |= c._owner._destroyed;
+			}
+			_coroutines.RemoveAll(c => c._done);
 		}
 
 		private static void DestroyNow (Object obj)
@@ -461,7 +487,6 @@ namespace UnityEngine
 				SendDestroyMessages(comp);
 				comp._destroyed = true;
 				comp._gameObject._components.Remove(comp);
-				Forget(comp);
 			}
 			else
 			{
@@ -502,37 +527,13 @@ namespace UnityEngine
 		private static void MarkDestroyed (GameObject go)
 		{
 			go._destroyed = true;
-			_objects.Remove(go);
 			foreach (Component c in go._components)
 			{
 				c._destroyed = true;
-				Forget(c);
 			}
 			foreach (Transform child in go._transform._children)
 			{
 				MarkDestroyed(child.gameObject);
-			}
-		}
-
-		private static void Forget (Component c)
-		{
-			if (c is MonoBehaviour)
-			{
-				_behaviours.Remove((MonoBehaviour)c);
-				_invokes.RemoveAll(i => i.owner == (object)c);
-				StopCoroutines((MonoBehaviour)c);
-			}
-			if (c is Collider)
-			{
-				_colliders.Remove((Collider)c);
-			}
-			if (c is Rigidbody)
-			{
-				_rigidbodies.Remove((Rigidbody)c);
-			}
-			if (c is Animation)
-			{
-				_animations.Remove((Animation)c);
 			}
 		}
 

@@ -78,19 +78,17 @@ namespace UnityEngine
 			get { return _enabled && !_destroyed && _gameObject.alive; }
 		}
 
-		// World-space axis-aligned box: min and max corners.
+		// World-space axis-aligned box around the turned and scaled box: min and max corners.
 		internal void WorldBox (out Vector3 min, out Vector3 max)
 		{
-			Vector3 c = LocalCenter, h = LocalSize * 0.5f;
-			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-			max = -min;
-			for (int i = 0; i < 8; i++)
-			{
-				Vector3 corner = new Vector3(c.x + ((i & 1) == 0 ? -h.x : h.x), c.y + ((i & 2) == 0 ? -h.y : h.y), c.z + ((i & 4) == 0 ? -h.z : h.z));
-				Vector3 w = transform.TransformPoint(corner);
-				min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
-				max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
-			}
+			Transform t = transform;
+			Vector3 centre = t.TransformPoint(LocalCenter);
+			Vector3 h = Vector3.Scale(t.lossyScale, LocalSize * 0.5f);
+			Quaternion r = t.rotation;
+			Vector3 ax = r * new Vector3(h.x, 0, 0), ay = r * new Vector3(0, h.y, 0), az = r * new Vector3(0, 0, h.z);
+			Vector3 e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+			min = centre - e;
+			max = centre + e;
 		}
 
 		internal bool Overlaps (Collider other)
