@@ -223,10 +223,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		private static float Deg (float radians)
