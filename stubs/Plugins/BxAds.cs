@@ -11,6 +11,7 @@
 //
 // Stand-in only: FailRewardedAd.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -220,7 +221,7 @@ public class BxAds
 
 	public string GetDailyRewardId()
 	{
-		return "dia" + Mathf.Max(1, PlayerPrefs.GetInt(DailyDayKey, 0));
+		return "dia" + Math.Max(1, PlayerPrefs.GetInt(DailyDayKey, 0));
 	}
 
 	// ---- rate, share, events, Google Play ----
@@ -274,20 +275,14 @@ public class BxAds
 // it again when it was destroyed (for instance by a reset of the scene).
 public class BxAdsRunner : MonoBehaviour
 {
-	private List<KeyValuePair<int, Action>> _queued = new List<KeyValuePair<int, Action>>();
-
 	public void Queue(Action close)
 	{
-		_queued.Add(new KeyValuePair<int, Action>(Time.frameCount, close));
+		StartCoroutine(closeNextFrame(close));
 	}
 
-	private void Update()
+	private IEnumerator closeNextFrame(Action close)
 	{
-		List<KeyValuePair<int, Action>> due = _queued.FindAll(q => q.Key < Time.frameCount);
-		_queued.RemoveAll(q => q.Key < Time.frameCount);
-		foreach (KeyValuePair<int, Action> q in due)
-		{
-			q.Value();
-		}
+		yield return null;
+		close();
 	}
 }

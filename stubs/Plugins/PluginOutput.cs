@@ -5,6 +5,6 @@ internal static class PluginOutput
 {
 	public static void Print(string line)
 	{
-		Debug.Log(line);
+		EngineHost.Output(line);
 	}
 }
