@@ -31,8 +31,9 @@ public class DragStore : MonoBehaviour
 			if (touch.phase == TouchPhase.Moved)
 			{
 				// With one row or none the limit is 0 or below, and the list stays where it is.
+				float limite = _limitRight > 0f ? _limitRight : 0f;
 				Vector3 position = transform.localPosition;
-				position.y = Mathf.Clamp(position.y + touch.deltaPosition.y * _velocidad, _inicio, _inicio + Mathf.Max(_limitRight, 0f));
+				position.y = Mathf.Clamp(position.y + touch.deltaPosition.y * _velocidad, _inicio, _inicio + limite);
 				transform.localPosition = position;
 			}
 		}
