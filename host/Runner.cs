@@ -133,12 +133,12 @@ public class Runner
 			default: Print("error: swipe left, right, up or down"); return;
 		}
 		Vector2 start = ScreenCentre();
+		Vector2 step = new Vector2(d.x / 4, d.y / 4);
 		Touch(start, Vector2.zero, TouchPhase.Began, 1);
-		for (int i = 1; i <= 3; i++)
+		for (int i = 1; i <= 4; i++)
 		{
-			Touch(start + d * (i / 4f), d * 0.25f, TouchPhase.Moved, 1);
+			Touch(new Vector2(start.x + step.x * i, start.y + step.y * i), step, i < 4 ? TouchPhase.Moved : TouchPhase.Ended, 1);
 		}
-		Touch(start + d, d * 0.25f, TouchPhase.Ended, 1);
 		Wait(0.1f);
 		Print("swiped " + direction);
 	}
@@ -221,7 +221,7 @@ public class Runner
 		float bank = MyStore.Instance != null && Market.Store.Current != null ? MyStore.Instance.FindCoin().Stock : 0;
 		if (game != null)
 		{
-			string lane = game.getPlayer() == null ? "none" : new[] { "left", "center", "right" }[Mathf.Clamp(Mathf.RoundToInt(game.getPlayer().transform.position.x / Common.cLaneWidth), -1, 1) + 1];
+			string lane = game.getPlayer() == null ? "none" : new[] { "left", "center", "right" }[Math.Clamp(Mathf.RoundToInt(game.getPlayer().transform.position.x / Common.cLaneWidth), -1, 1) + 1];
 			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane);
 		}
 		foreach (GameObject screen in OpenScreens())

@@ -78,19 +78,17 @@ namespace UnityEngine
 			get { return _enabled && !_destroyed && _gameObject.alive; }
 		}
 
-		// World-space axis-aligned box: min and max corners.
+		// World-space axis-aligned box around the turned and scaled box: min and max corners.
 		internal void WorldBox (out Vector3 min, out Vector3 max)
 		{
-			Vector3 c = LocalCenter, h = LocalSize * 0.5f;
-			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-			max = -min;
-			for (int i = 0; i < 8; i++)
-			{
-				Vector3 corner = new Vector3(c.x + ((i & 1) == 0 ? -h.x : h.x), c.y + ((i & 2) == 0 ? -h.y : h.y), c.z + ((i & 4) == 0 ? -h.z : h.z));
-				Vector3 w = transform.TransformPoint(corner);
-				min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
-				max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
-			}
+			Transform t = transform;
+			Vector3 centre = t.TransformPoint(LocalCenter);
+			Vector3 h = Vector3.Scale(t.lossyScale, LocalSize * 0.5f);
+			Quaternion r = t.rotation;
+			Vector3 ax = r * new Vector3(h.x, 0, 0), ay = r * new Vector3(0, h.y, 0), az = r * new Vector3(0, 0, h.z);
+			Vector3 e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+			min = centre - e;
+			max = centre + e;
 		}
 
 		internal bool Overlaps (Collider other)
@@ -163,7 +161,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool isKinematic;
 
 		public Vector3 position
 		{
@@ -180,7 +177,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
+		private const int DefaultRaycastLayers = ~(1 << 2);
 
 		private static HashSet<int> _ignored = new HashSet<int>();
 		private static HashSet<KeyValuePair<Collider, Collider>> _touching = new HashSet<KeyValuePair<Collider, Collider>>();
@@ -350,7 +347,7 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody rb in Engine._rigidbodies.ToArray())
 			{
-				if (!rb._destroyed && rb.gameObject.alive && !rb.isKinematic && rb.velocity != Vector3.zero)
+				if (!rb._destroyed && rb.gameObject.alive && rb.velocity != Vector3.zero)
 				{
 					rb.transform.position += rb.velocity * dt;
 					_moved.Add(rb);
@@ -374,17 +371,30 @@ namespace UnityEngine
 			}
 			_moved.Clear();
 			_touching.RemoveWhere(p => !p.Key.Live || !p.Value.Live || !p.Key.Overlaps(p.Value));
+			List<Collider> live = Engine._colliders.FindAll(c => c.Live);
+			Vector3[] mins = new Vector3[live.Count], maxs = new Vector3[live.Count];
+			for (int i = 0; i < live.Count; i++)
+			{
+				live[i].WorldBox(out mins[i], out maxs[i]);
+			}
 			foreach (Collider m in movers)
 			{
-				foreach (Collider other in Engine._colliders.ToArray())
+				if (!m.Live)
 				{
-					if (other == m || !m.Live || !other.Live || !(m.isTrigger || other.isTrigger) || other.gameObject == m.gameObject
-						|| Ignored(m.gameObject.layer, other.gameObject.layer) || !m.Overlaps(other))
+					continue;
+				}
+				Vector3 amin, amax;
+				m.WorldBox(out amin, out amax);
+				for (int i = 0; i < live.Count; i++)
+				{
+					Collider other = live[i];
+					Vector3 bmin = mins[i], bmax = maxs[i];
+					if (other == m || !(m.isTrigger || other.isTrigger) || other.gameObject == m.gameObject || Ignored(m.gameObject.layer, other.gameObject.layer)
+						|| !(amin.x < bmax.x && amax.x > bmin.x && amin.y < bmax.y && amax.y > bmin.y && amin.z < bmax.z && amax.z > bmin.z))
 					{
 						continue;
 					}
-					KeyValuePair<Collider, Collider> pair = Order(m, other);
-					if (_touching.Add(pair))
+					if (_touching.Add(Order(m, other)))
 					{
 						Send(m, other);
 						Send(other, m);
