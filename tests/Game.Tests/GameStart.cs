@@ -18,11 +18,13 @@ public static class GameStart
 		return Directory.CreateTempSubdirectory("game-test-").FullName;
 	}
 
-	/// <summary>One start of the program with these commands; ends with quit when the game has not ended; returns the output.</summary>
+	/// <summary>One start of the program with these commands, then quit; returns the output and the engine's log.</summary>
 	public static string Run(string saveFolder, string cloudFolder, params string[] commands)
 	{
 		ResetStatics();
 		StringWriter output = new StringWriter();
+		// the engine's log (Debug.Log, exceptions thrown by messages) goes with the output
+		UnityEngine.EngineHost.Log = line => output.WriteLine(line);
 		Runner runner = new Runner(output);
 		runner.Start(saveFolder, cloudFolder, 1);
 		foreach (string command in commands)
