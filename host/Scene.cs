@@ -22,7 +22,22 @@ using Object = UnityEngine.Object;
 /// (or a number: the length), objects for [Serializable] classes. For an engine object field a
 /// string names a prefab or root object built here (or names a blank asset), and an object is the
 /// spec of a child placeholder under the field's name ({} for one holding a component of the
-/// field's type).
+/// field's type). Field names may be given loosely (case and a _ or m_ prefix aside); on engine
+/// components ("Transform", "Camera", "BoxCollider"...) properties are set too, and "Animation"
+/// takes "clips": [ "name" or { "name", "length", "events": [ { "functionName", "time" } ] } ].
+/// Families: Player (Player1..Player10), Board (Board0..), Street (Street + eStreetType name),
+/// Obstacle (an obstacle for each street type named in the data), PowerUp, Surprise, Coin,
+/// DailyGift (its three layouts), Gui (the screens, tagged "Gui").
+///
+/// Placeholders (what the data leaves unset on a game component, as the engine's serializer
+/// never leaves a value null): a GameObject or Transform field gets a child named as the field,
+/// with an Animation (art the scripts may animate) and, when its name starts with btn (any case,
+/// after any _), a 1-unit BoxCollider on layer Gui (8) to be touched; a component field gets a
+/// child with that component (a TextMesh or any renderer also a blank material); an asset field
+/// (Material, Sprite, Font, AudioClip, Texture, AnimationClip...) a blank asset named as the field;
+/// arrays and lists keep the data's length (empty otherwise), each element filled alike; a
+/// [Serializable] class a new instance, filled alike; a string "". A field holding a game
+/// component stays null unless the data gives it.
 /// </summary>
 public static class Scene
 {
