@@ -350,6 +350,8 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 
+		public AnimationCurve () { }
+
 		public AnimationCurve (params Keyframe[] keys)
 		{
 			this.keys = keys;
