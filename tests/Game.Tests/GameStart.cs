@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using Xunit;
 
 // The game keeps static singletons, so its tests run one at a time.
@@ -35,6 +36,17 @@ public static class GameStart
 		return output.ToString();
 	}
 
+	// Reflection's TypeInitializer.Invoke does not run an initializer that already ran, so the static
+	// fields' initial values are set again through a call to it.
+	private static void RunTypeInitializer(Type type)
+	{
+		DynamicMethod run = new DynamicMethod("init", null, Type.EmptyTypes, type.Module, true);
+		ILGenerator il = run.GetILGenerator();
+		il.Emit(OpCodes.Call, type.TypeInitializer);
+		il.Emit(OpCodes.Ret);
+		run.Invoke(null, null);
+	}
+
 	private static void ResetStatics()
 	{
 		foreach (Assembly assembly in new[] { typeof(Game).Assembly, typeof(BxAds).Assembly })
@@ -49,7 +61,7 @@ public static class GameStart
 						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 					}
 				}
-				if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+				if (type.TypeInitializer != null) RunTypeInitializer(type);
 			}
 		}
 	}
