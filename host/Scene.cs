@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -16,8 +17,9 @@ using Object = UnityEngine.Object;
 ///
 /// Data: every src/Data/*.json file holds { "object name": spec }. A spec holds
 /// "ComponentType": { "field": value, ... } (added when missing), "tag", "layer", "active" and
-/// "children": { "child name": spec }. A prefab family (Player, Board, Street, Obstacle, PowerUp,
-/// Surprise) takes the spec under the family's name, then the one under the prefab's own name.
+/// "children": { "child name": spec }; a later file's spec for the same name merges into the earlier
+/// one field by field. A prefab family (Player, Board, Street, Obstacle, PowerUp, Surprise) takes the
+/// spec under the family's name, then the one under the prefab's own name.
 /// Field values: numbers, strings, bools, enums by name, [x,y,z] for vectors and colors, arrays
 /// (or a number: the length), objects for [Serializable] classes. For an engine object field a
 /// string names a prefab or root object built here (or names a blank asset), and an object is the
@@ -25,6 +27,7 @@ using Object = UnityEngine.Object;
 /// field's type). Field names may be given loosely (case and a _ or m_ prefix aside); on engine
 /// components ("Transform", "Camera", "BoxCollider"...) properties are set too, and "Animation"
 /// takes "clips": [ "name" or { "name", "length", "events": [ { "functionName", "time" } ] } ].
+/// An engine object field given the name (a path) of a child of its object takes that child.
 /// Families: Player (Player1..Player10), Board (Board0..), Street (Street + eStreetType name),
 /// Obstacle (an obstacle for each street type named in the data), PowerUp, Surprise, Coin,
 /// DailyGift (its three layouts), Gui (the screens, tagged "Gui").
@@ -72,22 +75,28 @@ public static class Scene
 	/// <summary>Builds the prefabs and the scene (EngineHost.Reset comes first).</summary>
 	public static void Build()
 	{
-		_data = new Dictionary<string, JsonElement>();
+		// a later file's spec for the same object merges into the earlier one, field by field
+		JsonObject all = new JsonObject();
 		foreach (string file in Directory.GetFiles(DataFolder, "*.json").OrderBy(f => f))
 		{
-			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }))
-			{
-				foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-				{
-					_data[p.Name] = p.Value.Clone();
-				}
-			}
+			Merge(all, JsonNode.Parse(File.ReadAllText(file), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject());
 		}
+		_data = all.ToDictionary(p => p.Key, p => JsonSerializer.SerializeToElement(p.Value));
 		_named = new Dictionary<string, Object>();
 		_filled = new HashSet<object>();
 
 		BuildPrefabs();
 		BuildRoots();
+	}
+
+	static void Merge(JsonObject into, JsonObject from)
+	{
+		foreach (KeyValuePair<string, JsonNode> p in from.ToList())
+		{
+			from.Remove(p.Key);
+			if (into[p.Key] is JsonObject a && p.Value is JsonObject b) Merge(a, b);
+			else into[p.Key] = p.Value;
+		}
 	}
 
 	// ---------------------------------------------------------------- the game's objects
@@ -346,8 +355,9 @@ public static class Scene
 		{
 			if (v.ValueKind == JsonValueKind.String)
 			{
-				Object o;
-				if (_named.TryGetValue(v.GetString(), out o)) return t == typeof(GameObject) || !(o is GameObject) ? o : ((GameObject)o).GetComponent(t);
+				Transform child = owner.transform.Find(v.GetString());
+				Object o = child != null ? child.gameObject : null;
+				if (o != null || _named.TryGetValue(v.GetString(), out o)) return t == typeof(GameObject) || !(o is GameObject) ? o : ((GameObject)o).GetComponent(t);
 				return Asset(t, v.GetString());
 			}
 			return Placeholder(owner, name, t, v);
