@@ -240,7 +240,35 @@ public class Runner
 			}
 			if (buttons.Count > 0) s.AppendLine("  buttons: " + string.Join(" ", buttons));
 		}
+		ShowSoundAndDebug(s);
 		return s.ToString();
+	}
+
+	/// <summary>The sound's volumes; the debug overlay's shown parts, log and buttons, and what its buttons switch.</summary>
+	private static void ShowSoundAndDebug(StringBuilder s)
+	{
+		GameObject sound = GameObject.Find("SoundManager");
+		if (sound != null)
+		{
+			s.AppendLine("sound volumes (music, effects, power-up): " + string.Join(" ", sound.GetComponents<AudioSource>().Select(a => Number(a.volume))));
+		}
+		DebugGui debug = DebugGui.Instance;
+		if (debug == null) return;
+		IEnumerable<Transform> parts = debug.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<Camera>() == null);
+		s.AppendLine("overlay DebugGui: " + string.Join(" ", parts.Select(t => t.name)));
+		// its one text is the log
+		TextMesh log = debug.GetComponentsInChildren<TextMesh>(true)[0];
+		s.AppendLine("  time scale " + Number(Time.timeScale) + ", log scale " + Number(log.transform.localScale.x)
+			+ ", camera far plane " + Number(GameObject.Find("Main Camera").camera.farClipPlane)
+			+ ", test coins " + Configuration.Instance.UseCoinsTest + ", test street " + Configuration.Instance.UseStreetTest);
+		if (log.gameObject.activeInHierarchy && log.text != string.Empty) s.AppendLine("  log: " + log.text.Replace("\n", " | "));
+		List<string> buttons = Tree(debug.gameObject).Where(go => go.GetComponent<Collider>() != null).Select(go => go.name).ToList();
+		if (buttons.Count > 0) s.AppendLine("  buttons: " + string.Join(" ", buttons));
+	}
+
+	private static string Number(float value)
+	{
+		return value.ToString("0.###", CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>The object and its descendants that are active in the hierarchy, depth first.</summary>
