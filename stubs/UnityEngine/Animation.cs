@@ -350,6 +350,11 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 
+		// for Instantiate's copy of a [Serializable] field
+		public AnimationCurve () : this(new Keyframe[0])
+		{
+		}
+
 		public AnimationCurve (params Keyframe[] keys)
 		{
 			this.keys = keys;
