@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using Xunit;
 
 // The game keeps static singletons, so its tests run one at a time.
@@ -21,7 +22,14 @@ public static class GameStart
 	/// <summary>One start of the program with these commands, then quit; returns the output and the engine's log.</summary>
 	public static string Run(string saveFolder, string cloudFolder, params string[] commands)
 	{
+		return Run(saveFolder, cloudFolder, null, commands);
+	}
+
+	/// <summary>The same, with the stand-ins' switches (e.g. BxAds.FailRewardedAd) set after the statics' reset.</summary>
+	public static string Run(string saveFolder, string cloudFolder, Action switches, params string[] commands)
+	{
 		ResetStatics();
+		if (switches != null) switches();
 		StringWriter output = new StringWriter();
 		// the engine's log (Debug.Log, exceptions thrown by messages) goes with the output
 		UnityEngine.EngineHost.Log = line => output.WriteLine(line);
@@ -49,7 +57,15 @@ public static class GameStart
 						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 					}
 				}
-				if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+				if (type.TypeInitializer != null)
+				{
+					// run the initializers again: reflection's Invoke skips a type already initialized
+					DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = init.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					init.Invoke(null, null);
+				}
 			}
 		}
 	}
