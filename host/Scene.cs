@@ -18,9 +18,12 @@ using Object = UnityEngine.Object;
 /// "ComponentType": { "field": value, ... } (added when missing), "tag", "layer", "active" and
 /// "children": { "child name": spec }. A prefab family (Player, Board, Street, Obstacle, PowerUp,
 /// Surprise) takes the spec under the family's name, then the one under the prefab's own name.
+/// Specs of one object in two files merge field by field, the later file's values winning.
 /// Field values: numbers, strings, bools, enums by name, [x,y,z] for vectors and colors, arrays
 /// (or a number: the length), objects for [Serializable] classes. For an engine object field a
-/// string names a prefab or root object built here (or names a blank asset), and an object is the
+/// string names a child of the object (a path: "panel/text"), a prefab or root object built here,
+/// else a blank prefab for a GameObject (built with the data's spec under that name, if any) or a
+/// blank asset, and an object is the
 /// spec of a child placeholder under the field's name ({} for one holding a component of the
 /// field's type). Field names may be given loosely (case and a _ or m_ prefix aside); on engine
 /// components ("Transform", "Camera", "BoxCollider"...) properties are set too, and "Animation"
@@ -79,7 +82,8 @@ public static class Scene
 			{
 				foreach (JsonProperty p in doc.RootElement.EnumerateObject())
 				{
-					_data[p.Name] = p.Value.Clone();
+					JsonElement earlier;
+					_data[p.Name] = _data.TryGetValue(p.Name, out earlier) ? Merge(earlier, p.Value) : p.Value.Clone();
 				}
 			}
 		}
@@ -88,6 +92,19 @@ public static class Scene
 
 		BuildPrefabs();
 		BuildRoots();
+	}
+
+	/// <summary>Two specs of one object (from two files): the later one's values win, objects merge field by field.</summary>
+	static JsonElement Merge(JsonElement earlier, JsonElement later)
+	{
+		if (earlier.ValueKind != JsonValueKind.Object || later.ValueKind != JsonValueKind.Object) return later.Clone();
+		Dictionary<string, JsonElement> merged = earlier.EnumerateObject().ToDictionary(p => p.Name, p => p.Value);
+		foreach (JsonProperty p in later.EnumerateObject())
+		{
+			JsonElement e;
+			merged[p.Name] = merged.TryGetValue(p.Name, out e) ? Merge(e, p.Value) : p.Value;
+		}
+		return JsonSerializer.SerializeToElement(merged);
 	}
 
 	// ---------------------------------------------------------------- the game's objects
@@ -346,9 +363,13 @@ public static class Scene
 		{
 			if (v.ValueKind == JsonValueKind.String)
 			{
-				Object o;
-				if (_named.TryGetValue(v.GetString(), out o)) return t == typeof(GameObject) || !(o is GameObject) ? o : ((GameObject)o).GetComponent(t);
-				return Asset(t, v.GetString());
+				Transform child = owner.transform.Find(v.GetString());
+				Object o = child != null ? child.gameObject : null;
+				// a prefab or root object; a GameObject named nowhere is a blank prefab (with its spec in the data, if any)
+				if (o == null && !_named.TryGetValue(v.GetString(), out o) && t == typeof(GameObject)) o = Prefab(v.GetString(), null, null, typeof(Animation));
+				if (o == null) return Asset(t, v.GetString());
+				if (t == typeof(Transform)) return ((GameObject)o).transform;
+				return t == typeof(GameObject) || !(o is GameObject) ? o : ((GameObject)o).GetComponent(t);
 			}
 			return Placeholder(owner, name, t, v);
 		}
