@@ -350,6 +350,11 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 
+		public AnimationCurve ()
+		{
+			this.keys = new Keyframe[0];
+		}
+
 		public AnimationCurve (params Keyframe[] keys)
 		{
 			this.keys = keys;
