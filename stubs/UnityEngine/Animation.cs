@@ -350,9 +350,9 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 
-		// for Instantiate's copy of a [Serializable] field
-		public AnimationCurve () : this(new Keyframe[0])
+		public AnimationCurve ()
 		{
+			this.keys = new Keyframe[0];
 		}
 
 		public AnimationCurve (params Keyframe[] keys)
