@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -17,17 +16,18 @@ using Object = UnityEngine.Object;
 ///
 /// Data: every src/Data/*.json file holds { "object name": spec }. A spec holds
 /// "ComponentType": { "field": value, ... } (added when missing), "tag", "layer", "active" and
-/// "children": { "child name": spec }; a later file's spec for the same name merges into the earlier
-/// one field by field. A prefab family (Player, Board, Street, Obstacle, PowerUp, Surprise) takes the
-/// spec under the family's name, then the one under the prefab's own name.
+/// "children": { "child name": spec }. A prefab family (Player, Board, Street, Obstacle, PowerUp,
+/// Surprise) takes the spec under the family's name, then the one under the prefab's own name.
+/// Specs of one object in two files merge field by field, the later file's values winning.
 /// Field values: numbers, strings, bools, enums by name, [x,y,z] for vectors and colors, arrays
 /// (or a number: the length), objects for [Serializable] classes. For an engine object field a
-/// string names a prefab or root object built here (or names a blank asset), and an object is the
+/// string names a child of the object (a path: "panel/text"), a prefab or root object built here,
+/// else a blank prefab for a GameObject (built with the data's spec under that name, if any) or a
+/// blank asset, and an object is the
 /// spec of a child placeholder under the field's name ({} for one holding a component of the
 /// field's type). Field names may be given loosely (case and a _ or m_ prefix aside); on engine
 /// components ("Transform", "Camera", "BoxCollider"...) properties are set too, and "Animation"
 /// takes "clips": [ "name" or { "name", "length", "events": [ { "functionName", "time" } ] } ].
-/// An engine object field given the name (a path) of a child of its object takes that child.
 /// Families: Player (Player1..Player10), Board (Board0..), Street (Street + eStreetType name),
 /// Obstacle (an obstacle for each street type named in the data), PowerUp, Surprise, Coin,
 /// DailyGift (its three layouts), Gui (the screens, tagged "Gui").
@@ -75,13 +75,18 @@ public static class Scene
 	/// <summary>Builds the prefabs and the scene (EngineHost.Reset comes first).</summary>
 	public static void Build()
 	{
-		// a later file's spec for the same object merges into the earlier one, field by field
-		JsonObject all = new JsonObject();
+		_data = new Dictionary<string, JsonElement>();
 		foreach (string file in Directory.GetFiles(DataFolder, "*.json").OrderBy(f => f))
 		{
-			Merge(all, JsonNode.Parse(File.ReadAllText(file), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject());
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }))
+			{
+				foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+				{
+					JsonElement earlier;
+					_data[p.Name] = _data.TryGetValue(p.Name, out earlier) ? Merge(earlier, p.Value) : p.Value.Clone();
+				}
+			}
 		}
-		_data = all.ToDictionary(p => p.Key, p => JsonSerializer.SerializeToElement(p.Value));
 		_named = new Dictionary<string, Object>();
 		_filled = new HashSet<object>();
 
@@ -89,14 +94,17 @@ public static class Scene
 		BuildRoots();
 	}
 
-	static void Merge(JsonObject into, JsonObject from)
+	/// <summary>Two specs of one object (from two files): the later one's values win, objects merge field by field.</summary>
+	static JsonElement Merge(JsonElement earlier, JsonElement later)
 	{
-		foreach (KeyValuePair<string, JsonNode> p in from.ToList())
+		if (earlier.ValueKind != JsonValueKind.Object || later.ValueKind != JsonValueKind.Object) return later.Clone();
+		Dictionary<string, JsonElement> merged = earlier.EnumerateObject().ToDictionary(p => p.Name, p => p.Value);
+		foreach (JsonProperty p in later.EnumerateObject())
 		{
-			from.Remove(p.Key);
-			if (into[p.Key] is JsonObject a && p.Value is JsonObject b) Merge(a, b);
-			else into[p.Key] = p.Value;
+			JsonElement e;
+			merged[p.Name] = merged.TryGetValue(p.Name, out e) ? Merge(e, p.Value) : p.Value;
 		}
+		return JsonSerializer.SerializeToElement(merged);
 	}
 
 	// ---------------------------------------------------------------- the game's objects
@@ -357,8 +365,11 @@ public static class Scene
 			{
 				Transform child = owner.transform.Find(v.GetString());
 				Object o = child != null ? child.gameObject : null;
-				if (o != null || _named.TryGetValue(v.GetString(), out o)) return t == typeof(GameObject) || !(o is GameObject) ? o : ((GameObject)o).GetComponent(t);
-				return Asset(t, v.GetString());
+				// a prefab or root object; a GameObject named nowhere is a blank prefab (with its spec in the data, if any)
+				if (o == null && !_named.TryGetValue(v.GetString(), out o) && t == typeof(GameObject)) o = Prefab(v.GetString(), null, null, typeof(Animation));
+				if (o == null) return Asset(t, v.GetString());
+				if (t == typeof(Transform)) return ((GameObject)o).transform;
+				return t == typeof(GameObject) || !(o is GameObject) ? o : ((GameObject)o).GetComponent(t);
 			}
 			return Placeholder(owner, name, t, v);
 		}

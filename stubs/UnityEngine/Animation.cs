@@ -350,7 +350,10 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 
-		public AnimationCurve () { }
+		public AnimationCurve ()
+		{
+			this.keys = new Keyframe[0];
+		}
 
 		public AnimationCurve (params Keyframe[] keys)
 		{
