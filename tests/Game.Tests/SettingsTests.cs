@@ -147,15 +147,16 @@ public class SettingsTests
 		Assert.DoesNotContain("screen GuiPurchaseBoards", After(output, "pressed escape"));
 	}
 
-	// Job 21: the overlay's menu pauses; its buttons show the log and FPS, grow the log text, add coins and
-	// switch the far plane, test coins and test street; the next start keeps the shown log and its size.
+	// Job 21: the overlay's menu pauses; its buttons show the log and FPS, grow the log text, add coins,
+	// switch the far plane, test coins and test street, and clear the log; the next start keeps the shown
+	// log and its size.
 	[Fact]
 	public void Debug_overlay_shows_the_log_and_its_cheats_act()
 	{
 		// the daily gift, closed, leaves two lines in the log
 		string save = Save("\"BestScore\":100", true);
 		string first = GameStart.Run(save, null, "wait 3", "tap _BtnClose", "tap btnMenu", "tap btnShow", "tap btnSize+", "tap btnCoins",
-			"tap btnGeneric", "tap btnGeneric2", "tap btnGeneric3", "show", "tap btnMenu", "show");
+			"tap btnGeneric", "tap btnGeneric2", "tap btnGeneric3", "show", "tap btnClear", "tap btnMenu", "show");
 		string second = GameStart.Run(save, null, "wait 3", "show");
 
 		string open = After(first, "tapped btnGeneric3");
@@ -165,6 +166,7 @@ public class SettingsTests
 		Assert.Contains(", coins 502500,", open);
 		Assert.Contains("overlay DebugGui: btnMenu _text _textFPS\n", After(first, "tapped btnMenu").Replace("\r", ""));
 		Assert.Contains("time scale 1.1,", After(first, "tapped btnMenu"));
+		Assert.DoesNotContain("log:", After(first, "tapped btnClear"));
 		Assert.Contains("overlay DebugGui: btnMenu _text _textFPS\n", second.Replace("\r", ""));
 		Assert.Contains("log scale 1.1,", second);
 		Assert.DoesNotContain("Exception", first + second);
