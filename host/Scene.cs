@@ -14,13 +14,15 @@ using Object = UnityEngine.Object;
 /// serialized fields are filled (first from the game's data in src/Data, then a blank placeholder for
 /// each engine object left unset), and only then does it come alive.
 ///
-/// Data: every src/Data/*.json file holds { "object name": spec }. A spec holds
+/// Data: every src/Data/*.json file holds { "object name": spec }; specs of one name in several
+/// files are merged field by field (a later file, by name, wins). A spec holds
 /// "ComponentType": { "field": value, ... } (added when missing), "tag", "layer", "active" and
 /// "children": { "child name": spec }. A prefab family (Player, Board, Street, Obstacle, PowerUp,
 /// Surprise) takes the spec under the family's name, then the one under the prefab's own name.
 /// Field values: numbers, strings, bools, enums by name, [x,y,z] for vectors and colors, arrays
 /// (or a number: the length), objects for [Serializable] classes. For an engine object field a
-/// string names a prefab or root object built here (or names a blank asset), and an object is the
+/// string names a prefab or root object built here, a path with a / an object under the owner (made
+/// by an earlier field's or "children" spec), or else a blank asset; an object is the
 /// spec of a child placeholder under the field's name ({} for one holding a component of the
 /// field's type). Field names may be given loosely (case and a _ or m_ prefix aside); on engine
 /// components ("Transform", "Camera", "BoxCollider"...) properties are set too, and "Animation"
@@ -79,7 +81,8 @@ public static class Scene
 			{
 				foreach (JsonProperty p in doc.RootElement.EnumerateObject())
 				{
-					_data[p.Name] = p.Value.Clone();
+					JsonElement earlier;
+					_data[p.Name] = _data.TryGetValue(p.Name, out earlier) ? Merge(earlier, p.Value) : p.Value.Clone();
 				}
 			}
 		}
@@ -88,6 +91,19 @@ public static class Scene
 
 		BuildPrefabs();
 		BuildRoots();
+	}
+
+	/// <summary>Two specs of one object merged field by field; the later file's value wins.</summary>
+	static JsonElement Merge(JsonElement earlier, JsonElement later)
+	{
+		if (earlier.ValueKind != JsonValueKind.Object || later.ValueKind != JsonValueKind.Object) return later.Clone();
+		Dictionary<string, JsonElement> fields = earlier.EnumerateObject().ToDictionary(p => p.Name, p => p.Value);
+		foreach (JsonProperty p in later.EnumerateObject())
+		{
+			JsonElement e;
+			fields[p.Name] = fields.TryGetValue(p.Name, out e) ? Merge(e, p.Value) : p.Value;
+		}
+		return JsonSerializer.SerializeToElement(fields);
 	}
 
 	// ---------------------------------------------------------------- the game's objects
@@ -348,6 +364,8 @@ public static class Scene
 			{
 				Object o;
 				if (_named.TryGetValue(v.GetString(), out o)) return t == typeof(GameObject) || !(o is GameObject) ? o : ((GameObject)o).GetComponent(t);
+				Transform path = v.GetString().Contains('/') ? owner.transform.Find(v.GetString()) : null;
+				if (path != null) return t == typeof(GameObject) ? path.gameObject : path.GetComponent(t);
 				return Asset(t, v.GetString());
 			}
 			return Placeholder(owner, name, t, v);
