@@ -213,7 +213,7 @@ public class Runner
 		return EngineHost.SceneRoots().SelectMany(Tree).FirstOrDefault(go => go.name == name);
 	}
 
-	/// <summary>The game state, score and coins, then each open screen with its shown texts and active buttons.</summary>
+	/// <summary>The game state, score, coins, the runner's lane and z (and a time scale other than 1), then each open screen with its shown texts and active buttons.</summary>
 	public static string Show()
 	{
 		StringBuilder s = new StringBuilder();
@@ -222,7 +222,9 @@ public class Runner
 		if (game != null)
 		{
 			string lane = game.getPlayer() == null ? "none" : new[] { "left", "center", "right" }[Math.Clamp(Mathf.RoundToInt(game.getPlayer().transform.position.x / Common.cLaneWidth), -1, 1) + 1];
-			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane);
+			string z = game.getPlayer() == null ? string.Empty : ", z " + Mathf.FloorToInt(game.getPlayer().transform.position.z);
+			string timeScale = Time.timeScale == 1f ? string.Empty : ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture);
+			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane + z + timeScale);
 		}
 		foreach (GameObject screen in OpenScreens())
 		{
