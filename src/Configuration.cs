@@ -18,7 +18,7 @@ public class Configuration
 
     private DateTime                _lastFacebookSendGift;
 	
-	private System.DateTime         _lastDoubleCoins;
+	private float                   _lastDoubleCoins;
 	
 	private bool					_openStoreCoinsTab = false;
 	
@@ -344,7 +344,7 @@ public class Configuration
 	
 	public void resetShowRewardDouleCoins()
 	{
-		_lastDoubleCoins = System.DateTime.Now;
+		_lastDoubleCoins = Time.realtimeSinceStartup;
 	}
 	
 	
@@ -358,9 +358,9 @@ public class Configuration
     public bool getShowRewardDoubleCoins()
     {
         bool result = false;
-        System.DateTime time = System.DateTime.Now;
+        float time = Time.realtimeSinceStartup;
 		// Uses seconds while the other prompt timers use minutes; firing also restarts the timer.
-		if((time - _lastDoubleCoins).TotalSeconds > BxAds.GetInstance().GetIntProperty("double_coins_time",10))
+		if((time - _lastDoubleCoins) > BxAds.GetInstance().GetIntProperty("double_coins_time",10))
         {
             result = true;
             _lastDoubleCoins = time;
