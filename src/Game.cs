@@ -1137,6 +1137,7 @@ public class Game : MonoBehaviour, IBXListener
 		_playerController.setPlayContinue();
 		
 		_player.transform.position = pos;
+		_lastPlayerPositionZ = pos.z;
 		
 		// A fresh guard is created on continue, and setPlay() must run on it before it is placed
 		// GuardMaxDistance behind the respawned player.
