@@ -223,10 +223,12 @@ public class Runner
 		{
 			string lane = game.getPlayer() == null ? "none" : new[] { "left", "center", "right" }[Math.Clamp(Mathf.RoundToInt(game.getPlayer().transform.position.x / Common.cLaneWidth), -1, 1) + 1];
 			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane);
+			RunShow.Lines(s, game);
 		}
 		foreach (GameObject screen in OpenScreens())
 		{
 			s.AppendLine("screen " + screen.name.Replace("(Clone)", string.Empty));
+			if (screen.GetComponent<GuiHud>() != null) s.AppendLine("  badges: " + RunShow.Badges(screen.GetComponent<GuiHud>()));
 			List<string> buttons = new List<string>();
 			foreach (GameObject go in Tree(screen))
 			{

@@ -14,7 +14,8 @@ using Object = UnityEngine.Object;
 /// serialized fields are filled (first from the game's data in src/Data, then a blank placeholder for
 /// each engine object left unset), and only then does it come alive.
 ///
-/// Data: every src/Data/*.json file holds { "object name": spec }. A spec holds
+/// Data: every src/Data/*.json file holds { "object name": spec } (files in name order; a later file's
+/// spec for a name already given merges into it key by key). A spec holds
 /// "ComponentType": { "field": value, ... } (added when missing), "tag", "layer", "active" and
 /// "children": { "child name": spec }. A prefab family (Player, Board, Street, Obstacle, PowerUp,
 /// Surprise) takes the spec under the family's name, then the one under the prefab's own name.
@@ -79,7 +80,8 @@ public static class Scene
 			{
 				foreach (JsonProperty p in doc.RootElement.EnumerateObject())
 				{
-					_data[p.Name] = p.Value.Clone();
+					JsonElement earlier;
+					_data[p.Name] = _data.TryGetValue(p.Name, out earlier) ? Merge(earlier, p.Value) : p.Value.Clone();
 				}
 			}
 		}
@@ -88,6 +90,19 @@ public static class Scene
 
 		BuildPrefabs();
 		BuildRoots();
+	}
+
+	/// <summary>A later file's spec for the same name: objects merge key by key, anything else replaces.</summary>
+	static JsonElement Merge(JsonElement earlier, JsonElement later)
+	{
+		if (earlier.ValueKind != JsonValueKind.Object || later.ValueKind != JsonValueKind.Object) return later.Clone();
+		Dictionary<string, JsonElement> merged = earlier.EnumerateObject().ToDictionary(p => p.Name, p => p.Value);
+		foreach (JsonProperty p in later.EnumerateObject())
+		{
+			JsonElement e;
+			merged[p.Name] = merged.TryGetValue(p.Name, out e) ? Merge(e, p.Value) : p.Value;
+		}
+		return JsonSerializer.SerializeToElement(merged);
 	}
 
 	// ---------------------------------------------------------------- the game's objects

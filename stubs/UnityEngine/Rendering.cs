@@ -293,8 +293,12 @@ namespace UnityEngine
 			_playing = false;
 		}
 
+		// Not in the engine: the clip of the last one-shot, for the host to show what was heard.
+		public AudioClip lastOneShot { get; private set; }
+
 		public void PlayOneShot (AudioClip clip)
 		{
+			lastOneShot = clip;
 		}
 	}
 
@@ -302,12 +306,16 @@ namespace UnityEngine
 	{
 		public float startSpeed = 5f;
 
+		public int particleCount { get; private set; }
+
 		public void Emit (int count)
 		{
+			particleCount += count;
 		}
 
 		public void Clear ()
 		{
+			particleCount = 0;
 		}
 
 		public void Play ()
