@@ -14,8 +14,8 @@ using Object = UnityEngine.Object;
 /// serialized fields are filled (first from the game's data in src/Data, then a blank placeholder for
 /// each engine object left unset), and only then does it come alive.
 ///
-/// Data: every src/Data/*.json file holds { "object name": spec }; specs of one name in several
-/// files are merged field by field (a later file, by name, wins). A spec holds
+/// Data: every src/Data/*.json file holds { "object name": spec } (files in name order; a later file's
+/// spec for a name already given merges into it key by key). A spec holds
 /// "ComponentType": { "field": value, ... } (added when missing), "tag", "layer", "active" and
 /// "children": { "child name": spec }. A prefab family (Player, Board, Street, Obstacle, PowerUp,
 /// Surprise) takes the spec under the family's name, then the one under the prefab's own name.
@@ -93,17 +93,17 @@ public static class Scene
 		BuildRoots();
 	}
 
-	/// <summary>Two specs of one object merged field by field; the later file's value wins.</summary>
+	/// <summary>A later file's spec for the same name: objects merge key by key, anything else replaces.</summary>
 	static JsonElement Merge(JsonElement earlier, JsonElement later)
 	{
 		if (earlier.ValueKind != JsonValueKind.Object || later.ValueKind != JsonValueKind.Object) return later.Clone();
-		Dictionary<string, JsonElement> fields = earlier.EnumerateObject().ToDictionary(p => p.Name, p => p.Value);
+		Dictionary<string, JsonElement> merged = earlier.EnumerateObject().ToDictionary(p => p.Name, p => p.Value);
 		foreach (JsonProperty p in later.EnumerateObject())
 		{
 			JsonElement e;
-			fields[p.Name] = fields.TryGetValue(p.Name, out e) ? Merge(e, p.Value) : p.Value;
+			merged[p.Name] = merged.TryGetValue(p.Name, out e) ? Merge(e, p.Value) : p.Value;
 		}
-		return JsonSerializer.SerializeToElement(fields);
+		return JsonSerializer.SerializeToElement(merged);
 	}
 
 	// ---------------------------------------------------------------- the game's objects
