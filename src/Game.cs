@@ -1004,7 +1004,8 @@ public class Game : MonoBehaviour, IBXListener
 	{
 		ScoreMultiplierLevel = 1 + MyStore.Instance.getProductCount("initialscoremultiplier");
 		
-		_scoreMultiplier = ScoreMultiplierLevel;
+		// A running score power-up keeps its multiplier (GuiMissions calls this when it opens as the pause menu).
+		_scoreMultiplier = _scoreMultiplierTimer > 0f ? ScoreMultiplierLevel * 2 : ScoreMultiplierLevel;
 		
 		// The power-up multiplier is always twice the base level, e.g. 2 bought upgrades give base
 		// 3 and power-up 6.

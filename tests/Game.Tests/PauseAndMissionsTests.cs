@@ -38,6 +38,19 @@ public class PauseAndMissionsTests
 		Assert.Matches("^wait, score 0, .*, time scale 1.1\n(.*\n)*screen GuiMainMenu", shows[5]);
 	}
 
+	// The missions screen, opened as the pause menu, sets the multiplier levels again: a score
+	// power-up picked up before the pause (the first street's, at z 48) still doubles after it.
+	[Fact]
+	public void A_pause_keeps_the_score_power_up()
+	{
+		string output = GameStart.Run(SaveAfterTutorial(), null, "wait 3", "tap btn_play", "wait 6",
+			"tap btn_pause", "show", "tap btn_resume", "wait 4", "show");
+
+		string[] shows = Regex.Split(output, "\nstate ").Skip(1).ToArray();
+		Assert.Matches("^pause, (.*\n)*power-ups: .*score x2 ", shows[0]);
+		Assert.Matches("^play, (.*\n)*power-ups: .*score x2 ", shows[1]);
+	}
+
 	// Job 9: a run counts progress on the three active missions; the small score mission completes,
 	// GuiMissionComplete pops up on the HUD and its coins are paid into the store; the pause saves it
 	// all, and the next start shows the completed mission on the main menu's missions screen.
