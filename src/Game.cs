@@ -577,6 +577,9 @@ public class Game : MonoBehaviour, IBXListener
 		if (_scoreMultiplierTimer > 0f)
 		{
 			_scoreMultiplierTimer -= _deltaTime;
+
+			// Held while it runs: the missions screen, opened as the pause menu, sets it back to the bought level.
+			_scoreMultiplier = UpgradedScoreMultiplierLevel;
 		}
 		else
 		{
@@ -1004,8 +1007,7 @@ public class Game : MonoBehaviour, IBXListener
 	{
 		ScoreMultiplierLevel = 1 + MyStore.Instance.getProductCount("initialscoremultiplier");
 		
-		// A running score power-up keeps its multiplier (GuiMissions calls this when it opens as the pause menu).
-		_scoreMultiplier = _scoreMultiplierTimer > 0f ? ScoreMultiplierLevel * 2 : ScoreMultiplierLevel;
+		_scoreMultiplier = ScoreMultiplierLevel;
 		
 		// The power-up multiplier is always twice the base level, e.g. 2 bought upgrades give base
 		// 3 and power-up 6.

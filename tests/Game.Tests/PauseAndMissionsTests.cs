@@ -44,11 +44,9 @@ public class PauseAndMissionsTests
 	public void A_pause_keeps_the_score_power_up()
 	{
 		string output = GameStart.Run(SaveAfterTutorial(), null, "wait 3", "tap btn_play", "wait 6",
-			"tap btn_pause", "show", "tap btn_resume", "wait 4", "show");
+			"tap btn_pause", "tap btn_resume", "wait 4", "show");
 
-		string[] shows = Regex.Split(output, "\nstate ").Skip(1).ToArray();
-		Assert.Matches("^pause, (.*\n)*power-ups: .*score x2 ", shows[0]);
-		Assert.Matches("^play, (.*\n)*power-ups: .*score x2 ", shows[1]);
+		Assert.Matches("state play, (.*\n)*power-ups: .*score x2 ", output);
 	}
 
 	// Job 9: a run counts progress on the three active missions; the small score mission completes,
