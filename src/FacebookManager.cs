@@ -3,7 +3,7 @@ using AlbeTix.Social.Facebook;
 using AlbeTix.Parse;
 
 /// <summary>
-/// Signs in through the social SDK and posts scores, unlocked characters and invites. On sign-in it
+/// Signs in through the social SDK and posts scores and unlocked characters. On sign-in it
 /// makes the user's cloud copy (storage), loads it and hands it to Configuration, which merges the
 /// store and the settings with it; the login callback runs once that merge is done.
 /// </summary>
@@ -105,11 +105,6 @@ public class FacebookManager : MonoBehaviour
 	public void PublishCharacter(eCharacterType character, eSkinType skin, PublishDelegate callback)
 	{
 		_cliente.Publish(BxAds.GetInstance().GetLanguageValue("share1character_text") + " (" + character + ", " + skin + ")", callback.Invoke);
-	}
-
-	public void Invite(PublishDelegate callback)
-	{
-		_cliente.Publish(BxAds.GetInstance().GetLanguageValue("share_message"), callback.Invoke);
 	}
 
 	/// <summary>

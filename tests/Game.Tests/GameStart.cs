@@ -21,7 +21,14 @@ public static class GameStart
 	/// <summary>One start of the program with these commands, then quit; returns the output and the engine's log.</summary>
 	public static string Run(string saveFolder, string cloudFolder, params string[] commands)
 	{
+		return Run(saveFolder, cloudFolder, null, commands);
+	}
+
+	/// <summary>As Run, with setUp run once the statics are reset (to set a stand-in's test switch).</summary>
+	public static string Run(string saveFolder, string cloudFolder, Action setUp, params string[] commands)
+	{
 		ResetStatics();
+		if (setUp != null) setUp();
 		StringWriter output = new StringWriter();
 		// the engine's log (Debug.Log, exceptions thrown by messages) goes with the output
 		UnityEngine.EngineHost.Log = line => output.WriteLine(line);
@@ -46,7 +53,8 @@ public static class GameStart
 				{
 					if (!f.IsLiteral && !f.IsInitOnly)
 					{
-						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+						// a list comes back empty (the type initializer below does not run again)
+						f.SetValue(null, f.FieldType.IsValueType || f.GetValue(null) is System.Collections.IList ? Activator.CreateInstance(f.FieldType) : null);
 					}
 				}
 				if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
