@@ -223,6 +223,7 @@ public class Runner
 		{
 			string lane = game.getPlayer() == null ? "none" : new[] { "left", "center", "right" }[Math.Clamp(Mathf.RoundToInt(game.getPlayer().transform.position.x / Common.cLaneWidth), -1, 1) + 1];
 			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane);
+			if (game.getPlayerController() != null) s.AppendLine("player " + game.getPlayerController().getCharacterType() + " " + game.getPlayerController().SkinType);
 		}
 		foreach (GameObject screen in OpenScreens())
 		{
@@ -235,6 +236,11 @@ public class Runner
 				{
 					s.AppendLine("  " + go.name + ": " + text.text.Replace("\n", " "));
 				}
+				// a character or board shown on the screen (the selection screens' previews)
+				PlayerController shown = go.GetComponent<PlayerController>();
+				if (shown != null) s.AppendLine("  character: " + shown.getCharacterType() + " " + shown.SkinType);
+				BoardController board = go.GetComponent<BoardController>();
+				if (board != null) s.AppendLine("  board: " + board._boardType);
 				Collider c = go.GetComponent<Collider>();
 				if (c != null && c.enabled && !(c is CharacterController) && go != screen) buttons.Add(go.name);
 			}

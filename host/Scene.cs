@@ -265,7 +265,8 @@ public static class Scene
 	/// <summary>Applies an object spec of the data: tag, layer, active, children and components.</summary>
 	static void Apply(GameObject go, JsonElement spec)
 	{
-		foreach (JsonProperty p in spec.EnumerateObject())
+		// tag, layer and active, then the children, then the components (whose fields may name the children by path)
+		foreach (JsonProperty p in spec.EnumerateObject().OrderBy(p => p.Name == "children" ? 1 : p.Name == "tag" || p.Name == "layer" || p.Name == "active" ? 0 : 2))
 		{
 			switch (p.Name)
 			{
@@ -294,7 +295,7 @@ public static class Scene
 		if (c is TextMesh && go.GetComponent<Renderer>() == null) AddComponent(go, typeof(Renderer), name);
 		Renderer r = c as Renderer;
 		if (r != null && r.sharedMaterial == null) r.sharedMaterial = (Material)Asset(typeof(Material), name);
-		if (c is BoxCollider && go.layer == 0 && IsButton(name)) go.layer = LayerGui;
+		if (c is BoxCollider && go.layer == 0 && IsButton(go.name)) go.layer = LayerGui;
 		return c;
 	}
 
