@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using Xunit;
 
 // The game keeps static singletons, so its tests run one at a time.
@@ -24,11 +25,11 @@ public static class GameStart
 		return Run(saveFolder, cloudFolder, null, commands);
 	}
 
-	/// <summary>As Run, with setUp run once the statics are reset (to set a stand-in's test switch).</summary>
-	public static string Run(string saveFolder, string cloudFolder, Action setUp, params string[] commands)
+	/// <summary>The same, with the stand-ins' switches (e.g. BxAds.FailRewardedAd) set after the statics' reset.</summary>
+	public static string Run(string saveFolder, string cloudFolder, Action switches, params string[] commands)
 	{
 		ResetStatics();
-		if (setUp != null) setUp();
+		if (switches != null) switches();
 		StringWriter output = new StringWriter();
 		// the engine's log (Debug.Log, exceptions thrown by messages) goes with the output
 		UnityEngine.EngineHost.Log = line => output.WriteLine(line);
@@ -53,11 +54,18 @@ public static class GameStart
 				{
 					if (!f.IsLiteral && !f.IsInitOnly)
 					{
-						// a list comes back empty (the type initializer below does not run again)
-						f.SetValue(null, f.FieldType.IsValueType || f.GetValue(null) is System.Collections.IList ? Activator.CreateInstance(f.FieldType) : null);
+						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 					}
 				}
-				if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+				if (type.TypeInitializer != null)
+				{
+					// run the initializers again: reflection's Invoke skips a type already initialized
+					DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, type.Module, true);
+					ILGenerator il = init.GetILGenerator();
+					il.Emit(OpCodes.Call, type.TypeInitializer);
+					il.Emit(OpCodes.Ret);
+					init.Invoke(null, null);
+				}
 			}
 		}
 	}
