@@ -7,25 +7,29 @@ public class FacebookTests
 	// Job 18: the first sign-in gives character5 and shows the unlocked screen, whose btn_play leads
 	// to the character selection; a later press opens the Facebook screen. The coins earned go up to
 	// the cloud when the back key quits, and a new save folder with the same cloud gets them and the
-	// character back on sign-in (the Facebook screen opens, not the unlocked one).
+	// character back on sign-in (the Facebook screen opens, not the unlocked one; character5 can be
+	// selected).
 	[Fact]
 	public void Sign_in_gives_character5_and_the_cloud_brings_the_progress_to_a_new_save()
 	{
 		string cloud = GameStart.NewFolder();
 		string first = GameStart.Run(GameStart.NewFolder(), cloud, "wait 3",
-			"tap btn_facebook", "wait 1", "show", "key escape",
+			"tap btn_facebook", "wait 1", "show", "tap btn_play", "wait 1", "show", "key escape",
 			"tap btn_facebook", "wait 1", "show", "key escape",
 			"tap btn_freecoins", "wait 1", "tap btn_closefreecoins", "key escape", "wait 2");
 
-		string second = GameStart.Run(GameStart.NewFolder(), cloud, "wait 3", "tap btn_facebook", "wait 1", "show");
+		string second = GameStart.Run(GameStart.NewFolder(), cloud, "wait 3", "tap btn_facebook", "wait 1", "show",
+			"key escape", "tap btn_character", "wait 1", "tap btn_character5", "wait 2", "show");
 
 		Assert.Contains("screen GuiFacebookCharacter", first);
+		Assert.Contains("screen GuiCharacterSelection", first);
 		Assert.Contains("screen GuiFacebook\n", first);
 		Assert.Contains("SaveSyncFacebook callback", first);
 		Assert.Contains("the game quit", first);
 		Assert.Contains(", coins 300", second);
 		Assert.Contains("screen GuiFacebook\n", second);
 		Assert.DoesNotContain("GuiFacebookCharacter", second);
+		Assert.Matches("character: character5 skin0\n  buttons: .* btn_select ", second);
 		Assert.DoesNotContain("Exception", first + second);
 	}
 
