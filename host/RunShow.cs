@@ -28,20 +28,20 @@ public static class RunShow
 		if (pc.CharacterState == eCharacterState.JetPackJumping) on.Add(Format("jetpack {0:0.0} s", game.getJetPackTimer()));
 		if (pc.CharacterState == eCharacterState.PogoJumping) on.Add("pogo");
 		if (game.SurpriseCollected) on.Add("surprise box " + game.SurpriseType);
-		s.AppendLine("power-ups: " + (on.Count > 0 ? string.Join(", ", on) : "none"));
+		s.AppendLine("power-ups: " + List(on));
 
 		List<string> streets = new List<string>(), obstacles = new List<string>(), powerUps = new List<string>();
 		foreach (StreetController st in Object.FindObjectsOfType(typeof(StreetController))) streets.Add(Format("{0} {1:0}", st.StreetType, st.transform.position.z));
 		foreach (GameObject o in GameObject.FindGameObjectsWithTag("Obstacle")) obstacles.Add(Format("{0:0}", o.transform.position.z));
 		foreach (PowerUpController u in Object.FindObjectsOfType(typeof(PowerUpController))) powerUps.Add(Format("{0} {1:0}", u.PowerUpType, u.transform.position.z));
-		s.AppendLine("streets: " + string.Join(", ", streets) + "; obstacles at " + string.Join(", ", obstacles) + "; power-ups " + string.Join(", ", powerUps));
+		s.AppendLine("streets: " + string.Join(", ", streets) + "; obstacles at " + List(obstacles) + "; power-ups " + List(powerUps));
 
 		// what a coin sets off: the sparkle on the runner, the coin sound, the missions' progress
 		DestelloCoins sparkle = pc.GetComponentInChildren<DestelloCoins>();
 		List<string> sounds = new List<string>(), missions = new List<string>();
 		foreach (AudioSource a in game.Sounds.GetComponents<AudioSource>()) if (a.lastOneShot != null) sounds.Add(a.lastOneShot.name);
 		foreach (Mission m in MissionManager.Instance.GetActiveMissions()) missions.Add(m.Type + " " + m.Progress + "/" + m.Quantity);
-		s.AppendLine("sparkle " + (sparkle == null ? 0 : sparkle.GetComponentInChildren<ParticleSystem>().particleCount) + ", last sound " + (sounds.Count > 0 ? string.Join(" ", sounds) : "none")
+		s.AppendLine("sparkle " + (sparkle == null ? 0 : sparkle.GetComponentInChildren<ParticleSystem>().particleCount) + ", last sound " + List(sounds)
 			+ "; missions " + string.Join(", ", missions));
 	}
 
@@ -56,7 +56,12 @@ public static class RunShow
 			Sprite sprite = ((SpriteRenderer)Field(hud, "_RenderCocardaPWP" + name)).sprite;
 			shown.Add(name.ToLowerInvariant() + " " + sprite.name.Replace("_SpriteCocarda", string.Empty).ToLowerInvariant());
 		}
-		return shown.Count > 0 ? string.Join(", ", shown) : "none";
+		return List(shown);
+	}
+
+	private static string List(List<string> items)
+	{
+		return items.Count > 0 ? string.Join(", ", items) : "none";
 	}
 
 	private static object Field(object target, string name)
