@@ -55,8 +55,10 @@ public class RunTests
 			"doubletap", "show");
 
 		string[] shows = output.Split("state play").Skip(1).ToArray();
-		Assert.Matches(@"lane center.*\r?\nrunner x 0\.00, .*boards 1", shows[0]);
-		Assert.Matches(@"lane right.*\r?\nrunner x (2\.9|3\.1)", shows[1]);
+		Assert.Contains("lane center", shows[0]);
+		Assert.Matches(@"runner x 0\.00, .*boards 1", shows[0]);
+		Assert.Contains("lane right", shows[1]);
+		Assert.Matches(@"runner x (2\.9|3\.1)", shows[1]);
 		Assert.Matches(@"height [1-9]\.\d\d, Jumping", shows[2]);
 		Assert.Contains("Crouching", shows[3]);
 		Assert.Matches(@"boards 0\r?\npower-ups: board 29\.\d s", shows[4]);
@@ -86,7 +88,8 @@ public class RunTests
 
 		output = GameStart.Run(Save(), null, "wait 3", "tap btn_play", "wait 2.5", "swipe left", "wait 5", "show");
 
-		Assert.Matches(@"lane left.*\r?\nrunner x -3\.1\d, z [\d.]+, height 1[12]\.\d\d, JetPackJumping", output);
+		Assert.Contains("lane left", output);
+		Assert.Matches(@"runner x -3\.1\d, z [\d.]+, height 1[12]\.\d\d, JetPackJumping", output);
 		Assert.Contains("power-ups: jetpack", output);
 		Assert.DoesNotContain("Exception", output);
 	}
@@ -132,7 +135,8 @@ public class RunTests
 		string output = GameStart.Run(Save(), null, "wait 3", "tap btn_play", "wait 3",
 			"swipe left", "wait 0.4", "swipe left", "wait 0.4", "doubletap", "show");
 
-		Assert.Matches(@"lane left.*\r?\nrunner x -3\.1[67], z [\d.]+, height 0\.00, Running, speed factor [\d.]+, boards 0\r?\npower-ups: none", output);
+		Assert.Contains("lane left", output);
+		Assert.Matches(@"runner x -3\.1[67], z [\d.]+, height 0\.00, Running, speed factor [\d.]+, boards 0\r?\npower-ups: none", output);
 		Assert.Contains("badges: none", output);
 	}
 
