@@ -213,7 +213,7 @@ public class Runner
 		return EngineHost.SceneRoots().SelectMany(Tree).FirstOrDefault(go => go.name == name);
 	}
 
-	/// <summary>The game state, score and coins, then each open screen with its shown texts and active buttons.</summary>
+	/// <summary>The game state, score, coins, the runner's lane (and a time scale other than 1), then each open screen with its shown texts and active buttons.</summary>
 	public static string Show()
 	{
 		StringBuilder s = new StringBuilder();
@@ -222,12 +222,15 @@ public class Runner
 		if (game != null)
 		{
 			string lane = game.getPlayer() == null ? "none" : new[] { "left", "center", "right" }[Math.Clamp(Mathf.RoundToInt(game.getPlayer().transform.position.x / Common.cLaneWidth), -1, 1) + 1];
-			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane);
+			string timeScale = Time.timeScale == 1f ? string.Empty : ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture);
+			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane + timeScale);
 			if (game.getPlayerController() != null) s.AppendLine("player " + game.getPlayerController().getCharacterType() + " " + game.getPlayerController().SkinType);
+			RunShow.Lines(s, game);
 		}
 		foreach (GameObject screen in OpenScreens())
 		{
 			s.AppendLine("screen " + screen.name.Replace("(Clone)", string.Empty));
+			if (screen.GetComponent<GuiHud>() != null) s.AppendLine("  badges: " + RunShow.Badges(screen.GetComponent<GuiHud>()));
 			List<string> buttons = new List<string>();
 			foreach (GameObject go in Tree(screen))
 			{
