@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class CrashTests
+{
+	// Job 5: the runner hits the box in the centre lane (z 160) and the guard catches it; GuiContinue
+	// takes a key (cost 1), the countdown runs at time scale 0.15 from the segment's start (z 100),
+	// then the run goes on; at the next box a continue costs 2 keys, so only the rewarded ad is offered.
+	[Fact]
+	public void Crash_and_continue()
+	{
+		string output = GameStart.Run(Save(1, ""), null, "wait 3", "tap btn_play", "wait 13.5", "show",
+			"tap btn_ruby", "show", "wait 3.5", "show", "wait 10", "show", "tap btn_rewardedAd", "show", "wait 3.5", "show");
+		string[] shows = DailyGiftTests.Shows(output);
+
+		Assert.Contains("screen GuiContinue", shows[0]);
+		Assert.Contains("_textkeys: 1\n", shows[0]);
+		Assert.Contains("buttons: btn_ruby btn_rewardedAd btn_close", shows[0]);
+		Assert.Contains("time scale 0.15", shows[1]);
+		Assert.Matches(@"z 100\.\d", shows[1]);
+		Assert.Contains("screen GuiCountDown", shows[1]);
+		Assert.Contains("play, score " + Score(shows[0]), shows[1]);
+		Assert.Contains("screen GuiHud", shows[2]);
+		Assert.Contains("time scale 1.1", shows[2]);
+		Assert.True(Score(shows[2]) > Score(shows[0]));
+		Assert.Contains("_textkeys: 0\n", shows[3]);
+		Assert.Contains("buttons: btn_rewardedAd btn_close", shows[3]);
+		Assert.Matches(@"z 200\.\d", shows[4]);
+		Assert.Contains("screen GuiCountDown", shows[4]);
+		Assert.StartsWith("play,", shows[5]);
+		Assert.Contains("screen GuiHud", shows[5]);
+		Assert.DoesNotContain("_loseTimer", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// Job 6: GuiContinue closed; the run's coins are banked, the record and the surprise box's prize
+	// are shown, then GuiGameOver, whose buttons come once the lose ad closes; the doubled coins are
+	// counted up and banked; the menu shows the new best score, and all is saved.
+	[Fact]
+	public void End_of_run()
+	{
+		string save = Save(0, ",\"GameRun\":1");
+		string[] shows = DailyGiftTests.Shows(GameStart.Run(save, null, "wait 3", "tap btn_play", "wait 13.5", "show",
+			"tap btn_close", "wait 2.5", "show", "tap btn_openPrize", "tap btn_continuePrize", "show",
+			"tap btn_continueRecord", "show", "wait 1.5", "show", "tap btn_doublecoins", "wait 3", "show",
+			"tap btn_mainmenu", "wait 1", "show"));
+		int coins = RunCoins(shows[0]), bank = Bank(shows[0]), score = Score(shows[0]);
+
+		Assert.True(coins > 0);
+		Assert.Contains("coins " + (bank + coins) + ",", shows[1]);
+		Assert.Contains("buttons: btn_openPrize", shows[1]);
+		Assert.Contains("text_Score: " + score, shows[2]);
+		Assert.Contains("text_newhighscore", shows[2]);
+		Assert.Contains("screen GuiGameOver", shows[3]);
+		Assert.DoesNotContain("buttons:", shows[3]);
+		Assert.Contains("buttons: btn_restart btn_mainmenu btn_doublecoins btn_morecoins", shows[4]);
+		int prized = Bank(shows[4]);
+		Assert.Contains("screen GuiDoubleCoins\n  text_coins: " + 2 * coins + "\n", shows[5]);
+		Assert.Contains("coins " + (prized + coins) + ",", shows[5]);
+		Assert.Contains("screen GuiMainMenu", shows[6]);
+		Assert.Contains("text_bestScore: " + score, shows[6]);
+
+		string next = GameStart.Run(save, null, "wait 3", "show");
+		Assert.Contains("text_bestScore: " + score, next);
+		Assert.Contains("coins " + Bank(shows[6]) + ",", next);
+	}
+
+	// A side hit loses only with the guard near: the first one (guard 8 behind) bounces the runner back
+	// to its lane and the guard runs up; a second one soon after loses.
+	[Fact]
+	public void Side_hit_loses_with_the_guard_near()
+	{
+		string[] shows = DailyGiftTests.Shows(GameStart.Run(Save(0, ""), null, "wait 3", "tap btn_play", "wait 9",
+			"swipe right", "wait 0.5", "show", "wait 1", "swipe right", "wait 0.5", "show"));
+
+		Assert.StartsWith("play,", shows[0]);
+		Assert.Contains("lane center", shows[0]);
+		Assert.StartsWith("lose,", shows[1]);
+		Assert.True(double.Parse(Regex.Match(shows[1], @"z (\d+\.\d)").Groups[1].Value) < 155);
+	}
+
+	// A rewarded ad that fails neither continues the run nor doubles the coins.
+	[Fact]
+	public void Failed_rewarded_ad_neither_continues_nor_doubles()
+	{
+		try
+		{
+			string[] shows = DailyGiftTests.Shows(GameStart.Run(Save(0, ",\"GameRun\":1"), null, () => BxAds.FailRewardedAd = true,
+				"wait 3", "tap btn_play", "wait 13.5", "tap btn_rewardedAd", "wait 2.5", "show",
+				"tap btn_openPrize", "tap btn_continuePrize", "tap btn_continueRecord", "wait 1.5", "show",
+				"tap btn_doublecoins", "wait 3", "show"));
+
+			Assert.DoesNotContain("GuiCountDown", shows[0]);
+			Assert.Contains("screen GuiRewards", shows[0]);
+			Assert.Contains("btn_doublecoins", shows[1]);
+			Assert.DoesNotContain("GuiDoubleCoins", shows[2]);
+			Assert.DoesNotContain("btn_doublecoins", shows[2]);
+			Assert.Contains("coins " + Bank(shows[1]) + ",", shows[2]);
+		}
+		finally
+		{
+			BxAds.FailRewardedAd = false;
+		}
+	}
+
+	// A score under the best score keeps it and, with no surprise box, goes straight to GuiGameOver;
+	// btn_restart starts a new run and btn_morecoins opens the store on its coins tab.
+	[Fact]
+	public void Lower_score_keeps_the_best_score()
+	{
+		string save = Save(0, ",\"BestScore\":5000");
+		string[] shows = DailyGiftTests.Shows(GameStart.Run(save, null, "wait 3", "tap _BtnClose", "tap btn_play",
+			"wait 4.9", "swipe right", "wait 5", "tap btn_close", "wait 2.5", "show", "wait 1",
+			"tap btn_restart", "wait 3", "show", "wait 1.8", "swipe right", "wait 5", "tap btn_close", "wait 3.5",
+			"tap btn_morecoins", "wait 1", "show"));
+
+		Assert.Contains("lane right", shows[0]);
+		Assert.Contains("screen GuiGameOver", shows[0]);
+		Assert.StartsWith("play,", shows[1]);
+		Assert.Contains("screen GuiHud", shows[1]);
+		Assert.Contains("screen GuiStore", shows[2]);
+		Assert.Contains("\"BestScore\":5000", File.ReadAllText(Path.Combine(save, "playerprefs.json")));
+	}
+
+	/// <summary>A save past the tutorial with these keys and other saved ints.</summary>
+	private static string Save(int keys, string ints)
+	{
+		string save = GameStart.NewFolder();
+		File.WriteAllText(Path.Combine(save, "playerprefs.json"), "{\"ints\":{\"TutorialFinishedAndroid\":1" + ints
+			+ "},\"strings\":{\"product_keys_Quantity\":\"" + keys + "\"}}");
+		return save;
+	}
+
+	private static int Score(string show)
+	{
+		return Number(show, @"score (\d+)");
+	}
+
+	private static int RunCoins(string show)
+	{
+		return Number(show, @"run coins (\d+)");
+	}
+
+	private static int Bank(string show)
+	{
+		return Number(show, @", coins (\d+)");
+	}
+
+	private static int Number(string show, string pattern)
+	{
+		return int.Parse(Regex.Match(show, pattern).Groups[1].Value);
+	}
+}
