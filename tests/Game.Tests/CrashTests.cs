@@ -42,10 +42,11 @@ public class CrashTests
 	public void End_of_run()
 	{
 		string save = Save(0, ",\"GameRun\":1");
-		string[] shows = DailyGiftTests.Shows(GameStart.Run(save, null, "wait 3", "tap btn_play", "wait 13.5", "show",
+		string output = GameStart.Run(save, null, "wait 3", "tap btn_play", "wait 13.5", "show",
 			"tap btn_close", "wait 2.5", "show", "tap btn_openPrize", "tap btn_continuePrize", "show",
 			"tap btn_continueRecord", "show", "wait 1.5", "show", "tap btn_doublecoins", "wait 3", "show",
-			"tap btn_mainmenu", "wait 1", "show"));
+			"tap btn_mainmenu", "wait 1", "show");
+		string[] shows = DailyGiftTests.Shows(output);
 		int coins = RunCoins(shows[0]), bank = Bank(shows[0]), score = Score(shows[0]);
 
 		Assert.True(coins > 0);
@@ -61,24 +62,27 @@ public class CrashTests
 		Assert.Contains("coins " + (prized + coins) + ",", shows[5]);
 		Assert.Contains("screen GuiMainMenu", shows[6]);
 		Assert.Contains("text_bestScore: " + score, shows[6]);
+		Assert.DoesNotContain("Exception", output);
 
 		string next = GameStart.Run(save, null, "wait 3", "show");
 		Assert.Contains("text_bestScore: " + score, next);
 		Assert.Contains("coins " + Bank(shows[6]) + ",", next);
 	}
 
-	// A side hit loses only with the guard near: the first one (guard 8 behind) bounces the runner back
-	// to its lane and the guard runs up; a second one soon after loses.
+	// A side hit (swiping into the wall in the right lane) loses only with the guard near: the first
+	// two, with the guard still far behind, bounce the runner back to its lane while the guard runs up;
+	// one a second later loses.
 	[Fact]
 	public void Side_hit_loses_with_the_guard_near()
 	{
 		string[] shows = DailyGiftTests.Shows(GameStart.Run(Save(0, ""), null, "wait 3", "tap btn_play", "wait 9",
-			"swipe right", "wait 0.5", "show", "wait 1", "swipe right", "wait 0.5", "show"));
+			"swipe right", "wait 0.5", "show", "swipe right", "wait 0.3", "show", "wait 0.5", "swipe right", "wait 0.5", "show"));
 
 		Assert.StartsWith("play,", shows[0]);
 		Assert.Contains("lane center", shows[0]);
-		Assert.StartsWith("lose,", shows[1]);
-		Assert.True(double.Parse(Regex.Match(shows[1], @"z (\d+\.\d)").Groups[1].Value) < 155);
+		Assert.StartsWith("play,", shows[1]);
+		Assert.StartsWith("lose,", shows[2]);
+		Assert.True(double.Parse(Regex.Match(shows[2], @"z (\d+\.\d)").Groups[1].Value) < 155);
 	}
 
 	// A rewarded ad that fails neither continues the run nor doubles the coins.
@@ -105,23 +109,29 @@ public class CrashTests
 		}
 	}
 
-	// A score under the best score keeps it and, with no surprise box, goes straight to GuiGameOver;
-	// btn_restart starts a new run and btn_morecoins opens the store on its coins tab.
+	// A score under the best score keeps it and, with no surprise box (the runner keeps to the right
+	// lane, up to the wall there), goes straight to GuiGameOver; btn_restart starts a new run, whose
+	// GuiContinue closes by its timer; btn_morecoins opens the store on its coins tab.
 	[Fact]
 	public void Lower_score_keeps_the_best_score()
 	{
 		string save = Save(0, ",\"BestScore\":5000");
-		string[] shows = DailyGiftTests.Shows(GameStart.Run(save, null, "wait 3", "tap _BtnClose", "tap btn_play",
+		string output = GameStart.Run(save, null, "wait 3", "tap _BtnClose", "tap btn_play",
 			"wait 4.9", "swipe right", "wait 5", "tap btn_close", "wait 2.5", "show", "wait 1",
-			"tap btn_restart", "wait 3", "show", "wait 1.8", "swipe right", "wait 5", "tap btn_close", "wait 3.5",
-			"tap btn_morecoins", "wait 1", "show"));
+			"tap btn_restart", "wait 3", "show", "wait 1.8", "swipe right", "wait 12", "show",
+			"tap btn_morecoins", "wait 1", "show");
+		string[] shows = DailyGiftTests.Shows(output);
 
 		Assert.Contains("lane right", shows[0]);
 		Assert.Contains("screen GuiGameOver", shows[0]);
+		Assert.DoesNotContain("GuiRewards", output);
 		Assert.StartsWith("play,", shows[1]);
 		Assert.Contains("screen GuiHud", shows[1]);
-		Assert.Contains("screen GuiStore", shows[2]);
+		Assert.Contains("screen GuiGameOver", shows[2]);
+		Assert.Contains("screen GuiStore", shows[3]);
+		Assert.Contains("btn_buypack1", shows[3]);
 		Assert.Contains("\"BestScore\":5000", File.ReadAllText(Path.Combine(save, "playerprefs.json")));
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	/// <summary>A save past the tutorial with these keys and other saved ints.</summary>
