@@ -130,6 +130,7 @@ public class CrashTests
 		Assert.Contains("screen GuiGameOver", shows[2]);
 		Assert.Contains("screen GuiStore", shows[3]);
 		Assert.Contains("btn_buypack1", shows[3]);
+		Assert.DoesNotContain("btn_buyupgradeMagnet", shows[3]);
 		Assert.Contains("\"BestScore\":5000", File.ReadAllText(Path.Combine(save, "playerprefs.json")));
 		Assert.DoesNotContain("Exception", output);
 	}
