@@ -213,7 +213,7 @@ public class Runner
 		return EngineHost.SceneRoots().SelectMany(Tree).FirstOrDefault(go => go.name == name);
 	}
 
-	/// <summary>The game state, score, coins, the runner's lane (and a time scale other than 1), then each open screen with its shown texts and active buttons.</summary>
+	/// <summary>The game state, score and coins (and a time scale other than 1), then each open screen with its shown texts and active buttons.</summary>
 	public static string Show()
 	{
 		StringBuilder s = new StringBuilder();
