@@ -18,7 +18,7 @@ public class Configuration
 
     private DateTime                _lastFacebookSendGift;
 	
-	private float                   _lastDoubleCoins;
+	private System.DateTime         _lastDoubleCoins;
 	
 	private bool					_openStoreCoinsTab = false;
 	
@@ -344,7 +344,7 @@ public class Configuration
 	
 	public void resetShowRewardDouleCoins()
 	{
-		_lastDoubleCoins = Time.realtimeSinceStartup;
+		_lastDoubleCoins = System.DateTime.Now;
 	}
 	
 	
@@ -358,9 +358,9 @@ public class Configuration
     public bool getShowRewardDoubleCoins()
     {
         bool result = false;
-        float time = Time.realtimeSinceStartup;
+        System.DateTime time = System.DateTime.Now;
 		// Uses seconds while the other prompt timers use minutes; firing also restarts the timer.
-		if((time - _lastDoubleCoins) > BxAds.GetInstance().GetIntProperty("double_coins_time",10))
+		if((time - _lastDoubleCoins).TotalSeconds > BxAds.GetInstance().GetIntProperty("double_coins_time",10))
         {
             result = true;
             _lastDoubleCoins = time;

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 	}
@@ -66,7 +65,6 @@ namespace UnityEngine
 			Time.deltaTime = 0;
 			Time.unscaledDeltaTime = 0;
 			Time.time = 0;
-			Time.realtimeSinceStartup = 0;
 			Time.fixedDeltaTime = 0.02f;
 			Time.timeScale = 1;
 		}
@@ -581,7 +579,6 @@ namespace UnityEngine
 		{
 			frame++;
 			Time.unscaledDeltaTime = dt;
-			Time.realtimeSinceStartup += dt;
 			float scaled = dt * Time.timeScale;
 			Time.time += scaled;
 			RunStarts();

@@ -42,7 +42,7 @@ public class CrashTests
 	public void End_of_run()
 	{
 		string save = Save(0, ",\"GameRun\":1");
-		string output = GameStart.Run(save, null, "wait 3", "tap btn_play", "wait 13.5", "show",
+		string output = GameStart.Run(save, null, "wait 3", "tap btn_play", "sleep 10.5", "wait 13.5", "show",
 			"tap btn_close", "wait 2.5", "show", "tap btn_openPrize", "tap btn_continuePrize", "show",
 			"tap btn_continueRecord", "show", "wait 1.5", "show", "tap btn_doublecoins", "wait 3", "show",
 			"tap btn_mainmenu", "wait 1", "show");
@@ -92,7 +92,7 @@ public class CrashTests
 		try
 		{
 			string[] shows = DailyGiftTests.Shows(GameStart.Run(Save(0, ",\"GameRun\":1"), null, () => BxAds.FailRewardedAd = true,
-				"wait 3", "tap btn_play", "wait 13.5", "tap btn_rewardedAd", "wait 2.5", "show",
+				"wait 3", "tap btn_play", "sleep 10.5", "wait 13.5", "tap btn_rewardedAd", "wait 2.5", "show",
 				"tap btn_openPrize", "tap btn_continuePrize", "tap btn_continueRecord", "wait 1.5", "show",
 				"tap btn_doublecoins", "wait 3", "show"));
 

@@ -37,7 +37,9 @@ public static class GameStart
 		runner.Start(saveFolder, cloudFolder, 1);
 		foreach (string command in commands)
 		{
-			runner.Execute(command);
+			// "sleep S": S real seconds at the player's own pace (the double-coins offer is timed by the system clock)
+			if (command.StartsWith("sleep ")) System.Threading.Thread.Sleep((int)(float.Parse(command.Substring(6), System.Globalization.CultureInfo.InvariantCulture) * 1000));
+			else runner.Execute(command);
 		}
 		runner.Execute("quit");
 		return output.ToString();
