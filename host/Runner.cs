@@ -213,7 +213,7 @@ public class Runner
 		return EngineHost.SceneRoots().SelectMany(Tree).FirstOrDefault(go => go.name == name);
 	}
 
-	/// <summary>The game state, score and coins, then each open screen with its shown texts and active buttons.</summary>
+	/// <summary>The game state, score and coins (and a time scale other than 1), then each open screen with its shown texts and active buttons.</summary>
 	public static string Show()
 	{
 		StringBuilder s = new StringBuilder();
@@ -222,11 +222,15 @@ public class Runner
 		if (game != null)
 		{
 			string lane = game.getPlayer() == null ? "none" : new[] { "left", "center", "right" }[Math.Clamp(Mathf.RoundToInt(game.getPlayer().transform.position.x / Common.cLaneWidth), -1, 1) + 1];
-			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane);
+			string timeScale = Time.timeScale == 1f ? string.Empty : ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture);
+			s.AppendLine("state " + game.GameState + ", score " + game.getScore() + ", run coins " + game.getCoinsCount() + ", coins " + bank + ", lane " + lane + timeScale);
+			if (game.getPlayerController() != null) s.AppendLine("player " + game.getPlayerController().getCharacterType() + " " + game.getPlayerController().SkinType);
+			RunShow.Lines(s, game);
 		}
 		foreach (GameObject screen in OpenScreens())
 		{
 			s.AppendLine("screen " + screen.name.Replace("(Clone)", string.Empty));
+			if (screen.GetComponent<GuiHud>() != null) s.AppendLine("  badges: " + RunShow.Badges(screen.GetComponent<GuiHud>()));
 			List<string> buttons = new List<string>();
 			foreach (GameObject go in Tree(screen))
 			{
@@ -235,6 +239,11 @@ public class Runner
 				{
 					s.AppendLine("  " + go.name + ": " + text.text.Replace("\n", " "));
 				}
+				// a character or board shown on the screen (the selection screens' previews)
+				PlayerController shown = go.GetComponent<PlayerController>();
+				if (shown != null) s.AppendLine("  character: " + shown.getCharacterType() + " " + shown.SkinType);
+				BoardController board = go.GetComponent<BoardController>();
+				if (board != null) s.AppendLine("  board: " + board._boardType);
 				Collider c = go.GetComponent<Collider>();
 				if (c != null && c.enabled && !(c is CharacterController) && go != screen) buttons.Add(go.name);
 			}
@@ -244,7 +253,8 @@ public class Runner
 		return s.ToString();
 	}
 
-	/// <summary>The sound's volumes; the debug overlay's shown parts, log and buttons, and what its buttons switch.</summary>
+	/// <summary>The sound's volumes; the debug overlay, once more than its menu button shows: its shown parts, log
+	/// and menu buttons, and what the buttons switch.</summary>
 	private static void ShowSoundAndDebug(StringBuilder s)
 	{
 		GameObject sound = GameObject.Find("SoundManager");
@@ -254,16 +264,16 @@ public class Runner
 		}
 		DebugGui debug = DebugGui.Instance;
 		if (debug == null) return;
-		IEnumerable<Transform> parts = debug.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<Camera>() == null);
-		s.AppendLine("overlay DebugGui: " + string.Join(" ", parts.Select(t => t.name)));
+		List<GameObject> parts = debug.transform.Cast<Transform>().Select(t => t.gameObject).Where(go => go.activeSelf && go.GetComponent<Camera>() == null).ToList();
+		if (parts.All(go => go.GetComponent<Collider>() != null)) return;
+		s.AppendLine("overlay DebugGui: " + string.Join(" ", parts.Select(go => go.name)));
 		// its one text is the log
 		TextMesh log = debug.GetComponentsInChildren<TextMesh>(true)[0];
-		s.AppendLine("  time scale " + Number(Time.timeScale) + ", log scale " + Number(log.transform.localScale.x)
-			+ ", camera far plane " + Number(GameObject.Find("Main Camera").camera.farClipPlane)
+		s.AppendLine("  log scale " + Number(log.transform.localScale.x) + ", camera far plane " + Number(GameObject.Find("Main Camera").camera.farClipPlane)
 			+ ", test coins " + Configuration.Instance.UseCoinsTest + ", test street " + Configuration.Instance.UseStreetTest);
 		if (log.gameObject.activeInHierarchy && log.text != string.Empty) s.AppendLine("  log: " + log.text.Replace("\n", " | "));
-		List<string> buttons = Tree(debug.gameObject).Where(go => go.GetComponent<Collider>() != null).Select(go => go.name).ToList();
-		if (buttons.Count > 0) s.AppendLine("  buttons: " + string.Join(" ", buttons));
+		List<string> buttons = parts.SelectMany(Tree).Where(go => go.GetComponent<Collider>() != null && go.transform.parent != debug.transform).Select(go => go.name).ToList();
+		if (buttons.Count > 0) s.AppendLine("  menu: " + string.Join(" ", buttons));
 	}
 
 	private static string Number(float value)

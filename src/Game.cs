@@ -577,6 +577,9 @@ public class Game : MonoBehaviour, IBXListener
 		if (_scoreMultiplierTimer > 0f)
 		{
 			_scoreMultiplierTimer -= _deltaTime;
+
+			// Held while it runs: the missions screen, opened as the pause menu, sets it back to the bought level.
+			_scoreMultiplier = UpgradedScoreMultiplierLevel;
 		}
 		else
 		{
@@ -1137,6 +1140,7 @@ public class Game : MonoBehaviour, IBXListener
 		_playerController.setPlayContinue();
 		
 		_player.transform.position = pos;
+		_lastPlayerPositionZ = pos.z;
 		
 		// A fresh guard is created on continue, and setPlay() must run on it before it is placed
 		// GuardMaxDistance behind the respawned player.

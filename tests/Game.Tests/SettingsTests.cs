@@ -6,8 +6,10 @@ using Xunit;
 /// <summary>Jobs 16 (settings), 17 (rate prompt), 19 (quit with the back key) and 21 (debug overlay).</summary>
 public class SettingsTests
 {
-	// A run that crashes and sets a record, through the continue screen's timer and the rewards, to game over.
-	static readonly string[] RunToGameOver = { "wait 3", "tap btn_play", "wait 30", "tap btn_continueRecord", "wait 3" };
+	// A run that crashes, the continue screen's timer running out, the rewards' prize and record as they come
+	// (a tap on one not shown only prints an error), then game over.
+	static readonly string[] RunToGameOver = { "wait 3", "tap btn_play", "wait 30", "tap btn_openPrize", "tap btn_continuePrize",
+		"tap btn_continueRecord", "wait 3" };
 
 	/// <summary>A save folder holding these PlayerPrefs ints, and unless asked for, today's daily gift already given.</summary>
 	static string Save(string ints, bool giftDue = false)
@@ -72,8 +74,9 @@ public class SettingsTests
 		string shown = After(output, "pressed escape");
 		Assert.Contains("state pause", shown);
 		Assert.Contains("screen GuiMissions", shown);
-		Assert.Matches("buttons: btn_resume btn_mainmenu btn_settings", shown);
+		Assert.Matches("buttons: .*btn_resume btn_mainmenu btn_settings", shown);
 		Assert.DoesNotContain("screen GuiSettings", shown);
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	// Job 17: the sixth run's game over asks for a rating; yes stores it, opens the store page, then the menu.
@@ -104,13 +107,13 @@ public class SettingsTests
 		Assert.DoesNotContain("screen GuiRate", output);
 	}
 
-	// No closes the prompt; the next game over that session (same score, no record) goes straight to the menu.
+	// No closes the prompt; the next game over that session goes straight to the menu.
 	[Fact]
 	public void Rate_prompt_answered_no_closes_and_is_not_asked_again_that_session()
 	{
 		string save = Save("\"TutorialFinishedAndroid\":1,\"GameRun\":5");
-		string output = GameStart.Run(save, null, Then(RunToGameOver, "tap btn_mainmenu", "show", "tap _BtnNo", "show",
-			"wait 3", "tap btn_play", "wait 30", "show", "tap btn_mainmenu", "show"));
+		string output = GameStart.Run(save, null, Then(Then(RunToGameOver, "tap btn_mainmenu", "show", "tap _BtnNo", "show"),
+			Then(RunToGameOver, "show", "tap btn_mainmenu", "show")));
 
 		Assert.Contains("screen GuiMainMenu", After(output, "tapped _BtnNo"));
 		Assert.Contains("screen GuiGameOver", After(output, "tapped _BtnNo"));
@@ -161,11 +164,12 @@ public class SettingsTests
 
 		string open = After(first, "tapped btnGeneric3");
 		Assert.Contains("overlay DebugGui: btnMenu _text _textFPS _menu", open);
-		Assert.Contains("time scale 0, log scale 1.1, camera far plane 60, test coins True, test street True", open);
+		Assert.Contains(", time scale 0", open);
+		Assert.Contains("log scale 1.1, camera far plane 60, test coins True, test street True", open);
 		Assert.Contains("log: DestroyDailygiftController | DestroyDailygift", open);
 		Assert.Contains(", coins 502500,", open);
 		Assert.Contains("overlay DebugGui: btnMenu _text _textFPS\n", After(first, "tapped btnMenu").Replace("\r", ""));
-		Assert.Contains("time scale 1.1,", After(first, "tapped btnMenu"));
+		Assert.Contains(", time scale 1.1", After(first, "tapped btnMenu"));
 		Assert.DoesNotContain("log:", After(first, "tapped btnClear"));
 		Assert.Contains("overlay DebugGui: btnMenu _text _textFPS\n", second.Replace("\r", ""));
 		Assert.Contains("log scale 1.1,", second);
