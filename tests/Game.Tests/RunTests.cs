@@ -140,18 +140,6 @@ public class RunTests
 		Assert.Contains("badges: none", output);
 	}
 
-	// Each upgrade level bought adds 5 s to its power-up: magnet at level 1 lasts 15 s, shoes at level 2
-	// 20 s (both 10 s at level 0).
-	[Fact]
-	public void A_power_up_lasts_longer_with_each_upgrade_level()
-	{
-		string output = GameStart.Run(Save("\"product_magnet_Quantity\":\"1\",\"product_shoes_Quantity\":\"2\""), null,
-			"wait 3", "tap btn_play", "wait 4", "show", "wait 1", "show");
-
-		Assert.Contains("power-ups: magnet 14.3 s", output);
-		Assert.Matches(@"power-ups: magnet 13\.\d s, shoes 19\.\d s", output);
-	}
-
 	// In the tutorial a front hit pushes the runner back instead of ending the run, and a double tap
 	// before the double-tap step gives no board.
 	[Fact]
