@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using AlbeTix.Parse;
 
 namespace Market
@@ -11,32 +10,9 @@ namespace Market
 	/// that Parser is saved.
 	/// </summary>
 	[System.Serializable]
-	public class StorageParse
+	public class StorageParse : Storage
 	{
 		public Parser parse;
-
-		public void SetProduct(string id, Dictionary<string, string> keys)
-		{
-			Set("product_" + id + "_", keys);
-		}
-
-		public void SetCurrency(string id, Dictionary<string, string> keys)
-		{
-			Set("currency_" + id + "_", keys);
-		}
-
-		/// <summary>
-		/// Each key of defaults gets its cloud value, or keeps its default when the cloud has none.
-		/// </summary>
-		public Dictionary<string, string> GetProduct(string id, Dictionary<string, string> defaults)
-		{
-			return Get("product_" + id + "_", defaults);
-		}
-
-		public Dictionary<string, string> GetCurrency(string id, Dictionary<string, string> defaults)
-		{
-			return Get("currency_" + id + "_", defaults);
-		}
 
 		/// <summary>
 		/// Loads the cloud copy, then calls back with the load's result.
@@ -49,22 +25,14 @@ namespace Market
 			});
 		}
 
-		private void Set(string prefix, Dictionary<string, string> keys)
+		protected override string GetString(string key, string defaultValue)
 		{
-			foreach (KeyValuePair<string, string> pair in keys)
-			{
-				parse.Set(prefix + pair.Key, pair.Value);
-			}
+			return parse.GetString(key, defaultValue);
 		}
 
-		private Dictionary<string, string> Get(string prefix, Dictionary<string, string> defaults)
+		protected override void SetString(string key, string value)
 		{
-			Dictionary<string, string> keys = new Dictionary<string, string>();
-			foreach (KeyValuePair<string, string> pair in defaults)
-			{
-				keys.Add(pair.Key, parse.GetString(prefix + pair.Key, pair.Value));
-			}
-			return keys;
+			parse.Set(key, value);
 		}
 	}
 }

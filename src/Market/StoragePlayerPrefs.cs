@@ -1,38 +1,14 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 namespace Market
 {
 	/// <summary>
 	/// Keeps products and currencies on the device, one PlayerPrefs key for each of their serialized
-	/// values ("product_" or "currency_", the id, "_", the value's key).
+	/// values.
 	/// </summary>
 	[System.Serializable]
-	public class StoragePlayerPrefs
+	public class StoragePlayerPrefs : Storage
 	{
-		public void SetProduct(string id, Dictionary<string, string> keys)
-		{
-			Set("product_" + id + "_", keys);
-		}
-
-		public void SetCurrency(string id, Dictionary<string, string> keys)
-		{
-			Set("currency_" + id + "_", keys);
-		}
-
-		/// <summary>
-		/// Each key of defaults gets its saved value, or keeps its default when none was saved.
-		/// </summary>
-		public Dictionary<string, string> GetProduct(string id, Dictionary<string, string> defaults)
-		{
-			return Get("product_" + id + "_", defaults);
-		}
-
-		public Dictionary<string, string> GetCurrency(string id, Dictionary<string, string> defaults)
-		{
-			return Get("currency_" + id + "_", defaults);
-		}
-
 		/// <summary>
 		/// Writes the values set so far to disk. error is empty: PlayerPrefs reports no failure.
 		/// </summary>
@@ -50,22 +26,14 @@ namespace Market
 			error = string.Empty;
 		}
 
-		private void Set(string prefix, Dictionary<string, string> keys)
+		protected override string GetString(string key, string defaultValue)
 		{
-			foreach (KeyValuePair<string, string> pair in keys)
-			{
-				PlayerPrefs.SetString(prefix + pair.Key, pair.Value);
-			}
+			return PlayerPrefs.GetString(key, defaultValue);
 		}
 
-		private Dictionary<string, string> Get(string prefix, Dictionary<string, string> defaults)
+		protected override void SetString(string key, string value)
 		{
-			Dictionary<string, string> keys = new Dictionary<string, string>();
-			foreach (KeyValuePair<string, string> pair in defaults)
-			{
-				keys.Add(pair.Key, PlayerPrefs.GetString(prefix + pair.Key, pair.Value));
-			}
-			return keys;
+			PlayerPrefs.SetString(key, value);
 		}
 	}
 }
