@@ -13,7 +13,7 @@ public class CrashTests
 	{
 		string output = GameStart.Run(Save(1, ""), null, "wait 3", "tap btn_play", "wait 13.5", "show",
 			"tap btn_ruby", "show", "wait 3.5", "show", "wait 10", "show", "tap btn_rewardedAd", "show", "wait 3.5", "show");
-		string[] shows = DailyGiftTests.Shows(output);
+		string[] shows = GameStart.Shows(output);
 
 		Assert.Contains("screen GuiContinue", shows[0]);
 		Assert.Contains("_textkeys: 1\n", shows[0]);
@@ -46,7 +46,7 @@ public class CrashTests
 			"tap btn_close", "wait 2.5", "show", "tap btn_openPrize", "tap btn_continuePrize", "show",
 			"tap btn_continueRecord", "show", "wait 1.5", "show", "tap btn_doublecoins", "wait 3", "show",
 			"tap btn_mainmenu", "wait 1", "show");
-		string[] shows = DailyGiftTests.Shows(output);
+		string[] shows = GameStart.Shows(output);
 		int coins = RunCoins(shows[0]), bank = Bank(shows[0]), score = Score(shows[0]);
 
 		Assert.True(coins > 0);
@@ -75,7 +75,7 @@ public class CrashTests
 	[Fact]
 	public void Side_hit_loses_with_the_guard_near()
 	{
-		string[] shows = DailyGiftTests.Shows(GameStart.Run(Save(0, ""), null, "wait 3", "tap btn_play", "wait 9",
+		string[] shows = GameStart.Shows(GameStart.Run(Save(0, ""), null, "wait 3", "tap btn_play", "wait 9",
 			"swipe right", "wait 0.5", "show", "swipe right", "wait 0.3", "show", "wait 0.5", "swipe right", "wait 0.5", "show"));
 
 		Assert.StartsWith("play,", shows[0]);
@@ -91,7 +91,7 @@ public class CrashTests
 	{
 		try
 		{
-			string[] shows = DailyGiftTests.Shows(GameStart.Run(Save(0, ",\"GameRun\":1"), null, () => BxAds.FailRewardedAd = true,
+			string[] shows = GameStart.Shows(GameStart.Run(Save(0, ",\"GameRun\":1"), null, () => BxAds.FailRewardedAd = true,
 				"wait 3", "tap btn_play", "sleep 10.5", "wait 13.5", "tap btn_rewardedAd", "wait 2.5", "show",
 				"tap btn_openPrize", "tap btn_continuePrize", "tap btn_continueRecord", "wait 1.5", "show",
 				"tap btn_doublecoins", "wait 3", "show"));
@@ -120,7 +120,7 @@ public class CrashTests
 			"wait 4.9", "swipe right", "wait 5", "tap btn_close", "wait 2.5", "show", "wait 1",
 			"tap btn_restart", "wait 3", "show", "wait 1.8", "swipe right", "wait 12", "show",
 			"tap btn_morecoins", "wait 1", "show");
-		string[] shows = DailyGiftTests.Shows(output);
+		string[] shows = GameStart.Shows(output);
 
 		Assert.Contains("lane right", shows[0]);
 		Assert.Contains("screen GuiGameOver", shows[0]);
@@ -131,17 +131,14 @@ public class CrashTests
 		Assert.Contains("screen GuiStore", shows[3]);
 		Assert.Contains("btn_buypack1", shows[3]);
 		Assert.DoesNotContain("btn_buyupgradeMagnet", shows[3]);
-		Assert.Contains("\"BestScore\":5000", File.ReadAllText(Path.Combine(save, "playerprefs.json")));
+		Assert.Contains("\"BestScore\":5000", GameStart.SavedPrefs(save));
 		Assert.DoesNotContain("Exception", output);
 	}
 
 	/// <summary>A save past the tutorial with these keys and other saved ints.</summary>
 	private static string Save(int keys, string ints)
 	{
-		string save = GameStart.NewFolder();
-		File.WriteAllText(Path.Combine(save, "playerprefs.json"), "{\"ints\":{\"TutorialFinishedAndroid\":1" + ints
-			+ "},\"strings\":{\"product_keys_Quantity\":\"" + keys + "\"}}");
-		return save;
+		return GameStart.NewSave("\"TutorialFinishedAndroid\":1" + ints, "\"product_keys_Quantity\":\"" + keys + "\"");
 	}
 
 	private static int Score(string show)

@@ -12,7 +12,7 @@ public class DailyGiftTests
 	public void Daily_gift_is_granted_doubled_by_the_ad_and_the_next_day_gives_the_next()
 	{
 		string save = SaveOnDay(1);
-		string[] shows = Shows(GameStart.Run(save, null, "wait 3", "show", "tap btn_store",
+		string[] shows = GameStart.Shows(GameStart.Run(save, null, "wait 3", "show", "tap btn_store",
 			"tap _BtnDoubleGift", "wait 1", "show", "wait 2", "show", "tap _BtnAcceptGift", "tap btn_store", "show"));
 
 		Assert.Contains("coins 2500,", shows[0]);
@@ -45,7 +45,7 @@ public class DailyGiftTests
 	[Fact]
 	public void Surprise_day_opens_the_chest_and_the_ad_adds_a_second()
 	{
-		string[] shows = Shows(GameStart.Run(SaveOnDay(3), null, "wait 3", "tap _BtnClose", "show",
+		string[] shows = GameStart.Shows(GameStart.Run(SaveOnDay(3), null, "wait 3", "tap _BtnClose", "show",
 			"tap _BtnAccept", "wait 1.5", "show", "tap _BtnAccept", "tap btn_store", "show"));
 
 		Assert.Contains("_TextDay: 3", shows[0]);
@@ -56,7 +56,7 @@ public class DailyGiftTests
 		Assert.Contains("screen GuiStore", shows[2]);
 		Assert.Matches(prize == "10" ? "text_cant_rubies: 10|text_cant_boards: 10" : "text_coins: 50,000", shows[2]);
 
-		shows = Shows(GameStart.Run(SaveOnDay(3), null, "wait 3", "tap _BtnDoubleGift", "show",
+		shows = GameStart.Shows(GameStart.Run(SaveOnDay(3), null, "wait 3", "tap _BtnDoubleGift", "show",
 			"tap _BtnAccept", "wait 1.5", "tap _BtnAccept", "show", "tap _BtnAccept", "wait 1.5", "show", "tap _BtnAccept", "show"));
 
 		Assert.Contains("_TextTitle:  1/2", shows[0]);
@@ -73,12 +73,12 @@ public class DailyGiftTests
 		try
 		{
 			string save = SaveOnDay(1);
-			string[] shows = Shows(GameStart.Run(save, null, () => BxAds.FailRewardedAd = true, "wait 3", "tap _BtnDoubleGift", "wait 3", "show", "tap _BtnClose", "show"));
+			string[] shows = GameStart.Shows(GameStart.Run(save, null, () => BxAds.FailRewardedAd = true, "wait 3", "tap _BtnDoubleGift", "wait 3", "show", "tap _BtnClose", "show"));
 
 			Assert.Contains("coins 2500,", shows[0]);
 			Assert.Contains("_TextQuantityGift: X 2,500", shows[0]);
 			Assert.DoesNotContain("GuiDailyGift", shows[1]);
-			Assert.Contains("\"currency_coin_Stock\":\"2500\"", File.ReadAllText(Path.Combine(save, "playerprefs.json")));
+			Assert.Contains("\"currency_coin_Stock\":\"2500\"", GameStart.SavedPrefs(save));
 		}
 		finally
 		{
@@ -109,7 +109,7 @@ public class DailyGiftTests
 	public void Gift_needs_a_best_score_and_comes_once_a_day()
 	{
 		string save = SaveOnDay(1);
-		File.WriteAllText(Path.Combine(save, "playerprefs.json"), File.ReadAllText(Path.Combine(save, "playerprefs.json")).Replace("\"BestScore\":100", "\"BestScore\":0"));
+		File.WriteAllText(Path.Combine(save, "playerprefs.json"), GameStart.SavedPrefs(save).Replace("\"BestScore\":100", "\"BestScore\":0"));
 		Assert.DoesNotContain("GuiDailyGift", GameStart.Run(save, null, "wait 3", "show"));
 
 		save = SaveOnDay(1);
@@ -120,10 +120,7 @@ public class DailyGiftTests
 	/// <summary>A save with a best score whose next start gives the daily gift of that day.</summary>
 	private static string SaveOnDay(int day)
 	{
-		string save = GameStart.NewFolder();
-		File.WriteAllText(Path.Combine(save, "playerprefs.json"), "{\"ints\":{\"BestScore\":100,\"BxAds.DailyRewardDay\":" + (day - 1)
-			+ "},\"strings\":{\"BxAds.DailyRewardDate\":\"2000-01-01\"}}");
-		return save;
+		return GameStart.NewSave("\"BestScore\":100,\"BxAds.DailyRewardDay\":" + (day - 1), "\"BxAds.DailyRewardDate\":\"2000-01-01\"");
 	}
 
 	/// <summary>Moves the saved day of the last gift into the past, as a start on the next day finds it.</summary>
@@ -135,12 +132,7 @@ public class DailyGiftTests
 
 	private static int Owned(string save, string product)
 	{
-		return Regex.Matches(File.ReadAllText(Path.Combine(save, "playerprefs.json")), "\"product_" + product + "_Quantity\":\"1\"").Count;
+		return Regex.Matches(GameStart.SavedPrefs(save), "\"product_" + product + "_Quantity\":\"1\"").Count;
 	}
 
-	/// <summary>The output of each `show` (up to the next one), in order.</summary>
-	internal static string[] Shows(string output)
-	{
-		return output.Split("\nstate ").Skip(1).ToArray();
-	}
 }

@@ -8,7 +8,7 @@ public class FreeCoinsTests
 	public void Free_coins_by_the_button_and_the_video()
 	{
 		string save = GameStart.NewFolder();
-		string[] shows = DailyGiftTests.Shows(GameStart.Run(save, null, "wait 3",
+		string[] shows = GameStart.Shows(GameStart.Run(save, null, "wait 3",
 			"tap btn_freecoins", "show", "tap btn_closefreecoins",
 			"tap btn_store", "tap btn_freecoinsVideo", "show", "tap btn_closefreecoins", "show"));
 
@@ -28,7 +28,7 @@ public class FreeCoinsTests
 	[Fact]
 	public void Purchase_lacking_coins_offers_the_video()
 	{
-		string[] shows = DailyGiftTests.Shows(GameStart.Run(GameStart.NewFolder(), null, "wait 3",
+		string[] shows = GameStart.Shows(GameStart.Run(GameStart.NewFolder(), null, "wait 3",
 			"tap btn_store", "tap btn_tabUpgrades", "tap btn_buyupgradeMagnet", "show",
 			"tap btn_getfreecoins", "tap btn_closefreecoins", "show"));
 

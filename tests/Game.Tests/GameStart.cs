@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using Xunit;
@@ -17,6 +18,26 @@ public static class GameStart
 	public static string NewFolder()
 	{
 		return Directory.CreateTempSubdirectory("game-test-").FullName;
+	}
+
+	/// <summary>A new save folder holding these PlayerPrefs ints and strings (the insides of the save file's objects), as earlier play leaves it.</summary>
+	public static string NewSave(string ints, string strings = "")
+	{
+		string save = NewFolder();
+		File.WriteAllText(Path.Combine(save, "playerprefs.json"), "{\"ints\":{" + ints + "},\"strings\":{" + strings + "}}");
+		return save;
+	}
+
+	/// <summary>The save folder's PlayerPrefs file as the game wrote it.</summary>
+	public static string SavedPrefs(string save)
+	{
+		return File.ReadAllText(Path.Combine(save, "playerprefs.json"));
+	}
+
+	/// <summary>The output of each `show` (up to the next one), in order.</summary>
+	public static string[] Shows(string output)
+	{
+		return output.Split("\nstate ").Skip(1).ToArray();
 	}
 
 	/// <summary>One start of the program with these commands, then quit; returns the output and the engine's log.</summary>

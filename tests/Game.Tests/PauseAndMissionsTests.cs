@@ -8,11 +8,7 @@ public class PauseAndMissionsTests
 	// A save whose tutorial is finished, so that btn_play starts a normal run.
 	static string SaveAfterTutorial()
 	{
-		string save = GameStart.NewFolder();
-		EngineHost.SaveFolder = save;
-		PlayerPrefs.SetInt("TutorialFinishedAndroid", 1);
-		PlayerPrefs.Save();
-		return save;
+		return GameStart.NewSave("\"TutorialFinishedAndroid\":1");
 	}
 
 	// Job 8: the HUD's pause opens GuiMissions as the pause menu and the runner stops; settings and

@@ -13,9 +13,7 @@ public class RunTests
 	// A save folder of a player who finished the tutorial, with extra saved values (PlayerPrefs strings).
 	private static string Save(string strings = "")
 	{
-		string folder = GameStart.NewFolder();
-		File.WriteAllText(Path.Combine(folder, "playerprefs.json"), "{\"ints\":{\"TutorialFinishedAndroid\":1},\"floats\":{},\"strings\":{" + strings + "}}");
-		return folder;
+		return GameStart.NewSave("\"TutorialFinishedAndroid\":1", strings);
 	}
 
 	// The values of one number printed by each `show`, in order.
@@ -118,7 +116,7 @@ public class RunTests
 		Assert.StartsWith("play,", shows[7]);
 		Assert.DoesNotContain("GuiTutorial", shows[7]);
 		Assert.Contains("btn_pause", shows[7]);
-		Assert.Contains("\"TutorialFinishedAndroid\":1", File.ReadAllText(Path.Combine(save, "playerprefs.json")));
+		Assert.Contains("\"TutorialFinishedAndroid\":1", GameStart.SavedPrefs(save));
 		Assert.DoesNotContain("Exception", output);
 
 		output = GameStart.Run(save, null, "wait 3", "tap btn_play", "wait 3", "show");

@@ -14,10 +14,7 @@ public class SettingsTests
 	/// <summary>A save folder holding these PlayerPrefs ints, and unless asked for, today's daily gift already given.</summary>
 	static string Save(string ints, bool giftDue = false)
 	{
-		string folder = GameStart.NewFolder();
-		File.WriteAllText(Path.Combine(folder, "playerprefs.json"), "{\"ints\":{" + ints + "},\"strings\":{\"BxAds.DailyRewardDate\":\""
-			+ (giftDue ? "" : DateTime.Now.ToString("yyyy-MM-dd")) + "\"}}");
-		return folder;
+		return GameStart.NewSave(ints, "\"BxAds.DailyRewardDate\":\"" + (giftDue ? "" : DateTime.Now.ToString("yyyy-MM-dd")) + "\"");
 	}
 
 	static string After(string output, string marker)
@@ -91,7 +88,7 @@ public class SettingsTests
 		Assert.Contains("[rate] https://play.google.com/store/apps/details?id=com.example.busrush", After(output, "tapped btn_mainmenu"));
 		Assert.Contains("screen GuiMainMenu", After(output, "tapped _BtnYes"));
 		Assert.DoesNotContain("screen GuiRate", After(output, "tapped _BtnYes"));
-		Assert.Contains("\"PlayerLikeGame\":1", File.ReadAllText(Path.Combine(save, "playerprefs.json")));
+		Assert.Contains("\"PlayerLikeGame\":1", GameStart.SavedPrefs(save));
 		Assert.DoesNotContain("Exception", output);
 	}
 
@@ -119,7 +116,7 @@ public class SettingsTests
 		Assert.Contains("screen GuiGameOver", After(output, "tapped _BtnNo"));
 		Assert.Contains("screen GuiMainMenu", After(output, "tapped btn_mainmenu"));
 		Assert.Single(Regex.Matches(output, "screen GuiRate"));
-		Assert.DoesNotContain("\"PlayerLikeGame\"", File.ReadAllText(Path.Combine(save, "playerprefs.json")));
+		Assert.DoesNotContain("\"PlayerLikeGame\"", GameStart.SavedPrefs(save));
 	}
 
 	// Job 19: the back key on the main menu shows the saving screen, saves, shows the exit ad and ends the

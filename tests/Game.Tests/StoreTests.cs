@@ -24,7 +24,7 @@ public class StoreTests
 	private static string[] Shows(string output)
 	{
 		Assert.DoesNotContain("Exception", output);
-		return DailyGiftTests.Shows(output);
+		return GameStart.Shows(output);
 	}
 
 	// Job 10: upgrades, a board item and a key bought with coins; kept after a restart, and the next
