@@ -121,13 +121,20 @@ namespace UnityEngine
 		// OnDisable as it comes alive or goes; coroutines stop when its object goes inactive.
 		internal static void Refresh (GameObject go)
 		{
+			EachComponent(go, Refresh);
+		}
+
+		// The action on each component of the tree, an object's own before its children's; the lists
+		// are copied first, as the action may change them.
+		private static void EachComponent (GameObject go, Action<Component> action)
+		{
 			foreach (Component c in go._components.ToArray())
 			{
-				Refresh(c);
+				action(c);
 			}
 			foreach (Transform child in go._transform._children.ToArray())
 			{
-				Refresh(child.gameObject);
+				EachComponent(child.gameObject, action);
 			}
 		}
 
@@ -496,14 +503,7 @@ namespace UnityEngine
 
 		private static void SendDestroyMessages (GameObject go)
 		{
-			foreach (Component c in go._components.ToArray())
-			{
-				SendDestroyMessages(c);
-			}
-			foreach (Transform child in go._transform._children.ToArray())
-			{
-				SendDestroyMessages(child.gameObject);
-			}
+			EachComponent(go, SendDestroyMessages);
 		}
 
 		private static void SendDestroyMessages (Component c)
