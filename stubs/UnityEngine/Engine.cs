@@ -263,10 +263,10 @@ namespace UnityEngine
 			}
 		}
 
+		// As in the engine, what a Start creates starts in the same pass, before the frame's physics.
 		private static void RunStarts ()
 		{
-			int n = _behaviours.Count;
-			for (int i = 0; i < n; i++)
+			for (int i = 0; i < _behaviours.Count; i++)
 			{
 				MonoBehaviour mb = _behaviours[i];
 				if (!mb._started && mb._onEnabled && !mb._destroyed)
