@@ -8,7 +8,7 @@ using UnityEngine;
 /// What `show` prints of a run under way: the runner (lane x, distance, height, state, speed factor,
 /// boards in store), its power-ups with their time left, the streets the spawner laid with their
 /// obstacles and power-ups, the coin sparkle, the last sound effect, the missions' progress; and the
-/// HUD's power-up badges with their rosette colour.
+/// HUD's power-up badges with their rosette colour; the main menu's promotion icons that are on.
 /// </summary>
 public static class RunShow
 {
@@ -57,6 +57,14 @@ public static class RunShow
 			shown.Add(name.ToLowerInvariant() + " " + sprite.name.Replace("_SpriteCocarda", string.Empty).ToLowerInvariant());
 		}
 		return List(shown);
+	}
+
+	/// <summary>The main menu's buttons whose promotion icon is on.</summary>
+	public static string PromotionIcons(GameObject menu)
+	{
+		List<string> on = new List<string>();
+		foreach (PromotionChangeIcon icon in menu.GetComponentsInChildren<PromotionChangeIcon>()) if (((GameObject)Field(icon, "_iconPromotion")).activeSelf) on.Add(icon.name);
+		return List(on);
 	}
 
 	private static string List(List<string> items)

@@ -231,6 +231,7 @@ public class Runner
 		{
 			s.AppendLine("screen " + screen.name.Replace("(Clone)", string.Empty));
 			if (screen.GetComponent<GuiHud>() != null) s.AppendLine("  badges: " + RunShow.Badges(screen.GetComponent<GuiHud>()));
+			if (screen.GetComponent<GuiMainMenu>() != null) s.AppendLine("  promotion icons: " + RunShow.PromotionIcons(screen));
 			List<string> buttons = new List<string>();
 			foreach (GameObject go in Tree(screen))
 			{

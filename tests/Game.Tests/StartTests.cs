@@ -12,6 +12,6 @@ public class StartTests
 		Assert.Contains("text_bestScore: 0", output);
 		Assert.Contains("text_boards: 0", output);
 		Assert.Contains("text_ruby: 0", output);
-		Assert.Matches("buttons:.* btn_play .*btn_store", output);
+		Assert.Matches("buttons:.* btn_store .*btn_play ", output);
 	}
 }

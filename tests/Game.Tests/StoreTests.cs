@@ -142,23 +142,26 @@ public class StoreTests
 		Assert.Contains("coins 100", shows[1]);
 	}
 
-	// Job 22: the promoted character and board open their screens at a discount until seen; once
-	// seen (remembered after a restart) the screens open on the player's own, the discount stays.
+	// Job 22: the main menu's promotion icons and the promoted character and board open their
+	// screens at a discount until seen; once seen (remembered after a restart) the icons are off and
+	// the screens open on the player's own, the discount stays.
 	[Fact]
-	public void Promotions_show_discounts_until_seen()
+	public void Promotions_show_icons_and_discounts_until_seen()
 	{
 		string save = GameStart.NewFolder();
-		string[] shows = Shows(GameStart.Run(save, null, "wait 3", "tap btn_character", "wait 1", "show", "key escape",
+		string[] shows = Shows(GameStart.Run(save, null, "wait 3", "show", "tap btn_character", "wait 1", "show", "key escape",
 			"tap btn_store", "tap btn_boards", "wait 1", "show"));
 
-		Assert.Contains("character: character3 skin0", shows[0]);
-		Assert.Contains("text_price: 8,000", shows[0]);
-		Assert.Contains("text_priceOffer: 6,000", shows[0]);
-		Assert.Contains("board: board3", shows[1]);
-		Assert.Contains("text_priceOffer: 2,000", shows[1]);
-
-		shows = Shows(GameStart.Run(save, null, "wait 3", "tap btn_character", "wait 1", "show", "tap btn_character3", "wait 1", "show"));
-		Assert.Contains("character: character1 skin0", shows[0]);
+		Assert.Contains("promotion icons: btn_character, btn_store", shows[0]);
+		Assert.Contains("character: character3 skin0", shows[1]);
+		Assert.Contains("text_price: 8,000", shows[1]);
 		Assert.Contains("text_priceOffer: 6,000", shows[1]);
+		Assert.Contains("board: board3", shows[2]);
+		Assert.Contains("text_priceOffer: 2,000", shows[2]);
+
+		shows = Shows(GameStart.Run(save, null, "wait 3", "show", "tap btn_character", "wait 1", "show", "tap btn_character3", "wait 1", "show"));
+		Assert.Contains("promotion icons: none", shows[0]);
+		Assert.Contains("character: character1 skin0", shows[1]);
+		Assert.Contains("text_priceOffer: 6,000", shows[2]);
 	}
 }
