@@ -15,8 +15,7 @@ public class FacebookManager : MonoBehaviour
 	private FacebookClient _cliente;
 
 	/// <summary>
-	/// The cloud copy of the signed-in user: made at start for a session kept from an earlier start,
-	/// otherwise on sign-in. Without a user or a cloud it is not available and reads as empty.
+	/// The cloud copy of the signed-in user. Without a user or a cloud it is not available and reads as empty.
 	/// </summary>
 	public Parser storage { get; private set; }
 
@@ -28,7 +27,7 @@ public class FacebookManager : MonoBehaviour
 	private void Awake()
 	{
 		_cliente = FacebookClient.GetInstance();
-		storage = new Parser(_cliente.UserId);
+		storage = new Parser();
 	}
 
 	/// <summary>
@@ -74,10 +73,6 @@ public class FacebookManager : MonoBehaviour
 	/// </summary>
 	private void sync(LoginDelegate callback)
 	{
-		if (!storage.available)
-		{
-			storage = new Parser(_cliente.UserId);
-		}
 		if (!storage.available)
 		{
 			callback(true);

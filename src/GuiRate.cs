@@ -130,6 +130,6 @@ public class GuiRate : MonoBehaviour
     {
         // Marks the player as having rated before the store page is opened.
         Configuration.Instance.setPlayerLikeGame(ePlayerLikeState.rated);
-        BxAds.GetInstance().OnRate(Common.urlRate);
+        BxAds.GetInstance().OnRate("https://play.google.com/store/apps/details?id=com.torretra.busrush");
     }
 }

@@ -133,7 +133,6 @@ public class MyStore : Store
 	/// </summary>
 	public void SyncParse(SyncParsedelegate callback)
 	{
-		_storageParse.parse = Game.Instance.FacebookManager.storage;
 		_syncParsefinished = false;
 		StartCoroutine(SyncParseCoroutine(callback));
 		

@@ -1,5 +1,6 @@
 // Stands in for the cloud save: a key-value store kept as one JSON file per user
-// (<CloudFolder>/<userId>.json). Callbacks run at once.
+// (<CloudFolder>/<userId>.json), the user being the one signed in when it loads or saves.
+// Callbacks run at once.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -13,12 +14,11 @@ namespace AlbeTix.Parse
 
 		public delegate void ParserDelegate(Parser storage, bool result);
 
-		private string _userId;
 		private Dictionary<string, string> _values = new Dictionary<string, string>();
 
-		public Parser(string userId)
+		private string _userId
 		{
-			_userId = userId;
+			get { return AlbeTix.Social.Facebook.FacebookClient.GetInstance().UserId; }
 		}
 
 		public bool available

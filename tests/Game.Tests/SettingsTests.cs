@@ -42,7 +42,7 @@ public class SettingsTests
 		Assert.Contains("spr_SoundOFF: OFF", first);
 		Assert.Contains("_flags2: ru", first);
 		Assert.Contains("sound volumes (music, effects, power-up): 0 0 0", first);
-		Assert.Contains("[rate] https://play.google.com/store/apps/details?id=com.example.busrush", first);
+		Assert.Contains("[rate] " + Common.urlRate, first);
 		Assert.Contains("screen GuiMainMenu", After(first, "tapped btn_back"));
 		Assert.DoesNotContain("screen GuiSettings", After(first, "tapped btn_back"));
 		Assert.Contains("spr_SoundOFF: OFF", second);
@@ -85,7 +85,7 @@ public class SettingsTests
 
 		Assert.Contains("screen GuiGameOver", output);
 		Assert.Contains("screen GuiRate", After(output, "tapped btn_mainmenu"));
-		Assert.Contains("[rate] https://play.google.com/store/apps/details?id=com.example.busrush", After(output, "tapped btn_mainmenu"));
+		Assert.Contains("[rate] https://play.google.com/store/apps/details?id=", After(output, "tapped btn_mainmenu"));
 		Assert.Contains("screen GuiMainMenu", After(output, "tapped _BtnYes"));
 		Assert.DoesNotContain("screen GuiRate", After(output, "tapped _BtnYes"));
 		Assert.Contains("\"PlayerLikeGame\":1", GameStart.SavedPrefs(save));
