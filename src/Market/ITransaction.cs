@@ -1,17 +1,17 @@
 namespace Market
 {
-	public delegate void TransactionHandler(ITransaction transaction);
+    public delegate void TransactionHandler(ITransaction transaction);
 
-	public interface ITransaction
-	{
-		event TransactionHandler Success;
-		event TransactionHandler Fail;
+    public interface ITransaction
+    {
+        event TransactionHandler Success;
+        event TransactionHandler Fail;
 
-		Product Product { get; }
+        Product Product { get; }
 
-		/// <summary>
-		/// Starts the purchase; Store.Buy calls it.
-		/// </summary>
-		void Execute();
-	}
+        /// <summary>
+        /// Starts the purchase; Store.Buy calls it.
+        /// </summary>
+        void Execute();
+    }
 }
