@@ -91,7 +91,6 @@ public enum eGameState
 {
 	wait,
 	play,
-	running,
 	pause,
 	lose,
 	tutorial,

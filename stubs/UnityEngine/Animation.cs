@@ -20,9 +20,6 @@ namespace UnityEngine
 	{
 		public string functionName = "";
 		public float time;
-		public string stringParameter = "";
-		public int intParameter;
-		public float floatParameter;
 	}
 
 	// A placeholder clip lasts 1 s; the host may set name, length, wrapMode and events.
@@ -95,13 +92,6 @@ namespace UnityEngine
 				}
 				return s;
 			}
-		}
-
-		public bool isPlaying { get { return _playing != null; } }
-
-		public bool IsPlaying (string name)
-		{
-			return _playing != null && _playing.name == name;
 		}
 
 		public bool Play ()
@@ -221,20 +211,7 @@ namespace UnityEngine
 
 		private void Fire (AnimationEvent e)
 		{
-			object value = null;
-			if (!string.IsNullOrEmpty(e.stringParameter))
-			{
-				value = e.stringParameter;
-			}
-			else if (e.intParameter != 0)
-			{
-				value = e.intParameter;
-			}
-			else if (e.floatParameter != 0)
-			{
-				value = e.floatParameter;
-			}
-			_gameObject.SendMessage(e.functionName, value, SendMessageOptions.DontRequireReceiver);
+			_gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -44,7 +44,6 @@ namespace UnityEngine
 		public void SendMessage (string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage (string methodName, object value) { _gameObject.SendMessage(methodName, value); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -74,27 +73,7 @@ namespace UnityEngine
 
 		public void Invoke (string methodName, float time)
 		{
-			Engine.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating (string methodName, float time, float repeatRate)
-		{
-			Engine.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke ()
-		{
-			Engine.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke (string methodName)
-		{
-			Engine.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking (string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
+			Engine.AddInvoke(this, methodName, time);
 		}
 
 		public Coroutine StartCoroutine (IEnumerator routine)

@@ -24,7 +24,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float at;
-			public float repeat;
 		}
 
 		internal static List<GameObject> _objects = new List<GameObject>();
@@ -279,19 +278,9 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke (MonoBehaviour mb, string method, float time, float repeat)
+		internal static void AddInvoke (MonoBehaviour mb, string method, float time)
 		{
-			_invokes.Add(new Invocation { owner = mb, method = method, at = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke (MonoBehaviour mb, string method)
-		{
-			_invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking (MonoBehaviour mb, string method)
-		{
-			return _invokes.Exists(i => i.owner == mb && i.method == method);
+			_invokes.Add(new Invocation { owner = mb, method = method, at = Time.time + time });
 		}
 
 		private static void RunInvokes ()
@@ -304,14 +293,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (i.repeat < 0 || Object.IsNull(i.owner))
-				{
-					_invokes.Remove(i);
-				}
-				else
-				{
-					i.at += Math.Max(i.repeat, 0.0001f);
-				}
+				_invokes.Remove(i);
 				if (!Object.IsNull(i.owner))
 				{
 					Call(i.owner, i.method, null);

@@ -82,7 +82,7 @@ namespace UnityEngine
 		// Application.Quit sets it.
 		public static bool QuitRequested { get; internal set; }
 
-		// Where Application.OpenURL and other shown things print.
+		// Where shown things print.
 		public static Action<string> Output { get; set; } = Console.WriteLine;
 
 		// Where Debug.Log and the exceptions thrown by messages go (the engine logs them and goes on).

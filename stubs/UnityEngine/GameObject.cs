@@ -258,19 +258,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!activeInHierarchy)
-			{
-				return;
-			}
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in _transform._children.ToArray())
-			{
-				child.gameObject.BroadcastMessage(methodName, value, options);
-			}
-		}
-
 		// ---- Lookup ----
 
 		public static GameObject Find (string name)

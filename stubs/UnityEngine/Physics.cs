@@ -114,17 +114,13 @@ namespace UnityEngine
 		public Vector3 center;
 		public float radius = 0.5f;
 		public float height = 2f;
-		[NonSerialized] private bool _isGrounded;
 
 		internal override Vector3 LocalCenter { get { return center; } }
 		internal override Vector3 LocalSize { get { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); } }
 
-		public bool isGrounded { get { return _isGrounded; } }
-
 		// Moves by motion; a downward move stops on the top of a solid box beneath.
 		public void Move (Vector3 motion)
 		{
-			_isGrounded = false;
 			Vector3 min, max;
 			WorldBox(out min, out max);
 			float drop = 0;
@@ -150,7 +146,6 @@ namespace UnityEngine
 				if (landing > float.MinValue)
 				{
 					drop = landing - lowest;
-					_isGrounded = true;
 				}
 			}
 			transform.position += motion + new Vector3(0, drop, 0);

@@ -278,19 +278,13 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
-		[NonSerialized] private bool _playing;
-
-		public bool isPlaying { get { return _playing; } }
 
 		public void Play ()
 		{
-			_playing = clip != null;
 		}
 
 		public void Stop ()
 		{
-			_playing = false;
 		}
 
 		// Not in the engine: the clip of the last one-shot, for the host to show what was heard.
@@ -334,11 +328,6 @@ namespace UnityEngine
 		{
 			PlayerPrefs.Save();
 			EngineHost.QuitRequested = true;
-		}
-
-		public static void OpenURL (string url)
-		{
-			EngineHost.Output?.Invoke("OpenURL " + url);
 		}
 	}
 
