@@ -73,6 +73,12 @@ public class Runner
 					Wait(0.1f);
 					Print("pressed escape");
 					break;
+				case "background":
+				case "foreground":
+					// the app leaves (OnApplicationPause(true)) or comes back (false)
+					EngineHost.ApplicationPause(words[0] == "background");
+					Print(words[0] == "background" ? "went to the background" : "came back to the foreground");
+					break;
 				case "show": _out.Write(Show()); break;
 				case "quit": Quit(); break;
 				default: Print("error: unknown command: " + line.Trim()); break;

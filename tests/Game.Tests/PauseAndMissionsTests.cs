@@ -45,6 +45,18 @@ public class PauseAndMissionsTests
 		Assert.Matches("state play, (.*\n)*power-ups: .*score x2 ", output);
 	}
 
+	// Signed in, a run that goes to the background saves to the cloud and opens the pause menu.
+	[Fact]
+	public void Going_to_the_background_saves_to_the_cloud_and_pauses()
+	{
+		string cloud = GameStart.NewFolder();
+		string output = GameStart.Run(SaveAfterTutorial(), cloud, "wait 3", "tap btn_facebook", "wait 1", "key escape",
+			"tap btn_play", "wait 4", "background", "show");
+
+		Assert.Matches("SaveSyncFacebook callback\nwent to the background\nstate pause, (.*\n)*screen GuiMissions", output);
+		Assert.NotEmpty(System.IO.Directory.GetFiles(cloud));
+	}
+
 	// Job 9: a run counts progress on the three active missions; the small score mission completes,
 	// GuiMissionComplete pops up on the HUD and its coins are paid into the store; the pause saves it
 	// all, and the next start shows the completed mission on the main menu's missions screen.
