@@ -7,8 +7,8 @@ using UnityEngine;
 /// <summary>
 /// What `show` prints of a run under way: the runner (lane x, distance, height, state, speed factor,
 /// boards in store), its power-ups with their time left, the streets the spawner laid with their
-/// obstacles and power-ups, the coin sparkle, the last sound effect, the missions' progress; and the
-/// HUD's power-up badges with their rosette colour.
+/// obstacles by kind and power-ups, the coin sparkle, the last sound effect, the missions' progress;
+/// and the HUD's power-up badges with their rosette colour.
 /// </summary>
 public static class RunShow
 {
@@ -32,9 +32,19 @@ public static class RunShow
 
 		List<string> streets = new List<string>(), obstacles = new List<string>(), powerUps = new List<string>();
 		foreach (StreetController st in Object.FindObjectsOfType(typeof(StreetController))) streets.Add(Format("{0} {1:0}", st.StreetType, st.transform.position.z));
-		foreach (GameObject o in GameObject.FindGameObjectsWithTag("Obstacle")) obstacles.Add(Format("{0:0}", o.transform.position.z));
+		// each obstacle's kind: its tag's, a bus with a speed moving; then the sewers
+		string[] kinds = { "Obstacle", "box", "Bus", "bus", "HoleTrigger", "hole", "FracturedTrigger", "fractured" };
+		for (int i = 0; i < kinds.Length; i += 2)
+		{
+			foreach (GameObject o in GameObject.FindGameObjectsWithTag(kinds[i]))
+			{
+				BusController bus = o.GetComponent<BusController>();
+				obstacles.Add(Format("{0}{1} {2:0}", bus != null && bus.Velocity > 0 ? "moving " : "", kinds[i + 1], o.transform.position.z));
+			}
+		}
+		foreach (MissionSewer m in Object.FindObjectsOfType(typeof(MissionSewer))) obstacles.Add(Format("sewer {0:0}", m.transform.position.z));
 		foreach (PowerUpController u in Object.FindObjectsOfType(typeof(PowerUpController))) powerUps.Add(Format("{0} {1:0}", u.PowerUpType, u.transform.position.z));
-		s.AppendLine("streets: " + string.Join(", ", streets) + "; obstacles at " + List(obstacles) + "; power-ups " + List(powerUps));
+		s.AppendLine("streets: " + string.Join(", ", streets) + "; obstacles " + List(obstacles) + "; power-ups " + List(powerUps));
 
 		// what a coin sets off: the sparkle on the runner, the coin sound, the missions' progress
 		DestelloCoins sparkle = pc.GetComponentInChildren<DestelloCoins>();

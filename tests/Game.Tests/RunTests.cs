@@ -38,7 +38,7 @@ public class RunTests
 		Assert.True(z[2] > z[1] + 40 && z[1] > 10);
 		Assert.True(score[2] > score[1] + 40 && score[1] > 10);
 		Assert.True(speed[2] > speed[1] && speed[1] > speed[0]);
-		Assert.Matches(@"streets: cityFirst 0, \w+ 100; obstacles at [\d, ]*160", shows[2]);
+		Assert.Matches(@"streets: cityFirst 0, \w+ 100; obstacles [\w, ]*box 160", shows[2]);
 		Assert.DoesNotContain("Exception", output);
 	}
 
