@@ -84,6 +84,8 @@ public class PauseAndMissionsTests
 				case eMissionType.boards: missions.AddBoard(); break;
 				case eMissionType.shoes: missions.AddShoes(); break;
 				case eMissionType.surpriseboxs: missions.AddSurpriseBox(); break;
+				case eMissionType.sideBusCollision: missions.AddSideBusCollision(); break;
+				case eMissionType.sewers: missions.AddSewer(); break;
 			}
 		}
 	}
@@ -103,7 +105,7 @@ public class PauseAndMissionsTests
 		PlayerPrefs.Save();
 	}
 
-	// Six completions pay every reward type (coins, a board, a key; the milestones after 3 and 6
+	// Eight completions pay every reward type (coins, boards, a key; the milestones after 3 and 6
 	// missions a score multiplier and 1000 coins) and exhaust the list, which raises tier 1: the
 	// coins mission again with twice the target and twice the reward.
 	[Fact]
@@ -111,15 +113,15 @@ public class PauseAndMissionsTests
 	{
 		string save = SaveAfterTutorial();
 		GameStart.Run(save, null, "wait 3");
-		CompleteFirstActive(6);
+		CompleteFirstActive(8);
 		SaveAll();
 
 		string output = GameStart.Run(save, null, "wait 3", "show", "tap btn_missions", "show");
 
-		Assert.Contains("state wait, score 0, run coins 0, coins 2000,", output);
-		Assert.Contains("text_boards: 1\n  text_ruby: 1\n", output);
+		Assert.Contains("state wait, score 0, run coins 0, coins 2300,", output);
+		Assert.Contains("text_boards: 3\n  text_ruby: 1\n", output);
 		Assert.Equal(2, Game.Instance.getScoreMultiplier());
-		Assert.Matches("mission_desc_shoes .*\n.*\n.*\n.*mission_desc_surpriseboxs .*\n.*\n.*\n"
+		Assert.Matches("mission_desc_sideBusCollision .*\n.*\n.*\n.*mission_desc_sewers .*\n.*\n.*\n"
 			+ "  _textDescription: mission_desc_coins mission_desc_onerun\n  _textReward: mission_individual_reward500\n  _textLeft: 100 mission_left", output);
 	}
 
