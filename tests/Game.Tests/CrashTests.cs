@@ -135,6 +135,43 @@ public class CrashTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
+	// A city street's moving bus (left lane, laid at z 190) drives at the runner: hit in front, it is
+	// dragged toward the guard's hand while the other bus stands, and the guard catches the runner.
+	[Fact]
+	public void A_moving_bus_hit_in_front_is_dragged_and_the_guard_catches()
+	{
+		string output = GameStart.Run(Save(0, ""), null, "wait 3", "tap btn_play", "wait 5.3", "swipe left",
+			"wait 3.2", "show", "wait 0.25", "show", "wait 0.25", "show", "wait 0.6", "show");
+		string[] shows = GameStart.Shows(output);
+		Regex buses = new Regex(@"moving bus (\d+), bus 271, moving bus (\d+)");
+		Match hit = buses.Match(shows[1]), dragged = buses.Match(shows[2]);
+
+		Assert.Matches(@"lane left(.*\n)*runner x -3\.17, z 10\d\.\d, height 0\.00, Running(.*\n)*streets: cityFirst 0, city 100, city 200; .*moving bus 1[12]\d", shows[0]);
+		Assert.Matches(@"^lose, (.*\n)*runner x -3\.17, z 11\d\.\d, height 0\.00, Lose", shows[1]);
+		Assert.True(int.Parse(dragged.Groups[1].Value) < int.Parse(hit.Groups[1].Value));
+		Assert.Equal(hit.Groups[2].Value, dragged.Groups[2].Value);
+		Assert.Contains("screen GuiContinue", shows[3]);
+		Assert.DoesNotContain("_loseTimer", output);
+	}
+
+	// Swiping from the left lane into a city street's parked bus (centre lane, z 166-176), the guard
+	// far, bounces the runner back and counts on the sideBusCollision mission; past two city streets
+	// (their moving buses passed in the centre lane) the sewer streets' sewers count on the sewers
+	// mission, which completes and pops up. Both missions are active in the save.
+	[Fact]
+	public void A_side_hit_on_a_bus_and_the_sewers_count_on_their_missions()
+	{
+		string[] shows = GameStart.Shows(GameStart.Run(Save(0, ",\"missionS_T00N08\":1,\"missionS_T00N09\":1"), null,
+			"wait 3", "tap btn_play", "wait 5.5", "swipe right", "wait 2", "swipe left", "wait 2.5", "swipe left",
+			"wait 1.7", "swipe right", "wait 0.2", "show", "wait 0.5", "swipe right", "wait 3.4", "swipe left",
+			"wait 24.5", "swipe right", "wait 3.4", "swipe left", "wait 17", "show", "wait 6", "show"));
+
+		Assert.Matches(@"^play, (.*\n)*runner x -[23]\.\d\d, z 17\d\.\d(.*\n)*.*last sound _characterGolpe; missions sideBusCollision 1/2, sewers 0/3", shows[0]);
+		Assert.Matches(@"streets: subwaySewerFirst 900, subwaySewerMiddle 1000, subwaySewerLast 1100; .*sewer 1140;(.*\n)*.*missions sideBusCollision 1/2, sewers 2/3", shows[1]);
+		Assert.Contains("_textMissionComplete: mission_desc_sewers\n  _textReward: 300 mission_reward_coins", shows[2]);
+		Assert.Contains("coins 300,", shows[2]);
+	}
+
 	/// <summary>A save past the tutorial with these keys and other saved ints.</summary>
 	private static string Save(int keys, string ints)
 	{

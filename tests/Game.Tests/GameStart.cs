@@ -49,13 +49,19 @@ public static class GameStart
 	/// <summary>The same, with the stand-ins' switches (e.g. BxAds.FailRewardedAd) set after the statics' reset.</summary>
 	public static string Run(string saveFolder, string cloudFolder, Action switches, params string[] commands)
 	{
+		return Run(1, saveFolder, cloudFolder, switches, commands);
+	}
+
+	/// <summary>The same with Random seeded as the start's --seed does (the others use 1).</summary>
+	public static string Run(int seed, string saveFolder, string cloudFolder, Action switches, params string[] commands)
+	{
 		ResetStatics();
 		if (switches != null) switches();
 		StringWriter output = new StringWriter();
 		// the engine's log (Debug.Log, exceptions thrown by messages) goes with the output
 		UnityEngine.EngineHost.Log = line => output.WriteLine(line);
 		Runner runner = new Runner(output);
-		runner.Start(saveFolder, cloudFolder, 1);
+		runner.Start(saveFolder, cloudFolder, seed);
 		foreach (string command in commands)
 		{
 			// "sleep S": S real seconds at the player's own pace (the double-coins offer is timed by the system clock)

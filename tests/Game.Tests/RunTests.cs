@@ -154,4 +154,41 @@ public class RunTests
 		float[] z = Values(output, @", z ([\d.]+)");
 		Assert.True(z[0] > 20 && z[1] < 15);
 	}
+
+	// Job 3: a hole across the bridge's middle (seed 0: beaches, whose moving buses the runner passes in
+	// the centre lane, a tunnel, the bridge) and fractured ground in the forest (seed 2: past two city
+	// streets), both at z 70-76 of their street. Without a board the runner drops in: the guard catches
+	// it in the hole, but stays back from the fractured ground, where the lose timer brings the continue
+	// screen. Continued with a key, a board bounces the runner over either and is spent.
+	[Fact]
+	public void A_board_bounces_over_a_hole_or_fractured_ground_without_one_the_runner_drops_in()
+	{
+		string keyAndBoard = "\"product_keys_Quantity\":\"1\",\"product_boards_Quantity\":\"1\"";
+		string output = GameStart.Run(0, Save(keyAndBoard), null, null, "wait 3", "tap btn_play",
+			"wait 5.5", "swipe right", "wait 1.8", "swipe left", "wait 2.9", "swipe left", "wait 2.2", "swipe right",
+			"wait 3.4", "swipe left", "wait 2.1", "swipe right", "wait 3.4", "swipe left", "wait 2.1", "swipe right",
+			"wait 3.3", "swipe left", "wait 8", "swipe right", "wait 3", "swipe left", "wait 2", "swipe right",
+			"wait 3.2", "swipe left", "wait 12.6", "show", "wait 1", "show",
+			"tap btn_ruby", "wait 3.5", "doubletap", "wait 3", "show", "wait 1", "show");
+		string[] shows = GameStart.Shows(output);
+
+		Assert.Matches(@"^play, (.*\n)*runner x -3\.17, z 97[0-6]\.\d, height -[\d.]+, Falling, .*boards 1\n(.*\n)*streets: .*bridgeMiddle 900.* hole 973", shows[0]);
+		Assert.Contains("screen GuiContinue", shows[1]);
+		Assert.Matches(@"z 97[3-9]\.\d, height [1-3]\.\d\d, \w+, speed factor [\d.]+, boards 0\npower-ups: (?!board)", shows[2]);
+		Assert.Matches(@"^play, (.*\n)*runner x 0\.00, z 99\d\.\d, height 0\.0\d, Running", shows[3]);
+		Assert.DoesNotContain("_loseTimer", output);
+
+		output = GameStart.Run(2, Save(keyAndBoard), null, null, "wait 3", "tap btn_play",
+			"wait 5.5", "swipe right", "wait 1.8", "swipe left", "wait 2.9", "swipe left", "wait 14.2", "swipe right",
+			"wait 3", "swipe left", "wait 7.5", "show", "wait 1", "show", "wait 5",
+			"tap btn_ruby", "wait 3.5", "doubletap", "wait 3.1", "show", "wait 1", "show");
+		shows = GameStart.Shows(output);
+
+		Assert.Matches(@"^play, (.*\n)*runner x -3\.17, z 57[0-6]\.\d, height -[\d.]+, Falling, .*boards 1\n(.*\n)*streets: .*forestFractured 500.* fractured 573", shows[0]);
+		Assert.Matches(@"^lose, (.*\n)*runner x -3\.17, z 57\d\.\d, height -[\d.]+, Lose", shows[1]);
+		Assert.Contains("_loseTimer", output);
+		Assert.Matches(@"z 57[3-9]\.\d, height 0\.[1-9]\d, \w+, speed factor [\d.]+, boards 0\npower-ups: (?!board)", shows[2]);
+		Assert.Matches(@"^play, (.*\n)*runner x 0\.00, z 59\d\.\d, height 0\.0\d, Running", shows[3]);
+		Assert.DoesNotContain("Exception", output);
+	}
 }
