@@ -289,10 +289,6 @@ namespace UnityEngine
 			due.Sort((a, b) => a.at.CompareTo(b.at));
 			foreach (Invocation i in due)
 			{
-				if (!_invokes.Contains(i))
-				{
-					continue;
-				}
 				_invokes.Remove(i);
 				if (!Object.IsNull(i.owner))
 				{
