@@ -249,9 +249,11 @@ public class DailyGiftBox : MonoBehaviour {
 	
 	/// <summary>
 	/// Swaps gift2 in and replaces the chest with a fresh closed instance. The old prize and panel
-	/// are cleared first, so nothing from the first chest stays on screen.
+	/// are cleared first, and a reveal still pending for the first chest is called off, so nothing
+	/// from the first chest stays on screen.
 	/// </summary>
 	private void setCreateBox2(){
+		CancelInvoke("CreateGift");
 		_panelvalue.SetActive(false);
 		text_quantity.text = string.Empty;
 		gift = gift2;

@@ -76,6 +76,11 @@ namespace UnityEngine
 			Engine.AddInvoke(this, methodName, time);
 		}
 
+		public void CancelInvoke (string methodName)
+		{
+			Engine.CancelInvoke(this, methodName);
+		}
+
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);

@@ -283,12 +283,22 @@ namespace UnityEngine
 			_invokes.Add(new Invocation { owner = mb, method = method, at = Time.time + time });
 		}
 
+		internal static void CancelInvoke (MonoBehaviour mb, string method)
+		{
+			_invokes.RemoveAll(i => i.owner == mb && i.method == method);
+		}
+
 		private static void RunInvokes ()
 		{
 			List<Invocation> due = _invokes.FindAll(i => i.at <= Time.time);
 			due.Sort((a, b) => a.at.CompareTo(b.at));
 			foreach (Invocation i in due)
 			{
+				// one cancelled by an earlier one this frame
+				if (!_invokes.Contains(i))
+				{
+					continue;
+				}
 				_invokes.Remove(i);
 				if (!Object.IsNull(i.owner))
 				{

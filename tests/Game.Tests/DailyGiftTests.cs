@@ -64,6 +64,14 @@ public class DailyGiftTests
 		Assert.DoesNotContain("text_quantity", shows[1]);
 		Assert.Matches(@"text_quantity: (50,000|10)\n", shows[2]);
 		Assert.DoesNotContain("GuiDailyGift", shows[3]);
+
+		// Accept again before the first prize shows: the second chest stays closed until it is opened.
+		shows = GameStart.Shows(GameStart.Run(SaveOnDay(3), null, "wait 3", "tap _BtnDoubleGift", "tap _BtnAccept", "tap _BtnAccept",
+			"wait 1.5", "show", "tap _BtnAccept", "wait 1.5", "show"));
+
+		Assert.Contains("_TextTitle:  2/2", shows[0]);
+		Assert.DoesNotContain("text_quantity", shows[0]);
+		Assert.Matches(@"text_quantity: (50,000|10)\n", shows[1]);
 	}
 
 	// A rewarded ad that fails doubles nothing: the coins stay at 2500 and the gift still closes.
