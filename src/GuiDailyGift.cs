@@ -691,6 +691,10 @@ public class GuiDailyGift : MonoBehaviour, IBXListener {
 			currentMulti = currentValue*_CantMulti;
 			StartCoroutine(UpdateValues());
 			}
+		}else if(gift.Gift == eDailyGift.surprise){
+			// An ad left before its end adds no second chest: the day's one chest opens instead.
+			_pressedBtnDouble = false;
+			ShowPopupInfoGift();
 		}
 	}
 }

@@ -74,7 +74,8 @@ public class DailyGiftTests
 		Assert.Matches(@"text_quantity: (50,000|10)\n", shows[1]);
 	}
 
-	// A rewarded ad that fails doubles nothing: the coins stay at 2500 and the gift still closes.
+	// A rewarded ad that fails doubles nothing: the coins stay at 2500 and the gift still closes. On
+	// the surprise day it adds no second chest: the day's one chest opens and closes.
 	[Fact]
 	public void Failed_ad_does_not_double_the_gift()
 	{
@@ -87,6 +88,14 @@ public class DailyGiftTests
 			Assert.Contains("_TextQuantityGift: X 2,500", shows[0]);
 			Assert.DoesNotContain("GuiDailyGift", shows[1]);
 			Assert.Contains("\"currency_coin_Stock\":\"2500\"", GameStart.SavedPrefs(save));
+
+			shows = GameStart.Shows(GameStart.Run(SaveOnDay(3), null, () => BxAds.FailRewardedAd = true, "wait 3", "tap _BtnDoubleGift", "wait 1", "show",
+				"tap _BtnAccept", "wait 1.5", "show", "tap _BtnAccept", "show"));
+
+			Assert.Contains("buttons: _BtnAccept", shows[0]);
+			Assert.DoesNotContain("_TextTitle", shows[0]);
+			Assert.Matches(@"text_quantity: (50,000|10)\n", shows[1]);
+			Assert.DoesNotContain("GuiDailyGift", shows[2]);
 		}
 		finally
 		{
