@@ -454,8 +454,8 @@ public class GuiCharacterSelection : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Unlike createCharacter, this spawns _currentCharactertType but centers and reads the skin
-	/// for _characterType. The two differ when a promotion chose the character in Start.
+	/// Spawns, centers and marks as seen _characterType, which differs from the equipped
+	/// _currentCharactertType when a promotion chose the character in Start.
 	/// </summary>
 	private void InitCharacter () {
 		
@@ -467,13 +467,13 @@ public class GuiCharacterSelection : MonoBehaviour {
 		
 		
 		
-		OfferShowed(_currentCharactertType);
+		OfferShowed(_characterType);
 
 		// Put in scene with transform coordinates 
 		Vector3 position = new Vector3(  0.0f,  -0.39f,  -4.77f );
 
 		// create character and config
-		_character = (GameObject) Instantiate( Game.Instance.getPrefabsList().getPlayer(_currentCharactertType), position, Quaternion.Euler( 0.0f, 186f, 0.0f ) );
+		_character = (GameObject) Instantiate( Game.Instance.getPrefabsList().getPlayer(_characterType), position, Quaternion.Euler( 0.0f, 186f, 0.0f ) );
 		_character.transform.parent = transform;
 		_character.transform.localPosition = position;
 		if( _character.name.Equals( "Player9(Clone)" ) )
