@@ -9,7 +9,11 @@ public class GiftNotifications : MonoBehaviour
 
 	private void Awake()
 	{
-		this.updateQuantity();
+		// While gifts are still loading the count is not known yet; Update refreshes it once they are in.
+		if (!Configuration.Instance.ReceivingGifts)
+		{
+			this.updateQuantity();
+		}
 	}
 
 	private void Update()
