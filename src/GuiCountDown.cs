@@ -36,8 +36,9 @@ public class GuiCountDown : MonoBehaviour {
 		transform.position = new Vector3(_camera.transform.position.x,_camera.transform.position.y,_camera.transform.position.z + 10);
 
 		// The animation speed is scaled by 1 / timeScale so it plays at normal speed while time is
-		// slowed; a timeScale of 0 makes this infinite.
-		animation[_animation.name].speed = 1 / Time.timeScale;
+		// slowed; at a timeScale of 0 nothing scaled plays, so the speed is left as it is.
+		if(Time.timeScale > 0)
+			animation[_animation.name].speed = 1 / Time.timeScale;
 
 		foreach(GameObject number in _numbers){
 			number.SetActive(false);
