@@ -24,8 +24,10 @@ public class FitViewport : MonoBehaviour
 			switch (scaleMode)
 			{
 			case ScaleMode.ScaleAndCrop:
-				// Multiplies the half-height by the ratio of the virtual aspect to the screen's,
-				// e.g. 16/9 virtual on a 4:3 screen scales it by about 1.33.
+				// Only shrinks the view, when the screen is wider than the virtual aspect, so top and
+				// bottom are cropped, e.g. 4/3 virtual on a 16:9 screen scales it by 0.75; a narrower
+				// screen keeps the height and crops the sides.
+				if (virtualAspectRatio >= realAspectRatio) return;
 				camera.orthographicSize *= virtualAspectRatio/realAspectRatio;
 				break;
 				
@@ -45,6 +47,7 @@ public class FitViewport : MonoBehaviour
 			switch (scaleMode)
 			{
 			case ScaleMode.ScaleAndCrop:
+				if (virtualAspectRatio >= realAspectRatio) return;
 				camera.fieldOfView *= virtualAspectRatio/realAspectRatio;
 				break;
 				
