@@ -572,9 +572,7 @@ public class GuiBoardSelection : MonoBehaviour {
 	#endregion
 	
 	public void UpdateCoins(){
-		// Unlike SetCoinsText, this does not check for zero, so a zero balance shows as an empty
-		// string.
-		text_coins.text = GetPointLanguage((int)MyStore.Instance.FindCoin().Stock);
+		SetCoinsText();
 		
 		checkFreecoinsButtons();
 	}
