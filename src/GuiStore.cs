@@ -724,8 +724,8 @@ public class GuiStore : MonoBehaviour
 
 		SetBtnsToHide();
 
-		SetTexts();
 		UpdateUpgradeLevels();
+		SetTexts();
 
 		frmPurchase.SetActive( true );
 	}
