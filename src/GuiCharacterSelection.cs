@@ -218,6 +218,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 				text_price.color = Color.white;
 			}
 		} else {
+			text_priceOffer.gameObject.SetActive(false);
 			text_price.text = MyStore.Instance.FindProductCharacter(_character.GetComponent<PlayerController>().getCharacterType()).Price.ToString ();
 		}
 	}
@@ -783,7 +784,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 			}
 		}
 		
-		if (_skinIndex < _skinTypesTotal.Length - 1) {
+		if (_skinIndex < _skinTypesTotal.Length - 1 || _skinIndex == 0) {
 			if (_skinIndex == 0) {
 				if (btn_prevSkin.activeSelf) {
 					btn_prevSkin.SetActive(false);
