@@ -109,6 +109,7 @@ public class DailyGiftBox : MonoBehaviour {
 	{
 		var ray = new Ray();
 		var hit = new RaycastHit();	
+		_buttonBeganPressed = null;
 		
 		ray = _camera.ScreenPointToRay(position);
 		

@@ -273,6 +273,7 @@ public class GuiBoardSelection : MonoBehaviour {
 	
 	private void OnPointerBegan(Vector3 position){
 		RaycastHit hit = new RaycastHit();
+		_buttonBeganPressed = null;
 		if(Physics.Raycast(_camera.ScreenPointToRay(position),out hit, 20, _layer)){
 		    _buttonBeganPressed = hit.transform.gameObject;
 		}

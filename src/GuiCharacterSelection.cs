@@ -371,6 +371,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 	private void OnPointerBegan (Vector3 position)
 	{
 		RaycastHit hitInfo = new RaycastHit();
+		_buttonBeganPressed = null;
 		
 		// The ray only reaches 20 units and only hits colliders on _layer.
 		bool hit = Physics.Raycast( _camera.ScreenPointToRay( position ), out hitInfo, 20f, _layer.value );

@@ -104,6 +104,7 @@ public class GuiContinue : MonoBehaviour {
 	private void OnPointerBegan (Vector3 position){
 		RaycastHit hit;
 		hit = new RaycastHit();
+		_buttonBeganPressed = null;
 
 		if(Physics.Raycast(_camera.ScreenPointToRay(position),out hit, 20f, _layer)){
 			_buttonBeganPressed = hit.transform.gameObject;

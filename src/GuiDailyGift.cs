@@ -306,6 +306,7 @@ public class GuiDailyGift : MonoBehaviour, IBXListener {
 		   	
 		        
 		        RaycastHit hit = new RaycastHit();
+		        _buttonBeganPressed = null;
 		        if(Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20f, _layer)){
 		           _buttonBeganPressed =  hit.transform.gameObject;
 		        }

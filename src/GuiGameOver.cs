@@ -205,6 +205,7 @@ public class GuiGameOver : MonoBehaviour
 	void OnPointerBegan (Vector3 position)
 	{
 		RaycastHit hit = new RaycastHit();
+		_buttonBeganPressed = null;
 		// Only colliders on the configured layer within 20 units of the GUI camera count as
 		// buttons.
 		if (Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20f, _layer))

@@ -508,6 +508,7 @@ public class GuiStore : MonoBehaviour
 	void OnPointerBegan( Vector3 position )
 	{
 		var hit = new RaycastHit();
+		this._buttonBeganPressed = null;
 		if ( Physics.Raycast( _camera.ScreenPointToRay( position ), out hit, 20, ( int ) _layer ) )
 		{
 			this._buttonBeganPressed = hit.transform.gameObject;
