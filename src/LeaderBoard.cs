@@ -6,10 +6,17 @@ using DebugWrapper;
 /// </summary>
 public class LeaderBoard : MonoBehaviour {
 	
+	private static LeaderBoard s_instance;
+
 	void Awake()
 	{
-		// Kept alive across scene loads, but unlike Main there is no singleton check, so each
-		// scene load that contains this object adds another copy.
+		// Kept alive across scene loads; as with Main, a later copy from a reloaded scene destroys
+		// itself.
+		if (s_instance != null) {
+			Destroy (this.gameObject);
+			return;
+		}
+		s_instance = this;
 		DontDestroyOnLoad (this.gameObject);
 	}
 	
