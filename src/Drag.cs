@@ -31,7 +31,7 @@ public class Drag : MonoBehaviour
 
 		foreach (Touch touch in Input.touches)
 		{
-			if (touch.phase == TouchPhase.Moved && touch.deltaPosition.x != 0f)
+			if ((touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Ended) && touch.deltaPosition.x != 0f)
 			{
 				_dragging = true;
 				Vector3 position = transform.position;

@@ -106,7 +106,7 @@ public class ObjectScaler : MonoBehaviour {
 	{
 		//Round - Calculamos la escala en base a la distancia que tenemos del personaje
 		//		  a la posicion del personaje detras de la cortina (use these values....)
-		float delta = Mathf.Abs(transform.position.magnitude - _guiParent.position.magnitude);
+		float delta = Vector3.Distance(transform.position, _guiParent.position);
 		
 		// Scale is 1.5 minus the distance gap, clamped at 1.5, e.g. a 0.4 gap gives 1.1 and a gap
 		// of 2 gives 0.

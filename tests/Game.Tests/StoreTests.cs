@@ -86,14 +86,14 @@ public class StoreTests
 	}
 
 	// Job 11: a character previewed by tapping, bought (the unlocked screen), a skin bought for it,
-	// a drag previews the next one; the choice is saved and the next start's player wears it.
+	// each drag previews the next one; the choice is saved and the next start's player wears it.
 	[Fact]
 	public void Characters_are_bought_and_selected()
 	{
 		string save = GameStart.NewFolder();
 		string[] shows = Shows(GameStart.Run(save, null, OnePF.OpenIAB.PayNextPurchase, CoinsPack(
 			"tap btn_character", "wait 1", "tap btn_character2", "wait 1", "show", "tap btn_buy", "show", "tap btn_play",
-			"tap btn_nextSkin", "tap btn_buy", "tap btn_play", "show", "swipe left", "wait 1", "show")));
+			"tap btn_nextSkin", "tap btn_buy", "tap btn_play", "show", "swipe left", "wait 1", "show", "swipe left", "wait 1", "show")));
 
 		Assert.Contains("character: character2 skin0", shows[0]);
 		Assert.Contains("text_price: 5,000", shows[0]);
@@ -103,6 +103,7 @@ public class StoreTests
 		Assert.Contains("text_select: selected_text", shows[2]);
 		Assert.Contains("coins 42000", shows[2]);
 		Assert.Contains("character: character3 skin0", shows[3]);
+		Assert.Contains("character: character4 skin0", shows[4]);
 
 		Assert.Contains("player character2 skin1", GameStart.Run(save, null, "wait 3", "show"));
 	}
