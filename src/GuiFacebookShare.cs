@@ -113,6 +113,7 @@ public class GuiFacebookShare : MonoBehaviour
     {
 
         RaycastHit hit = new RaycastHit();
+        _buttonBeganPressed = null;
         if (Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20, _layer))
         {
             _buttonBeganPressed = hit.transform.gameObject;

@@ -157,6 +157,7 @@ public class GuiFacebookSharedSuccess : MonoBehaviour
     {
 
         RaycastHit hit = new RaycastHit();
+        _buttonBeganPressed = null;
         if (Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20, _layer))
         {
             _buttonBeganPressed = hit.transform.gameObject;

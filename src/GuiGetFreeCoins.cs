@@ -68,6 +68,7 @@ public class GuiGetFreeCoins : MonoBehaviour
 	void OnPointerBegan (Vector3 position)
 	{
 		RaycastHit hit = new RaycastHit();
+		_buttonBeganPressed = null;
 		if (Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20f, _layer))
 		{
 			_buttonBeganPressed = hit.transform.gameObject;

@@ -210,6 +210,7 @@ public class GuiHud : MonoBehaviour
    private void OnPointerBegan(Vector3 position)
    {
       RaycastHit hit = new RaycastHit();
+      _buttonBeganPressed = null;
       // Enviamos rayo y si choca con un gameObject que tenga collider lo guardamos
       if(Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20, _layer))
       {

@@ -86,6 +86,7 @@ public class GuiNoCoins : MonoBehaviour
 	void OnPointerBegan(Vector3 position)
 	{
 		RaycastHit _hit = new RaycastHit();
+		_buttonBeganPressed = null;
 		
 		if(Physics.Raycast(_camera.ScreenPointToRay(position), out _hit, 20, _layer.value))
 		{

@@ -67,6 +67,7 @@ public class GuiRate : MonoBehaviour
     void OnPointerBegan(Vector3 position)
     {
         RaycastHit hit = new RaycastHit();
+        _buttonBeganPressed = null;
 
         if (Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20, _layer))
         {

@@ -101,6 +101,7 @@ public class GuiRewards : MonoBehaviour
 	void OnPointerBegan(Vector3 position)
 	{
 		RaycastHit hit = new RaycastHit();
+		_buttonBeganPressed = null;
 		if( Physics.Raycast(_camera.ScreenPointToRay(position),out hit, 20, _layer.value ))
 		{
 			_buttonBeganPressed=hit.transform.gameObject;				

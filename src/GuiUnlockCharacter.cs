@@ -109,6 +109,7 @@ public class GuiUnlockCharacter : MonoBehaviour {
 	{
 			RaycastHit hit;
 			hit = new RaycastHit();
+			this._buttonBeganPressed = null;
 			
 			// Only colliders on _layer within 20 units count as buttons.
 			if (Physics.Raycast(this._camera.ScreenPointToRay(position), out hit, 20f, (int)this._layer))
