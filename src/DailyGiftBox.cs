@@ -109,6 +109,7 @@ public class DailyGiftBox : MonoBehaviour {
 	{
 		var ray = new Ray();
 		var hit = new RaycastHit();	
+		_buttonBeganPressed = null;
 		
 		ray = _camera.ScreenPointToRay(position);
 		
@@ -249,9 +250,11 @@ public class DailyGiftBox : MonoBehaviour {
 	
 	/// <summary>
 	/// Swaps gift2 in and replaces the chest with a fresh closed instance. The old prize and panel
-	/// are cleared first, so nothing from the first chest stays on screen.
+	/// are cleared first, and a reveal still pending for the first chest is called off, so nothing
+	/// from the first chest stays on screen.
 	/// </summary>
 	private void setCreateBox2(){
+		CancelInvoke("CreateGift");
 		_panelvalue.SetActive(false);
 		text_quantity.text = string.Empty;
 		gift = gift2;

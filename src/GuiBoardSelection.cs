@@ -273,6 +273,7 @@ public class GuiBoardSelection : MonoBehaviour {
 	
 	private void OnPointerBegan(Vector3 position){
 		RaycastHit hit = new RaycastHit();
+		_buttonBeganPressed = null;
 		if(Physics.Raycast(_camera.ScreenPointToRay(position),out hit, 20, _layer)){
 		    _buttonBeganPressed = hit.transform.gameObject;
 		}
@@ -572,9 +573,7 @@ public class GuiBoardSelection : MonoBehaviour {
 	#endregion
 	
 	public void UpdateCoins(){
-		// Unlike SetCoinsText, this does not check for zero, so a zero balance shows as an empty
-		// string.
-		text_coins.text = GetPointLanguage((int)MyStore.Instance.FindCoin().Stock);
+		SetCoinsText();
 		
 		checkFreecoinsButtons();
 	}

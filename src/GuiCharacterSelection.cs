@@ -218,6 +218,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 				text_price.color = Color.white;
 			}
 		} else {
+			text_priceOffer.gameObject.SetActive(false);
 			text_price.text = MyStore.Instance.FindProductCharacter(_character.GetComponent<PlayerController>().getCharacterType()).Price.ToString ();
 		}
 	}
@@ -370,6 +371,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 	private void OnPointerBegan (Vector3 position)
 	{
 		RaycastHit hitInfo = new RaycastHit();
+		_buttonBeganPressed = null;
 		
 		// The ray only reaches 20 units and only hits colliders on _layer.
 		bool hit = Physics.Raycast( _camera.ScreenPointToRay( position ), out hitInfo, 20f, _layer.value );
@@ -454,8 +456,8 @@ public class GuiCharacterSelection : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Unlike createCharacter, this spawns _currentCharactertType but centers and reads the skin
-	/// for _characterType. The two differ when a promotion chose the character in Start.
+	/// Spawns, centers and marks as seen _characterType, which differs from the equipped
+	/// _currentCharactertType when a promotion chose the character in Start.
 	/// </summary>
 	private void InitCharacter () {
 		
@@ -467,13 +469,13 @@ public class GuiCharacterSelection : MonoBehaviour {
 		
 		
 		
-		OfferShowed(_currentCharactertType);
+		OfferShowed(_characterType);
 
 		// Put in scene with transform coordinates 
 		Vector3 position = new Vector3(  0.0f,  -0.39f,  -4.77f );
 
 		// create character and config
-		_character = (GameObject) Instantiate( Game.Instance.getPrefabsList().getPlayer(_currentCharactertType), position, Quaternion.Euler( 0.0f, 186f, 0.0f ) );
+		_character = (GameObject) Instantiate( Game.Instance.getPrefabsList().getPlayer(_characterType), position, Quaternion.Euler( 0.0f, 186f, 0.0f ) );
 		_character.transform.parent = transform;
 		_character.transform.localPosition = position;
 		if( _character.name.Equals( "Player9(Clone)" ) )
@@ -783,7 +785,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 			}
 		}
 		
-		if (_skinIndex < _skinTypesTotal.Length - 1) {
+		if (_skinIndex < _skinTypesTotal.Length - 1 || _skinIndex == 0) {
 			if (_skinIndex == 0) {
 				if (btn_prevSkin.activeSelf) {
 					btn_prevSkin.SetActive(false);

@@ -306,6 +306,7 @@ public class GuiDailyGift : MonoBehaviour, IBXListener {
 		   	
 		        
 		        RaycastHit hit = new RaycastHit();
+		        _buttonBeganPressed = null;
 		        if(Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20f, _layer)){
 		           _buttonBeganPressed =  hit.transform.gameObject;
 		        }
@@ -691,6 +692,10 @@ public class GuiDailyGift : MonoBehaviour, IBXListener {
 			currentMulti = currentValue*_CantMulti;
 			StartCoroutine(UpdateValues());
 			}
+		}else if(gift.Gift == eDailyGift.surprise){
+			// An ad left before its end adds no second chest: the day's one chest opens instead.
+			_pressedBtnDouble = false;
+			ShowPopupInfoGift();
 		}
 	}
 }
