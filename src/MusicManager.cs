@@ -54,7 +54,7 @@ public class MusicManager : MonoBehaviour {
 	}
 
 	public void setFadeInInGameMusic(){
-		_fadeIn = true;
+		_fadeIn = Configuration.Instance.getSound();
 		audio.volume = 0;
 	}
 

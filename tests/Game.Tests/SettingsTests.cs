@@ -76,6 +76,20 @@ public class SettingsTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
+	// Sound turned off in the pause soon after a continue: the in-game music, due back two seconds after
+	// the crash, stays off when the run resumes.
+	[Fact]
+	public void Sound_turned_off_in_the_pause_after_a_crash_keeps_the_music_off()
+	{
+		string output = GameStart.Run(GameStart.NewSave("\"TutorialFinishedAndroid\":1", "\"product_keys_Quantity\":\"1\""), null,
+			"wait 3", "tap btn_play", "wait 12.4", "tap btn_ruby", "wait 3.5", "show", "tap btn_pause", "tap btn_settings", "tap btn_sound",
+			"key escape", "tap btn_resume", "wait 4", "show");
+
+		Assert.Contains("sound volumes (music, effects, power-up): 0 1 1", After(output, "tapped btn_ruby"));
+		Assert.Contains("state play", After(output, "tapped btn_resume"));
+		Assert.Contains("sound volumes (music, effects, power-up): 0 0 0", After(output, "tapped btn_resume"));
+	}
+
 	// Job 17: the sixth run's game over asks for a rating; yes stores it, opens the store page, then the menu.
 	[Fact]
 	public void Rate_prompt_after_enough_runs_yes_rates_and_opens_the_store()
