@@ -89,6 +89,7 @@ public class MusicManager : MonoBehaviour {
 		}
 		else {
 			audio.volume = 0.0f;
+			_fadeIn = false;
 		}
 	}
 }
