@@ -87,6 +87,10 @@ public class ReadControls : MonoBehaviour
 	
 	private void OnPointerEnded(Vector3 position)
 	{				
+			// The release point is checked for a swipe first, before _firstTouched is cleared, so
+			// a flick that only goes far enough in its release frame is no tap either.
+			OnPointerDown(position);
+			
 			// First release opens a window of MaxTouchDoubleTapTimer seconds; a second release
 			// inside it is a double tap.
 			if(_doubleTapTimer == 0 && _doubleTapAvailable)
@@ -101,9 +105,6 @@ public class ReadControls : MonoBehaviour
 			// A swipe disables double tap only until the end of that same touch.
 			_doubleTapAvailable = true;
 					
-			// The release point is checked for a swipe before _firstTouched is cleared.
-			OnPointerDown(position);
-			
 			_firstTouched = false;
 	}
 	
