@@ -45,8 +45,7 @@ public class ReadControls : MonoBehaviour
 
 	private void leerTouch()
 	{
-			// Counts down the double-tap window, clamping to exactly 0 so the == 0 test in
-			// OnPointerEnded can match.
+			// Counts down the double-tap window, clamping to 0 the frame after it runs out.
 			if(_doubleTapTimer > 0)
 			{
 					_doubleTapTimer -= Time.deltaTime;
@@ -93,7 +92,7 @@ public class ReadControls : MonoBehaviour
 			
 			// First release opens a window of MaxTouchDoubleTapTimer seconds; a second release
 			// inside it is a double tap.
-			if(_doubleTapTimer == 0 && _doubleTapAvailable)
+			if(_doubleTapTimer <= 0 && _doubleTapAvailable)
 			{
 					_doubleTapTimer = MaxTouchDoubleTapTimer;
 			}
