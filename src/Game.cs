@@ -399,13 +399,12 @@ public class Game : MonoBehaviour, IBXListener
 	
 	private void moveBack()
 	{
-		// Only the player's step is scaled by _deltaTime; guard and camera move the full 30 units
-		// each tick.
+		// Player, guard and camera move back together, 30 units a second.
 		float moveBackSpeed = 30f;
 		
 		_player.transform.position -= Vector3.forward * moveBackSpeed * _deltaTime;
-		_guardController.transform.position -= Vector3.forward * moveBackSpeed;
-		_cameraController.transform.position -= Vector3.forward * moveBackSpeed;
+		_guardController.transform.position -= Vector3.forward * moveBackSpeed * _deltaTime;
+		_cameraController.transform.position -= Vector3.forward * moveBackSpeed * _deltaTime;
 	}
 	
 	private void playTutorial()

@@ -138,8 +138,9 @@ public class RunTests
 		Assert.Contains("badges: none", output);
 	}
 
-	// In the tutorial a front hit pushes the runner back instead of ending the run, and a double tap
-	// before the double-tap step gives no board.
+	// In the tutorial a front hit pushes the runner back instead of ending the run, the camera and the
+	// guard with it (the camera 10 behind, the guard nearer than its 8 at most), and a double tap before
+	// the double-tap step gives no board.
 	[Fact]
 	public void In_the_tutorial_a_front_hit_pushes_back_and_an_early_double_tap_gives_no_board()
 	{
@@ -153,6 +154,8 @@ public class RunTests
 		Assert.Contains("screen GuiTutorial", shows[1]);
 		float[] z = Values(output, @", z ([\d.]+)");
 		Assert.True(z[0] > 20 && z[1] < 15);
+		Assert.InRange(z[1] - UnityEngine.GameObject.Find("Main Camera").transform.position.z, 9.5f, 10.5f);
+		Assert.InRange(z[1] - UnityEngine.Object.FindObjectOfType<GuardController>().transform.position.z, 0f, 7f);
 	}
 
 	// Job 3: a hole across the bridge's middle (seed 0: beaches, whose moving buses the runner passes in
