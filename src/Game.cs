@@ -1238,7 +1238,7 @@ public class Game : MonoBehaviour, IBXListener
 
 	public float getMaxBoardTimer()
 	{
-		return MaxBoardTimer;
+		return UpgradedMaxBoardTimer;
 	}
 	
 	public float getJetPackJumpHeight()
