@@ -484,7 +484,7 @@ public class GuardController : MonoBehaviour {
 					continue;
 				}
 				groundControl = true;
-				if (_hit.point.y > _contactPoint.y) {
+				if (_hit.point.y - 0.2f > _contactPoint.y) {
 					// Keeps the highest hit, lowered by 0.2.
 					_contactPoint = _hit.point - Vector3.up * 0.2f;
 				}
