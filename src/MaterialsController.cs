@@ -66,7 +66,8 @@ public class MaterialsController : MonoBehaviour {
 			{
 				// Player lookup is retried each frame until found; this frame does no material
 				// work.
-				_player = GameObject.FindWithTag("Player").transform;
+				GameObject player = GameObject.FindWithTag("Player");
+				_player = player ? player.transform : null;
 				return;
 			}
 
