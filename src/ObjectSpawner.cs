@@ -109,9 +109,12 @@ public class ObjectSpawner : MonoBehaviour {
 		else
 		{
 			// Debug mode needs objects tagged "Street" and "Complejo" in the scene. They are
-			// hidden and used as templates.
-			_streetTest = GameObject.FindWithTag("Street");
-			_moduloTest = GameObject.FindWithTag("Complejo");
+			// found on the first Init, hidden and used as templates.
+			if(!_streetTest)
+			{
+				_streetTest = GameObject.FindWithTag("Street");
+				_moduloTest = GameObject.FindWithTag("Complejo");
+			}
 			
 			_streetTest.SetActive(false);
 			_moduloTest.SetActive(false);
