@@ -180,6 +180,12 @@ public class Configuration
 			{
 				setKeyFBtoPP(key,typeof(int),_facebookStorage);
 			}
+			_sound = PlayerPrefs.GetInt("Sound", 1) == 1 ? true : false;
+			if(Game.Instance != null)
+			{
+				Game.Instance.Sounds.setEnabled(_sound);
+				Game.Instance.Music.setEnabled(_sound);
+			}
 			
 			MyStore.Instance.Save();
 			MyStore.Instance.LoadProducts();
