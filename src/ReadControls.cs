@@ -45,8 +45,7 @@ public class ReadControls : MonoBehaviour
 
 	private void leerTouch()
 	{
-			// Counts down the double-tap window, clamping to exactly 0 so the == 0 test in
-			// OnPointerEnded can match.
+			// Counts down the double-tap window, clamping to 0 the frame after it runs out.
 			if(_doubleTapTimer > 0)
 			{
 					_doubleTapTimer -= Time.deltaTime;
@@ -87,9 +86,13 @@ public class ReadControls : MonoBehaviour
 	
 	private void OnPointerEnded(Vector3 position)
 	{				
+			// The release point is checked for a swipe first, before _firstTouched is cleared, so
+			// a flick that only goes far enough in its release frame is no tap either.
+			OnPointerDown(position);
+			
 			// First release opens a window of MaxTouchDoubleTapTimer seconds; a second release
 			// inside it is a double tap.
-			if(_doubleTapTimer == 0 && _doubleTapAvailable)
+			if(_doubleTapTimer <= 0 && _doubleTapAvailable)
 			{
 					_doubleTapTimer = MaxTouchDoubleTapTimer;
 			}
@@ -101,9 +104,6 @@ public class ReadControls : MonoBehaviour
 			// A swipe disables double tap only until the end of that same touch.
 			_doubleTapAvailable = true;
 					
-			// The release point is checked for a swipe before _firstTouched is cleared.
-			OnPointerDown(position);
-			
 			_firstTouched = false;
 	}
 	
