@@ -63,7 +63,7 @@ public class GuiMainMenu : MonoBehaviour
       SetFontToTexts();
 
       //Activar gui diario
-      if(Configuration.Instance.getBestScore() > 0 && BxAds.GetInstance().IsDailyRewardAvailable()) 
+      if(!Configuration.Instance.OpenStoreCoinsTab && Configuration.Instance.getBestScore() > 0 && BxAds.GetInstance().IsDailyRewardAvailable()) 
       {
          Game.Instance.addGui("GuiDailyGift");
       }

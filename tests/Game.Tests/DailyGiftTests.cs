@@ -121,13 +121,20 @@ public class DailyGiftTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// No gift before a first best score (the day is not used up), and only one a calendar day.
+	// No gift before a first best score (the day is not used up), and only one a calendar day. A first
+	// run's game over left through more coins keeps the day's gift for the menu after the store.
 	[Fact]
 	public void Gift_needs_a_best_score_and_comes_once_a_day()
 	{
 		string save = SaveOnDay(1);
 		File.WriteAllText(Path.Combine(save, "playerprefs.json"), GameStart.SavedPrefs(save).Replace("\"BestScore\":100", "\"BestScore\":0"));
 		Assert.DoesNotContain("GuiDailyGift", GameStart.Run(save, null, "wait 3", "show"));
+
+		string[] shows = GameStart.Shows(GameStart.Run(GameStart.NewSave("\"TutorialFinishedAndroid\":1"), null, "wait 3", "tap btn_play",
+			"wait 4.9", "swipe right", "wait 5", "tap btn_close", "wait 2.5", "tap btn_continueRecord", "wait 1.5", "tap btn_morecoins",
+			"wait 1", "show", "key escape", "wait 1", "show"));
+		Assert.Contains("screen GuiStore", shows[0]);
+		Assert.Contains("screen GuiDailyGift", shows[1]);
 
 		save = SaveOnDay(1);
 		Assert.Contains("screen GuiDailyGift", GameStart.Run(save, null, "wait 3", "show"));
