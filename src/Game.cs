@@ -955,8 +955,8 @@ public class Game : MonoBehaviour, IBXListener
 			GameState = eGameState.tutorial;
 		}
 
-		// Resuming from pause keeps the player, guard and camera as they were and only restarts
-		// the player's motion.
+		// Resuming from pause keeps the player, guard and camera as they were, restarts only the
+		// player's motion and drops the gestures made on the pause screen.
 		if (!fromPause)
 		{
 			setPlayerValues();
@@ -967,6 +967,7 @@ public class Game : MonoBehaviour, IBXListener
 		else
 		{
 			_playerController.setPlay(true);
+			cControls.Reset();
 		}
 	}
 

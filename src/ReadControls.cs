@@ -45,10 +45,11 @@ public class ReadControls : MonoBehaviour
 
 	private void leerTouch()
 	{
-			// Counts down the double-tap window, clamping to 0 the frame after it runs out.
+			// Counts down the double-tap window in real time, so a pause does not hold it open,
+			// clamping to 0 the frame after it runs out.
 			if(_doubleTapTimer > 0)
 			{
-					_doubleTapTimer -= Time.deltaTime;
+					_doubleTapTimer -= Time.unscaledDeltaTime;
 			}
 			else
 			{

@@ -7,12 +7,13 @@ public class CrashTests
 {
 	// Job 5: the runner hits the box in the centre lane (z 160) and the guard catches it; GuiContinue
 	// takes a key (cost 1), the countdown runs at time scale 0.15 from the segment's start (z 100),
-	// then the run goes on; at the next box a continue costs 2 keys, so only the rewarded ad is offered.
+	// then the run goes on (a tap a second into the countdown is no double tap: the board stays); at the
+	// next box a continue costs 2 keys, so only the rewarded ad is offered.
 	[Fact]
 	public void Crash_and_continue()
 	{
-		string output = GameStart.Run(Save(1, ""), null, "wait 3", "tap btn_play", "wait 13.5", "show",
-			"tap btn_ruby", "show", "wait 3.5", "show", "wait 10", "show", "tap btn_rewardedAd", "show", "wait 3.5", "show");
+		string output = GameStart.Run(Save(1, "", ",\"product_boards_Quantity\":\"1\""), null, "wait 3", "tap btn_play", "wait 13.5", "show",
+			"tap btn_ruby", "show", "wait 1", "tap GuiCountDown(Clone)", "wait 2.4", "show", "wait 10", "show", "tap btn_rewardedAd", "show", "wait 3.5", "show");
 		string[] shows = GameStart.Shows(output);
 
 		Assert.Contains("screen GuiContinue", shows[0]);
@@ -25,6 +26,7 @@ public class CrashTests
 		Assert.Contains("screen GuiHud", shows[2]);
 		Assert.Contains("time scale 1.1", shows[2]);
 		Assert.True(Score(shows[2]) > Score(shows[0]));
+		Assert.Contains("boards 1", shows[2]);
 		Assert.Contains("_textkeys: 0\n", shows[3]);
 		Assert.Contains("buttons: btn_rewardedAd btn_close", shows[3]);
 		Assert.Matches(@"z 200\.\d", shows[4]);
@@ -172,10 +174,10 @@ public class CrashTests
 		Assert.Contains("coins 300,", shows[2]);
 	}
 
-	/// <summary>A save past the tutorial with these keys and other saved ints.</summary>
-	private static string Save(int keys, string ints)
+	/// <summary>A save past the tutorial with these keys, other saved ints and other saved strings.</summary>
+	private static string Save(int keys, string ints, string strings = "")
 	{
-		return GameStart.NewSave("\"TutorialFinishedAndroid\":1" + ints, "\"product_keys_Quantity\":\"" + keys + "\"");
+		return GameStart.NewSave("\"TutorialFinishedAndroid\":1" + ints, "\"product_keys_Quantity\":\"" + keys + "\"" + strings);
 	}
 
 	private static int Score(string show)

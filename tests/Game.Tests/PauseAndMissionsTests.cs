@@ -35,14 +35,17 @@ public class PauseAndMissionsTests
 	}
 
 	// The missions screen, opened as the pause menu, sets the multiplier levels again: a score
-	// power-up picked up before the pause (the first street's, at z 48) still doubles after it.
+	// power-up picked up before the pause (the first street's, at z 48) still doubles after it. A swipe
+	// on the pause screen moves nothing after it, and the taps on pause and resume spend no board.
 	[Fact]
-	public void A_pause_keeps_the_score_power_up()
+	public void A_pause_keeps_the_score_power_up_and_drops_its_gestures()
 	{
-		string output = GameStart.Run(SaveAfterTutorial(), null, "wait 3", "tap btn_play", "wait 6",
-			"tap btn_pause", "tap btn_resume", "wait 4", "show");
+		string output = GameStart.Run(GameStart.NewSave("\"TutorialFinishedAndroid\":1", "\"product_boards_Quantity\":\"1\""), null,
+			"wait 3", "tap btn_play", "wait 6", "tap btn_pause", "swipe left", "tap btn_resume", "wait 4", "show");
 
 		Assert.Matches("state play, (.*\n)*power-ups: .*score x2 ", output);
+		Assert.Contains("lane center", output);
+		Assert.Contains("boards 1", output);
 	}
 
 	// Signed in, a run that goes to the background saves to the cloud and opens the pause menu.
