@@ -5,10 +5,10 @@ using Xunit;
 
 public class PauseAndMissionsTests
 {
-	// A save whose tutorial is finished, so that btn_play starts a normal run.
-	static string SaveAfterTutorial()
+	// A save whose tutorial is finished, so that btn_play starts a normal run, with these saved strings.
+	static string SaveAfterTutorial(string strings = "")
 	{
-		return GameStart.NewSave("\"TutorialFinishedAndroid\":1");
+		return GameStart.NewSave("\"TutorialFinishedAndroid\":1", strings);
 	}
 
 	// Job 8: the HUD's pause opens GuiMissions as the pause menu and the runner stops; settings and
@@ -40,7 +40,7 @@ public class PauseAndMissionsTests
 	[Fact]
 	public void A_pause_keeps_the_score_power_up_and_drops_its_gestures()
 	{
-		string output = GameStart.Run(GameStart.NewSave("\"TutorialFinishedAndroid\":1", "\"product_boards_Quantity\":\"1\""), null,
+		string output = GameStart.Run(SaveAfterTutorial("\"product_boards_Quantity\":\"1\""), null,
 			"wait 3", "tap btn_play", "wait 6", "tap btn_pause", "swipe left", "tap btn_resume", "wait 4", "show");
 
 		Assert.Matches("state play, (.*\n)*power-ups: .*score x2 ", output);
