@@ -22,16 +22,16 @@ public class PromotionHandler : MonoBehaviour
 	public void saveBoards() {
 		PlayerPrefs.SetString("OfferBoards", string.Empty);
 		
-		string characters = string.Empty;
-		foreach (eBoardType character in  m_showedBoards)
+		string boards = string.Empty;
+		foreach (eBoardType board in  m_showedBoards)
 		{
-			characters = characters + ( (int)character ) + "/";
+			boards = boards + ( (int)board ) + "/";
 		}
 		// Drops the trailing "/": three boards 2, 5, 7 give "2/5/7". The showed list must not be
 		// empty here, or Substring gets a length of -1.
-		characters = characters.Substring(0, characters.Length-1);
+		boards = boards.Substring(0, boards.Length-1);
 		
-		PlayerPrefs.SetString("OfferBoards", characters);
+		PlayerPrefs.SetString("OfferBoards", boards);
 	}
 	
 	public void saveCharacters() {
@@ -111,9 +111,9 @@ public class PromotionHandler : MonoBehaviour
 	/// True while the board has not been seen yet.
 	/// </summary>
 	public bool isShowBoard(eBoardType board) {
-		foreach (eBoardType tableroes in m_promotedBoards)
+		foreach (eBoardType tablero in m_promotedBoards)
 		{
-			if (tableroes == board) {
+			if (tablero == board) {
 				return true;
 			}
 		}
