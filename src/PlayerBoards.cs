@@ -28,13 +28,13 @@ public class PlayerBoards : MonoBehaviour
 	/// BoardController.
 	/// </summary>
 	public GameObject getBoard(eBoardType _boardType){
-		GameObject _theGameObject = null;
+		GameObject board = null;
 		for (int i = 0; i < _boards.Length; i++) {
 			if (_boards[i].GetComponent<BoardController>()._boardType == _boardType) {
-				_theGameObject = _boards[i];
+				board = _boards[i];
 			}
 		}
-		return _theGameObject;
+		return board;
 	}
 	
 	#endregion
