@@ -99,14 +99,14 @@ public class MyStore : Store
 	/// </summary>
 	public void Save()
 	{
-		string p = "";
+		string error = "";
 		foreach(Product prod in this.m_products)
 		{
 			Dictionary<string, string> keys = prod.Serialize ();
 			storage.SetProduct (prod.Id, keys);
 		}
 		storage.SetCurrency(_coin.Id, _coin.Serialize ());
-		storage.Save (out p);
+		storage.Save (out error);
 	}
 
 	/// <summary>
@@ -191,8 +191,8 @@ public class MyStore : Store
 
 	public void LoadProducts()
 	{
-		string p;
-		storage.Read (out p);
+		string error;
+		storage.Read (out error);
 		
 		// Local storage is read first, and each product is registered before its saved state is
 		// applied.
