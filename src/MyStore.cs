@@ -415,14 +415,12 @@ public class MyStore : Store
 	
 	public bool useProduct(string pId)
 	{
-		bool op = this.Take(this.FindProduct(pId), 1);
-		return op;
+		return this.Take(this.FindProduct(pId), 1);
 	}
 	
 	public bool useProduct(string pId, int pCant)
 	{
-		bool op = this.Take(this.FindProduct(pId), pCant);
-		return op;
+		return this.Take(this.FindProduct(pId), pCant);
 	}
 	
 	public void buyUnlockAll(Market.TransactionHandler buySuccess)
