@@ -102,8 +102,7 @@ public class MyStore : Store
 		string error = "";
 		foreach(Product prod in this.m_products)
 		{
-			Dictionary<string, string> keys = prod.Serialize ();
-			storage.SetProduct (prod.Id, keys);
+			storage.SetProduct (prod.Id, prod.Serialize ());
 		}
 		storage.SetCurrency(_coin.Id, _coin.Serialize ());
 		storage.Save (out error);
@@ -119,8 +118,7 @@ public class MyStore : Store
 		{
 			if(prod.Quantity > 0)
 			{
-				Dictionary<string, string> keys = prod.Serialize ();
-				_storageParse.SetProduct (prod.Id, keys);
+				_storageParse.SetProduct (prod.Id, prod.Serialize ());
 			}
 		}
 		
