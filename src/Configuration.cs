@@ -356,9 +356,7 @@ public class Configuration
 	
 	public int getCantRunRewardDoubleCoins()
 	{
-		int cant = 0;
-		cant = BxAds.GetInstance().GetIntProperty("double_coins_start_count",1);
-		return cant;
+		return BxAds.GetInstance().GetIntProperty("double_coins_start_count",1);
 	}
 
     public bool getShowRewardDoubleCoins()
@@ -485,9 +483,7 @@ public class Configuration
     public void setGiftData( List<object> data )
     {
         string key = "Gifts";
-        string str = Facebook.MiniJSON.Json.Serialize(data);
-
-        PlayerPrefs.SetString(key, str);
+        PlayerPrefs.SetString(key, Facebook.MiniJSON.Json.Serialize(data));
     }
 
     // el regalo debe removerse si el jugador lo obtuvo
