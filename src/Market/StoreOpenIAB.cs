@@ -52,10 +52,10 @@ namespace Market
         //------------IAP internal functions-------------
         public delegate void ProductRestored(Product product);
 
-        protected virtual void IAP_PurchaseSucceded(Purchase obj)
+        protected virtual void IAP_PurchaseSucceded(Purchase purchase)
         {
             // Consuming the purchase lets the same product be bought again.
-            OpenIAB.consumeProduct(obj);
+            OpenIAB.consumeProduct(purchase);
         }
 
         protected virtual void IAP_PurchaseFailed(int codError, string error)
@@ -63,9 +63,9 @@ namespace Market
 
         }
 
-        protected virtual void QueryInventorySucceded(Inventory obj)
+        protected virtual void QueryInventorySucceded(Inventory inventory)
         {
-            List<Purchase> purchases = obj.GetAllPurchases();
+            List<Purchase> purchases = inventory.GetAllPurchases();
 
             foreach (Purchase p in purchases)
             {
