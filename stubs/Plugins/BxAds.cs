@@ -163,8 +163,8 @@ public class BxAds
 			}
 			foreach (IBXListener listener in _listeners.ToArray())
 			{
-				UnityEngine.Object obj = listener as UnityEngine.Object;
-				if (obj is UnityEngine.Object && obj == null)
+				UnityEngine.Object unityObject = listener as UnityEngine.Object;
+				if (unityObject is UnityEngine.Object && unityObject == null)
 				{
 					_listeners.Remove(listener);
 				}
