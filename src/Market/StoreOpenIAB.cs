@@ -52,10 +52,10 @@ namespace Market
         //------------IAP internal functions-------------
         public delegate void ProductRestored(Product product);
 
-        protected virtual void IAP_PurchaseSucceded(Purchase purchase)
+        protected virtual void IAP_PurchaseSucceded(Purchase obj)
         {
             // Consuming the purchase lets the same product be bought again.
-            OpenIAB.consumeProduct(purchase);
+            OpenIAB.consumeProduct(obj);
         }
 
         protected virtual void IAP_PurchaseFailed(int codError, string error)
@@ -63,9 +63,9 @@ namespace Market
 
         }
 
-        protected virtual void QueryInventorySucceded(Inventory inventory)
+        protected virtual void QueryInventorySucceded(Inventory obj)
         {
-            List<Purchase> purchases = inventory.GetAllPurchases();
+            List<Purchase> purchases = obj.GetAllPurchases();
 
             foreach (Purchase p in purchases)
             {
