@@ -99,14 +99,13 @@ public class MyStore : Store
 	/// </summary>
 	public void Save()
 	{
-		string p = "";
+		string error = "";
 		foreach(Product prod in this.m_products)
 		{
-			Dictionary<string, string> keys = prod.Serialize ();
-			storage.SetProduct (prod.Id, keys);
+			storage.SetProduct (prod.Id, prod.Serialize ());
 		}
 		storage.SetCurrency(_coin.Id, _coin.Serialize ());
-		storage.Save (out p);
+		storage.Save (out error);
 	}
 
 	/// <summary>
@@ -119,8 +118,7 @@ public class MyStore : Store
 		{
 			if(prod.Quantity > 0)
 			{
-				Dictionary<string, string> keys = prod.Serialize ();
-				_storageParse.SetProduct (prod.Id, keys);
+				_storageParse.SetProduct (prod.Id, prod.Serialize ());
 			}
 		}
 		
@@ -191,8 +189,8 @@ public class MyStore : Store
 
 	public void LoadProducts()
 	{
-		string p;
-		storage.Read (out p);
+		string error;
+		storage.Read (out error);
 		
 		// Local storage is read first, and each product is registered before its saved state is
 		// applied.
@@ -415,14 +413,12 @@ public class MyStore : Store
 	
 	public bool useProduct(string pId)
 	{
-		bool op = this.Take(this.FindProduct(pId), 1);
-		return op;
+		return this.Take(this.FindProduct(pId), 1);
 	}
 	
 	public bool useProduct(string pId, int pCant)
 	{
-		bool op = this.Take(this.FindProduct(pId), pCant);
-		return op;
+		return this.Take(this.FindProduct(pId), pCant);
 	}
 	
 	public void buyUnlockAll(Market.TransactionHandler buySuccess)
