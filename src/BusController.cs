@@ -67,13 +67,13 @@ public class BusController : MonoBehaviour
 
 				// Snaps x to the nearest lane, -3.1666667, 0 or 3.1666667; each bound is half the
 				// lane spacing.
-				if(v.x < -1.5833334f)
+				if(v.x < -Common.cLaneWidth / 2)
 				{
-						v.x = -3.1666667f;
+						v.x = -Common.cLaneWidth;
 				}
-				else if(v.x > 1.5833334f)
+				else if(v.x > Common.cLaneWidth / 2)
 				{
-						v.x = 3.1666667f;
+						v.x = Common.cLaneWidth;
 				}
 				else
 				{

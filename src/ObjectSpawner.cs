@@ -336,18 +336,18 @@ public class ObjectSpawner : MonoBehaviour {
 		{
 			_jetPackCoinsLane = Random.Range(-1, 2);
 			_jetPackCoinsLastLane = _jetPackCoinsLane;
-			_pogoCoinsPosition.x = _jetPackCoinsLane*3.16666667f;
+			_pogoCoinsPosition.x = _jetPackCoinsLane*Common.cLaneWidth;
 		}
 		else if(_coinsCountToChangeLane == _coinsToChangeLane)
 		{
 			_coinsCountToChangeLane = 0;
 			_jetPackCoinsLane = calLane(_jetPackCoinsLastLane);
-			_pogoCoinsPosition.x = Mathf.Lerp((float)_jetPackCoinsLane, (float)_jetPackCoinsLastLane, 0.5f)*3.16666667f;
+			_pogoCoinsPosition.x = Mathf.Lerp((float)_jetPackCoinsLane, (float)_jetPackCoinsLastLane, 0.5f)*Common.cLaneWidth;
 			_jetPackCoinsLastLane = _jetPackCoinsLane;
 		}
 		else
 		{
-			_pogoCoinsPosition.x = _jetPackCoinsLane*3.16666667f;	
+			_pogoCoinsPosition.x = _jetPackCoinsLane*Common.cLaneWidth;	
 		}
 			
 		GameObject coin = Game.Instance.getCoinPool().getCoin();
@@ -410,11 +410,11 @@ public class ObjectSpawner : MonoBehaviour {
 			Vector3 pogoMidPosition = _pogoCoinsPosition;
 			pogoMidPosition.x = 0;
 			coin = Game.Instance.getCoinPool().getCoin();
-			coin.transform.position =  pogoMidPosition + Vector3.left*3.16666667f;
+			coin.transform.position =  pogoMidPosition + Vector3.left*Common.cLaneWidth;
 			coin.transform.parent = _coins.transform;
 			
 			coin = Game.Instance.getCoinPool().getCoin();
-			coin.transform.position =  pogoMidPosition + Vector3.right*3.16666667f;
+			coin.transform.position =  pogoMidPosition + Vector3.right*Common.cLaneWidth;
 			coin.transform.parent = _coins.transform;
 			
 			coin = Game.Instance.getCoinPool().getCoin();
@@ -440,7 +440,7 @@ public class ObjectSpawner : MonoBehaviour {
 			// random among the three, and it is offset from the centre because x is reset to 0
 			// first.
 			_pogoCoinsPosition += new Vector3(0.0f, _verticalSpeedPogoJump*_avanceDelta*2.0f , _forwardSpeed*_avanceDelta);
-			float lane = 3.16666667f * Random.Range(-1, 2);
+			float lane = Common.cLaneWidth * Random.Range(-1, 2);
 			_pogoCoinsPosition.x = 0;
 			
 			GameObject scoreMult = (GameObject)Instantiate(_prefabs.getPowerUp(ePowerUpType.scoremultiplier), _pogoCoinsPosition + Vector3.right*lane, Quaternion.identity);
@@ -459,12 +459,12 @@ public class ObjectSpawner : MonoBehaviour {
 		_pogoCoinsPosition = pPogoPosition + Vector3.up;
 		// Snaps x to the nearest lane centre. 1.58333334 is half a lane width, so anything beyond
 		// it belongs to a side lane.
-		if(_pogoCoinsPosition.x < -1.58333334f)
+		if(_pogoCoinsPosition.x < -Common.cLaneWidth / 2)
 		{
-			_pogoCoinsPosition.x = -3.16666667f;
+			_pogoCoinsPosition.x = -Common.cLaneWidth;
 		}
-		else if(_pogoCoinsPosition.x > 1.58333334f){
-			_pogoCoinsPosition.x = 3.16666667f;
+		else if(_pogoCoinsPosition.x > Common.cLaneWidth / 2){
+			_pogoCoinsPosition.x = Common.cLaneWidth;
 		}
 		else{
 			_pogoCoinsPosition.x = 0;

@@ -256,9 +256,9 @@ public class PlayerController : MonoBehaviour {
     /// only to right (mirrored for the other side).
     /// </summary>
     void returnPositionX() {
-        // One lane width: 3 + 0.1666667 = 3.1666667, the same step calcLane adds or subtracts, so
+        // One lane width, about 3.1666667, the same step calcLane adds or subtracts, so
         // a bounce-back lands exactly on the previous lane's X.
-        float xDif = 3f + .1666667f;
+        float xDif = Common.cLaneWidth;
         if (transform.position.x > _targetPositionX) {
             if (_carril == eCarril.left) {
                 _carril = eCarril.center;
@@ -328,7 +328,7 @@ public class PlayerController : MonoBehaviour {
             }
             // Lane step of 3.1666667; must stay equal to xDif in returnPositionX and the divisor
             // of turningFactor, or lanes drift off their centers.
-            _targetPositionX -= 3.1666667f;
+            _targetPositionX -= Common.cLaneWidth;
             _returning = false;
         } else if ((cControls.right && _carril != eCarril.right)) {
             if (_carril == eCarril.center) {
@@ -336,7 +336,7 @@ public class PlayerController : MonoBehaviour {
             } else {
                 _carril = eCarril.center;
             }
-            _targetPositionX += 3.1666667f;
+            _targetPositionX += Common.cLaneWidth;
             _returning = false;
         }
     }
@@ -355,7 +355,7 @@ public class PlayerController : MonoBehaviour {
             }
             // Lateral push scales with the remaining distance and saturates at half a lane: e.g.
             // 0.8 units left gives 0.8*2/3.1667 ≈ 0.51, 1.6 units or more gives 1.
-            float turningFactor = Mathf.Min(1f, (absXDiff * 2) / (3f + .1666667f));
+            float turningFactor = Mathf.Min(1f, (absXDiff * 2) / Common.cLaneWidth);
 
             if (_characterState == eCharacterState.JetPackJumping) {
                 turningFactor = turningFactor * 0.5f;

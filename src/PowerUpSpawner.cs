@@ -68,10 +68,10 @@ public class PowerUpSpawner : MonoBehaviour {
 			}
 			// Snaps x to one of three lanes: below -1.583 goes to -3.167, above 1.583 goes to
 			// 3.167, anything else goes to the centre lane.
-			if (_position.x < -1.58333337f) {
-				_position.x = -3.16666675f;
-			} else if (_position.x > 1.58333337f) {
-				_position.x = 3.16666675f;
+			if (_position.x < -Common.cLaneWidth / 2) {
+				_position.x = -Common.cLaneWidth;
+			} else if (_position.x > Common.cLaneWidth / 2) {
+				_position.x = Common.cLaneWidth;
 			} else {
 				_position.x = 0f;
 			}
