@@ -920,7 +920,7 @@ public class Game : MonoBehaviour, IBXListener
 	{
 		// Every resume starts at timeScale 1.1, including a resume from pause, where setPause had
 		// set it to 0.
-		Time.timeScale = 1.1f; //trucoleta
+		Time.timeScale = Common.cTimeScale; //trucoleta
 
 		
 

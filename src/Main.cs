@@ -33,7 +33,7 @@ public class Main : MonoBehaviour {
 	{
 		// Runs the whole game 10% faster than real time; every Time.deltaTime-based motion scales
 		// with it.
-		Time.timeScale = 1.1f;
+		Time.timeScale = Common.cTimeScale;
 	}
 
 	// Use this for initialization
