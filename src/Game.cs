@@ -639,7 +639,7 @@ public class Game : MonoBehaviour, IBXListener
 		_playerController.PogoJumpHeight = PogoJumpHeight;
 		_playerController.ShoesJumpHeight = ShoesJumpHeight;
 		_playerController.JetpackJumpHeight = JetPackJumpHeight;
-		_playerController.Gravity = 36f;
+		_playerController.Gravity = Common.cGravity;
 		_playerController.InAirDownSpeed = InAirDownSpeed;
 		_playerController.BaseRunSpeed = BaseRunSpeed;
 	}

@@ -251,14 +251,14 @@ public class GuardController : MonoBehaviour {
 		if (_lose) {
 			float cero = _playerTransform.transform.position.y - transform.position.y;
 			if (transform.position.y > -4f && InFracturedHole) {
-				_verticalSpeed -= 36f * _deltaTime;
+				_verticalSpeed -= Common.cGravity * _deltaTime;
 			} else {
 				_verticalSpeed = cero * 10f;
 			}
 		} else {
 			if (!_isGrounded || _jumping) { 
 				// Gravity is 36 units per second squared.
-				_verticalSpeed -= 36f * _deltaTime;
+				_verticalSpeed -= Common.cGravity * _deltaTime;
 			} else { 
 				_verticalSpeed = 0f;
 			}

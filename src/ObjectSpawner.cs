@@ -398,7 +398,7 @@ public class ObjectSpawner : MonoBehaviour {
 		}
 		else
 		{
-			_verticalSpeedPogoJump -= 36*_avanceDelta;
+			_verticalSpeedPogoJump -= Common.cGravity*_avanceDelta;
 		}
 		
 		_pogoCoinsPosition += new Vector3(0.0f, _verticalSpeedPogoJump*_avanceDelta , _forwardSpeed*_avanceDelta);
@@ -455,7 +455,7 @@ public class ObjectSpawner : MonoBehaviour {
 		_jetPackCoinsCount = 0;
 		// The starting vertical speed reaches the pogo jump height under gravity 36, from v =
 		// sqrt(2 * g * h). For example, h = 8 gives sqrt(576) = 24.
-		_verticalSpeedPogoJump = Mathf.Sqrt(2*Game.Instance.getPogoJumpHeight()*36);
+		_verticalSpeedPogoJump = Mathf.Sqrt(2*Game.Instance.getPogoJumpHeight()*Common.cGravity);
 		_pogoCoinsPosition = pPogoPosition + Vector3.up;
 		// Snaps x to the nearest lane centre. 1.58333334 is half a lane width, so anything beyond
 		// it belongs to a side lane.
