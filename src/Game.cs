@@ -607,7 +607,7 @@ public class Game : MonoBehaviour, IBXListener
 		// Speed grows linearly with distance, e.g. z=8000 gives factor 2 (30 at BaseRunSpeed 15),
 		// and is capped so factor*BaseRunSpeed never exceeds MaxRunSpeed; with the defaults 15/40
 		// the cap is about 2.67, reached near z=13333.
-		_runSpeedFactor = 1 + _player.transform.position.z * 0.000125f;
+		_runSpeedFactor = 1 + _player.transform.position.z * Common.cPositionFactor;
 		if (_runSpeedFactor * BaseRunSpeed > MaxRunSpeed)
 		{
 			// Clamping the factor rather than the speed keeps getRunSpeedFactor consistent with
@@ -1542,7 +1542,7 @@ public class Game : MonoBehaviour, IBXListener
 				if (adReward == 1)
 				{
 					GuiFreeCoins guiFreeCoins = addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
-					guiFreeCoins.RewardCoinsQuantity = 1500;
+					guiFreeCoins.RewardCoinsQuantity = Common.cFreeCoinsVideo;
 				}
 				_rewardedAdNextGui = string.Empty;
 				break;
