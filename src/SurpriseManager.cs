@@ -241,7 +241,7 @@ public class SurpriseManager
 		List<eBoardType> list = new List<eBoardType> ();
 		// Only board types 0-27 are checked. eBoardType.max is the sentinel meaning no board is
 		// left to give.
-		for (int i = 0; i < 28; i++) {
+		for (int i = 0; i < (int)eBoardType.max; i++) {
 			ProductBoard productBoard = MyStore.Instance.FindProductBoard ((eBoardType)i);
 			if (productBoard.Quantity == 0f) {
 				list.Add (productBoard.BoardType);
