@@ -63,34 +63,34 @@ public class SurpriseManager
 		// amount. Keys raise Quantity directly rather than going through Give.
 		switch (pSurprise.SurpriseType) {
 		case eSurpriseType.coins1:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.coins2:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.coins3:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.coins4:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.coins5:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards1:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards2:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards3:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards4:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards5:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.keys1:
 			MyStore.Instance.FindProduct ("keys").Quantity += pSurprise.Cantidad;
