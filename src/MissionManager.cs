@@ -233,12 +233,12 @@ public class MissionManager : MonoBehaviour {
 		{
 			// With scale 2, a 50-coin reward becomes 100 at the next tier; multiplier rewards stay
 			// fixed.
-			mNew.RewardQuantity = (int)((float)pMission.RewardQuantity * _MissionTierScale);
+			mNew.RewardQuantity = (int)(pMission.RewardQuantity * _MissionTierScale);
 		}
 		mNew.MaxOneRunTier = pMission.MaxOneRunTier;
 		// Targets grow geometrically, e.g. 100 jumps becomes 200, then 400; the int cast truncates
 		// fractions.
-		mNew.Quantity = (int)((float)pMission.Quantity* _MissionTierScale);
+		mNew.Quantity = (int)(pMission.Quantity* _MissionTierScale);
 		mNew.State = eMissionState.bloqued;
 		return mNew;
 	}
@@ -254,7 +254,7 @@ public class MissionManager : MonoBehaviour {
 			mNew.RewardQuantity = pReward.RewardQuantity;
 		}else
 		{
-			mNew.RewardQuantity = (int)((float)pReward.RewardQuantity * _RewardLevelScale);
+			mNew.RewardQuantity = (int)(pReward.RewardQuantity * _RewardLevelScale);
 		}
 
 		mNew.Level = pReward.Level+1;
