@@ -342,7 +342,7 @@ public class ObjectSpawner : MonoBehaviour {
 		{
 			_coinsCountToChangeLane = 0;
 			_jetPackCoinsLane = calLane(_jetPackCoinsLastLane);
-			_pogoCoinsPosition.x = Mathf.Lerp((float)_jetPackCoinsLane, (float)_jetPackCoinsLastLane, 0.5f)*Common.cLaneWidth;
+			_pogoCoinsPosition.x = Mathf.Lerp(_jetPackCoinsLane, _jetPackCoinsLastLane, 0.5f)*Common.cLaneWidth;
 			_jetPackCoinsLastLane = _jetPackCoinsLane;
 		}
 		else
@@ -369,7 +369,7 @@ public class ObjectSpawner : MonoBehaviour {
 	{
 		// The trail starts where the player will be once the ascent ends: ascend time times the
 		// jetpack forward speed. One unit up is added, then y is overridden with the jump height.
-		_pogoCoinsPosition = ((Vector3)_player.position + Vector3.forward*Game.Instance.MaxJetPackAcsendTime*Game.Instance.getRunSpeedFactor()*Game.Instance.getBaseRunSpeed()*Game.Instance.JetPackSpeedFactor) + Vector3.up;
+		_pogoCoinsPosition = (_player.position + Vector3.forward*Game.Instance.MaxJetPackAcsendTime*Game.Instance.getRunSpeedFactor()*Game.Instance.getBaseRunSpeed()*Game.Instance.JetPackSpeedFactor) + Vector3.up;
 		
 		_pogoCoinsPosition.y = Game.Instance.getJetPackJumpHeight();
 		_spawnJetPackCoins = true;
