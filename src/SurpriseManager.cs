@@ -22,36 +22,36 @@ public class SurpriseManager
 		eSurpriseType ret = eSurpriseType.coins1;
 		// Range(0, 99) never returns 99, so the final branch covers only 98. Each tier maps to
 		// bands: for coins, coins1 is 0-19, coins2 is 60-66, 90-91 and 96, and coins3 is 81-83.
-		int num = UnityEngine.Random.Range (0, 99);
-		if (num < 20) {
+		int roll = UnityEngine.Random.Range (0, 99);
+		if (roll < 20) {
 			ret = eSurpriseType.coins1;
-		} else if (num < 40) {
+		} else if (roll < 40) {
 			ret = eSurpriseType.boards1;
-		} else if (num < 60) {
+		} else if (roll < 60) {
 			ret = eSurpriseType.keys1;
-		} else if (num < 67) {
+		} else if (roll < 67) {
 			ret = eSurpriseType.coins2;
-		} else if (num < 74) {
+		} else if (roll < 74) {
 			ret = eSurpriseType.boards2;
-		} else if (num < 81) {
+		} else if (roll < 81) {
 			ret = eSurpriseType.keys2;
-		} else if (num < 84) {
+		} else if (roll < 84) {
 			ret = eSurpriseType.coins3;
-		} else if (num < 87) {
+		} else if (roll < 87) {
 			ret = eSurpriseType.boards3;
-		} else if (num < 90) {
+		} else if (roll < 90) {
 			ret = eSurpriseType.keys3;
-		} else if (num < 92) {
+		} else if (roll < 92) {
 			ret = eSurpriseType.coins2;
-		} else if (num < 94) {
+		} else if (roll < 94) {
 			ret = eSurpriseType.boards2;
-		} else if (num < 96) {
+		} else if (roll < 96) {
 			ret = eSurpriseType.keys2;
-		} else if (num < 97) {
+		} else if (roll < 97) {
 			ret = eSurpriseType.coins2;
-		} else if (num < 98) {
+		} else if (roll < 98) {
 			ret = eSurpriseType.boards2;
-		} else if (num < 99) {
+		} else if (roll < 99) {
 			ret = eSurpriseType.keys2;
 		}
 		return ret;
