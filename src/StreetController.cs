@@ -48,10 +48,10 @@ public class StreetController : MonoBehaviour {
 	private void spawnObtacles() {
 		GameObject _obstacle;
 		Vector3 _posicionObstaculo = new Vector3(0, 0, transform.position.z);
-		GameObject obj = _prefabs.getObstacle(_streetType);
+		GameObject prefab = _prefabs.getObstacle(_streetType);
 		// A street type with no obstacle prefab spawns nothing.
-		if (obj != null) {
-			_obstacle = (GameObject)Instantiate(obj, _posicionObstaculo, Quaternion.identity);
+		if (prefab != null) {
+			_obstacle = (GameObject)Instantiate(prefab, _posicionObstaculo, Quaternion.identity);
 			_obstacle.transform.parent = Game.Instance.getObstaclesRoot().transform;
 		}
 	}
