@@ -152,19 +152,19 @@ public class PrefabsList : MonoBehaviour
     {
         StreetController stCont;
 
-        ArrayList spl = new ArrayList();
+        ArrayList candidates = new ArrayList();
         foreach (GameObject g in Street)
         {
             stCont = g.GetComponent<StreetController>();
             if (stCont.StreetType == streetType)
             {
-                spl.Add(g);
+                candidates.Add(g);
             }
         }
 
         // Street must hold at least one prefab of the requested type. The int overload of
         // Random.Range excludes its upper bound, so the index always falls within 0..Count-1.
-        return (GameObject)(spl[Random.Range(0, spl.Count)]);
+        return (GameObject)(candidates[Random.Range(0, candidates.Count)]);
     }
 
    
@@ -184,20 +184,20 @@ public class PrefabsList : MonoBehaviour
             streetConverted = streetType;
         }
 
-        ArrayList spl = new ArrayList();
+        ArrayList candidates = new ArrayList();
         foreach (GameObject g in ObstaclesComplejos)
         {
             obsCont = g.GetComponent<ObstacleController>();
             if (obsCont.StreetType == streetConverted)
             {
-                spl.Add(g);
+                candidates.Add(g);
             }
         }
         GameObject got = null;
         // Returns null when no obstacle matches, so callers must allow a segment with no obstacle.
-        if (spl.Count > 0)
+        if (candidates.Count > 0)
         {
-            got = (GameObject)(spl[Random.Range(0, spl.Count)]);
+            got = (GameObject)(candidates[Random.Range(0, candidates.Count)]);
         }
         return got;
     }
