@@ -136,15 +136,15 @@ public class GuardController : MonoBehaviour {
 	private void UpdateSmoothedMovementDirection(){
 		
 		
-		float panelMovement;
+		float lateralGap;
 		float backMovement;
 		
 		float deltaSpeed = 0f;
 		
-		panelMovement = _playerTransform.transform.position.x - transform.position.x;
+		lateralGap = _playerTransform.transform.position.x - transform.position.x;
 		// Lateral speed is proportional to the x gap, so the guard closes on the player's lane
 		// faster when it is further away.
-		_lateralSpeed = LateralSpeed * panelMovement;
+		_lateralSpeed = LateralSpeed * lateralGap;
 		
 		if (GameStarted && !_lose){
 			// Calculamos la posicion con respecto al player
@@ -198,7 +198,7 @@ public class GuardController : MonoBehaviour {
 			_body.transform.rotation = Quaternion.identity;
 			backMovement = _targetPositionZ - transform.position.z;
 			deltaSpeed = _runSpeed * Game.Instance.getRunSpeedFactor();
-			_lateralSpeed = panelMovement * 10f;
+			_lateralSpeed = lateralGap * 10f;
 			deltaSpeed = backMovement * 10.0f;
 		} else {
 			_forwardSpeed = 0f;
@@ -249,11 +249,11 @@ public class GuardController : MonoBehaviour {
 		// After losing, gravity only applies while it is in the hole and above -4; otherwise it
 		// springs to the player's height.
 		if (_lose) {
-			float cero = _playerTransform.transform.position.y - transform.position.y;
+			float heightGap = _playerTransform.transform.position.y - transform.position.y;
 			if (transform.position.y > -4f && InFracturedHole) {
 				_verticalSpeed -= Common.cGravity * _deltaTime;
 			} else {
-				_verticalSpeed = cero * 10f;
+				_verticalSpeed = heightGap * 10f;
 			}
 		} else {
 			if (!_isGrounded || _jumping) { 
@@ -398,7 +398,7 @@ public class GuardController : MonoBehaviour {
 	private void animate() {
 
 		// Preparamos las variables
-		string s;
+		string clipName;
 		eCharacterState _playerState = _playerController.CharacterState;
 
 		// Hacemos que siempre nos mire a los ojos
@@ -425,11 +425,11 @@ public class GuardController : MonoBehaviour {
 
 				break;
 			case eCharacterState.Running:
-				s = _guardAnimations.runAnimation.name;
+				clipName = _guardAnimations.runAnimation.name;
 				// Does not restart the run clip when it is already playing or being blended in.
-				if (!_animation.GetCurrentAnimatorStateInfo(0).IsName(s)) {
-					if (!_animation.GetNextAnimatorStateInfo(0).IsName(s)) {
-						_animation.CrossFade(s, _blend);
+				if (!_animation.GetCurrentAnimatorStateInfo(0).IsName(clipName)) {
+					if (!_animation.GetNextAnimatorStateInfo(0).IsName(clipName)) {
+						_animation.CrossFade(clipName, _blend);
 					}
 				}
 				break;
@@ -448,14 +448,14 @@ public class GuardController : MonoBehaviour {
 				break;
 			case eCharacterState.Atrapa:
 				if (!_frontMovilBusCollided) {					
-					s = _guardAnimations.atrapaAnimation.name;
+					clipName = _guardAnimations.atrapaAnimation.name;
 					if (_animationLose2){
 						// The alternate catch clip is the base name with "2" appended.
-						s += "2";
+						clipName += "2";
 					}
-					if (!_animation.GetCurrentAnimatorStateInfo(0).IsName(s)) {
-						if (!_animation.GetNextAnimatorStateInfo(0).IsName(s)) {
-							_animation.Play(s, 0);
+					if (!_animation.GetCurrentAnimatorStateInfo(0).IsName(clipName)) {
+						if (!_animation.GetNextAnimatorStateInfo(0).IsName(clipName)) {
+							_animation.Play(clipName, 0);
 						}
 					}	
 				}
