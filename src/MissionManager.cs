@@ -176,22 +176,22 @@ public class MissionManager : MonoBehaviour {
 	private void activateNextMission(bool pGenerateTier)
 	{
 		bool finded = false;
-		bool isTypePresent = true;
+		bool isTypeFree = true;
 		foreach (Mission m in _missionList) 
 		{
-			isTypePresent = true;
+			isTypeFree = true;
 			if(!finded)
 			{
 				foreach(Mission activeMission in _activeMissions)
 				{
 					if(activeMission.Type == m.Type)
 					{
-						isTypePresent = false;
+						isTypeFree = false;
 					}
 				}
 				// Takes the first locked mission in list order whose type is not already active,
 				// so list order sets mission priority.
-				if(m.State == eMissionState.bloqued && isTypePresent)
+				if(m.State == eMissionState.bloqued && isTypeFree)
 				{
 
 					m.State = eMissionState.active;
@@ -413,11 +413,11 @@ public class MissionManager : MonoBehaviour {
 		int n = 0;
 		// At most three missions are active at once; n counts active ones still incomplete.
 		int maxMissions = 3;
-		List<Mission> newList = new List<Mission>();
+		List<Mission> completedMissions = new List<Mission>();
 		foreach(Mission m in _activeMissions)
 		{
 			if(m.State == eMissionState.completed)
-				newList.Add(m);
+				completedMissions.Add(m);
 			else
 			{
 				n++;
@@ -434,7 +434,7 @@ public class MissionManager : MonoBehaviour {
 		
 		// Completed missions are removed only after refilling, so activateNextMission still sees
 		// their types and skips them for this pass.
-		foreach(Mission m in newList)
+		foreach(Mission m in completedMissions)
 		{
 			_activeMissions.Remove(m);
 		}
