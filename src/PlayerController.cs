@@ -128,7 +128,7 @@ public class PlayerController : MonoBehaviour {
 
     private float alturaAnterior;
     private float alturaBoard = .2f;
-    private bool changeiegth = false;
+    private bool heightChanged = false;
 
     public bool InCharacterSelection { get { return _inCharacterSelection; } set { _inCharacterSelection = value; } }
     private bool _inCharacterSelection;
@@ -166,13 +166,13 @@ public class PlayerController : MonoBehaviour {
     private bool isIgnoreCollision = true;
 
     private void Start() {
-        PrefabsList list = GameObject.Find("PrefabsList").GetComponent<PrefabsList>();
+        PrefabsList prefabs = GameObject.Find("PrefabsList").GetComponent<PrefabsList>();
         if (!_inCharacterSelection) {
             setSkin(Configuration.Instance.getSkinType());
-            setBoard(list.getBoard(Configuration.Instance.getBoardType()));
+            setBoard(prefabs.getBoard(Configuration.Instance.getBoardType()));
             _boardCurrent.SetActive(false);
         } else {
-            setBoard(list.getBoard(Configuration.Instance.getBoardType()));
+            setBoard(prefabs.getBoard(Configuration.Instance.getBoardType()));
             this._characterShadow.gameObject.SetActive(false);
             this._boardCurrent.gameObject.SetActive(!_inCharacterSelection);
             _characterShadow.Alpha = 0f;
@@ -302,7 +302,7 @@ public class PlayerController : MonoBehaviour {
                     alturaAnterior = initialPosition.y;
                     initialPosition.y += alturaBoard;
                     _body.transform.localPosition = initialPosition;
-                    this.changeiegth = true;
+                    this.heightChanged = true;
                 }
             } else {
                 // Outside the tutorial, a store board is spent only when none is active.
@@ -312,7 +312,7 @@ public class PlayerController : MonoBehaviour {
                     alturaAnterior = initialPosition.y;
                     initialPosition.y += alturaBoard;
                     _body.transform.localPosition = initialPosition;
-                    this.changeiegth = true;
+                    this.heightChanged = true;
                 }
             }
         }
@@ -607,13 +607,13 @@ public class PlayerController : MonoBehaviour {
             BoardTimer -= _deltaTime;
         } else {
             BoardTimer = 0;
-            // When the board runs out, the body Y saved at equip time is restored; changeiegth
+            // When the board runs out, the body Y saved at equip time is restored; heightChanged
             // makes sure this happens only once per equip.
-            if (this.changeiegth) {
+            if (this.heightChanged) {
                 Vector3 initialPosition = _body.transform.localPosition;
                 initialPosition.y = alturaAnterior;
                 _body.transform.localPosition = initialPosition;
-                this.changeiegth = false;
+                this.heightChanged = false;
             }
         }
     }
@@ -1137,10 +1137,10 @@ public class PlayerController : MonoBehaviour {
 
         // Only two levels of children are moved to the anchor's layer; deeper children keep the
         // prefab's layer.
-        foreach (Transform childt in _boardCurrent.transform) {
-            childt.gameObject.layer = _boardPosition.layer;
-            foreach (Transform childt2 in childt) {
-                childt2.gameObject.layer = _boardPosition.layer;
+        foreach (Transform child in _boardCurrent.transform) {
+            child.gameObject.layer = _boardPosition.layer;
+            foreach (Transform grandchild in child) {
+                grandchild.gameObject.layer = _boardPosition.layer;
             }
         }
 
