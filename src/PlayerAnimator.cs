@@ -17,7 +17,7 @@ public class PlayerAnimator : MonoBehaviour
 	// Reeferencia a la animacion
 	private Animator _animation;
 	private bool _lose;
-	private float tr;
+	private float crossFadeTime;
 	private float _idleTimer;
 	private bool _idleBase;
 	private bool _fallToCrouchPlayed;
@@ -189,7 +189,7 @@ public class PlayerAnimator : MonoBehaviour
 			_estrellas.SetActive(_characterState == eCharacterState.LoseGame);
 			
 			// Tiempo para hacer CrossFade entre animaciones
-			tr = 0.15f;
+			crossFadeTime = 0.15f;
 			
 			// Switch para setear los parametros en el animator controller
 			switch (_characterState) {
