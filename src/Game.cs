@@ -1601,22 +1601,22 @@ public class Game : MonoBehaviour, IBXListener
 			string[] _palabras = _pal.Split(' ');
 			
 			int  paso = 1;
-			foreach(string str in _palabras)
+			foreach(string palabra in _palabras)
 			{
 				_anterior = _lineas.Length;
-				_anterior += str.Length;
+				_anterior += palabra.Length;
 				
 				if(_anterior < (pDivisor*paso))
 				{
 					if(_lineas == string.Empty)
-						_lineas = str;
+						_lineas = palabra;
 					else
-						_lineas =_lineas + " " + str;
+						_lineas =_lineas + " " + palabra;
 				}
 				else
 				{
 					if(paso > 0)
-						_lineas = _lineas + "\n"+ str;
+						_lineas = _lineas + "\n"+ palabra;
 					
 					paso++;
 				}
