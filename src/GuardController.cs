@@ -304,7 +304,7 @@ public class GuardController : MonoBehaviour {
 	}
 	
 	// Metodo parar mover el guardia
-	private void movePlayer(){
+	private void moveGuard(){
 
 		// Hacemos el vector de movimiento
 		movement =	  Vector3.forward 	* _forwardSpeed +	
@@ -389,7 +389,7 @@ public class GuardController : MonoBehaviour {
 		// Aplicamos gravedad
 		Jump();
 		ApplyGravity();
-		movePlayer();
+		moveGuard();
 		
 		// Hacemos que el guardia corra
 		animate();
