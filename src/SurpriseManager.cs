@@ -215,25 +215,25 @@ public class SurpriseManager
 	#region private members
 	private sDailyGift CalcDailyGiftSurprise ()
 	{
-		sDailyGift sDailyGift = new sDailyGift ();
-		sDailyGift.Gift = eDailyGift.surprise;
+		sDailyGift gift = new sDailyGift ();
+		gift.Gift = eDailyGift.surprise;
 		// The upper bound is exclusive, so the result is 0, 1 or 2, each about a third of the
 		// time.
 		switch (UnityEngine.Random.Range (0, 3)) {
 		case 0:
-			sDailyGift.Surprise = eDailyGift.coin;
-			sDailyGift.Quantity = 50000;
+			gift.Surprise = eDailyGift.coin;
+			gift.Quantity = 50000;
 			break;
 		case 1:
-			sDailyGift.Surprise = eDailyGift.ruby;
-			sDailyGift.Quantity = 10;
+			gift.Surprise = eDailyGift.ruby;
+			gift.Quantity = 10;
 			break;
 		case 2:
-			sDailyGift.Surprise = eDailyGift.board;
-			sDailyGift.Quantity = 10;
+			gift.Surprise = eDailyGift.board;
+			gift.Quantity = 10;
 			break;
 		}
-		return sDailyGift;
+		return gift;
 	}
 
 	private eBoardType CalcDailyGiftBoard ()
