@@ -607,7 +607,7 @@ public class Game : MonoBehaviour, IBXListener
 		// Speed grows linearly with distance, e.g. z=8000 gives factor 2 (30 at BaseRunSpeed 15),
 		// and is capped so factor*BaseRunSpeed never exceeds MaxRunSpeed; with the defaults 15/40
 		// the cap is about 2.67, reached near z=13333.
-		_runSpeedFactor = 1 + _player.transform.position.z * 0.000125f;
+		_runSpeedFactor = 1 + _player.transform.position.z * Common.cPositionFactor;
 		if (_runSpeedFactor * BaseRunSpeed > MaxRunSpeed)
 		{
 			// Clamping the factor rather than the speed keeps getRunSpeedFactor consistent with
@@ -639,7 +639,7 @@ public class Game : MonoBehaviour, IBXListener
 		_playerController.PogoJumpHeight = PogoJumpHeight;
 		_playerController.ShoesJumpHeight = ShoesJumpHeight;
 		_playerController.JetpackJumpHeight = JetPackJumpHeight;
-		_playerController.Gravity = 36f;
+		_playerController.Gravity = Common.cGravity;
 		_playerController.InAirDownSpeed = InAirDownSpeed;
 		_playerController.BaseRunSpeed = BaseRunSpeed;
 	}
@@ -920,7 +920,7 @@ public class Game : MonoBehaviour, IBXListener
 	{
 		// Every resume starts at timeScale 1.1, including a resume from pause, where setPause had
 		// set it to 0.
-		Time.timeScale = 1.1f; //trucoleta
+		Time.timeScale = Common.cTimeScale; //trucoleta
 
 		
 
@@ -1542,7 +1542,7 @@ public class Game : MonoBehaviour, IBXListener
 				if (adReward == 1)
 				{
 					GuiFreeCoins guiFreeCoins = addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
-					guiFreeCoins.RewardCoinsQuantity = 1500;
+					guiFreeCoins.RewardCoinsQuantity = Common.cFreeCoinsVideo;
 				}
 				_rewardedAdNextGui = string.Empty;
 				break;
@@ -1601,22 +1601,22 @@ public class Game : MonoBehaviour, IBXListener
 			string[] _palabras = _pal.Split(' ');
 			
 			int  paso = 1;
-			foreach(string str in _palabras)
+			foreach(string palabra in _palabras)
 			{
 				_anterior = _lineas.Length;
-				_anterior += str.Length;
+				_anterior += palabra.Length;
 				
 				if(_anterior < (pDivisor*paso))
 				{
 					if(_lineas == string.Empty)
-						_lineas = str;
+						_lineas = palabra;
 					else
-						_lineas =_lineas + " " + str;
+						_lineas =_lineas + " " + palabra;
 				}
 				else
 				{
 					if(paso > 0)
-						_lineas = _lineas + "\n"+ str;
+						_lineas = _lineas + "\n"+ palabra;
 					
 					paso++;
 				}

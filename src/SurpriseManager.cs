@@ -22,36 +22,36 @@ public class SurpriseManager
 		eSurpriseType ret = eSurpriseType.coins1;
 		// Range(0, 99) never returns 99, so the final branch covers only 98. Each tier maps to
 		// bands: for coins, coins1 is 0-19, coins2 is 60-66, 90-91 and 96, and coins3 is 81-83.
-		int num = UnityEngine.Random.Range (0, 99);
-		if (num < 20) {
+		int roll = UnityEngine.Random.Range (0, 99);
+		if (roll < 20) {
 			ret = eSurpriseType.coins1;
-		} else if (num < 40) {
+		} else if (roll < 40) {
 			ret = eSurpriseType.boards1;
-		} else if (num < 60) {
+		} else if (roll < 60) {
 			ret = eSurpriseType.keys1;
-		} else if (num < 67) {
+		} else if (roll < 67) {
 			ret = eSurpriseType.coins2;
-		} else if (num < 74) {
+		} else if (roll < 74) {
 			ret = eSurpriseType.boards2;
-		} else if (num < 81) {
+		} else if (roll < 81) {
 			ret = eSurpriseType.keys2;
-		} else if (num < 84) {
+		} else if (roll < 84) {
 			ret = eSurpriseType.coins3;
-		} else if (num < 87) {
+		} else if (roll < 87) {
 			ret = eSurpriseType.boards3;
-		} else if (num < 90) {
+		} else if (roll < 90) {
 			ret = eSurpriseType.keys3;
-		} else if (num < 92) {
+		} else if (roll < 92) {
 			ret = eSurpriseType.coins2;
-		} else if (num < 94) {
+		} else if (roll < 94) {
 			ret = eSurpriseType.boards2;
-		} else if (num < 96) {
+		} else if (roll < 96) {
 			ret = eSurpriseType.keys2;
-		} else if (num < 97) {
+		} else if (roll < 97) {
 			ret = eSurpriseType.coins2;
-		} else if (num < 98) {
+		} else if (roll < 98) {
 			ret = eSurpriseType.boards2;
-		} else if (num < 99) {
+		} else if (roll < 99) {
 			ret = eSurpriseType.keys2;
 		}
 		return ret;
@@ -63,34 +63,34 @@ public class SurpriseManager
 		// amount. Keys raise Quantity directly rather than going through Give.
 		switch (pSurprise.SurpriseType) {
 		case eSurpriseType.coins1:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.coins2:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.coins3:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.coins4:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.coins5:
-			MyStore.Instance.Give (MyStore.Instance.FindCoin (), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindCoin (), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards1:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards2:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards3:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards4:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.boards5:
-			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), (float)pSurprise.Cantidad);
+			MyStore.Instance.Give (MyStore.Instance.FindProduct ("boards"), pSurprise.Cantidad);
 			break;
 		case eSurpriseType.keys1:
 			MyStore.Instance.FindProduct ("keys").Quantity += pSurprise.Cantidad;
@@ -215,25 +215,25 @@ public class SurpriseManager
 	#region private members
 	private sDailyGift CalcDailyGiftSurprise ()
 	{
-		sDailyGift sDailyGift = new sDailyGift ();
-		sDailyGift.Gift = eDailyGift.surprise;
+		sDailyGift gift = new sDailyGift ();
+		gift.Gift = eDailyGift.surprise;
 		// The upper bound is exclusive, so the result is 0, 1 or 2, each about a third of the
 		// time.
 		switch (UnityEngine.Random.Range (0, 3)) {
 		case 0:
-			sDailyGift.Surprise = eDailyGift.coin;
-			sDailyGift.Quantity = 50000;
+			gift.Surprise = eDailyGift.coin;
+			gift.Quantity = 50000;
 			break;
 		case 1:
-			sDailyGift.Surprise = eDailyGift.ruby;
-			sDailyGift.Quantity = 10;
+			gift.Surprise = eDailyGift.ruby;
+			gift.Quantity = 10;
 			break;
 		case 2:
-			sDailyGift.Surprise = eDailyGift.board;
-			sDailyGift.Quantity = 10;
+			gift.Surprise = eDailyGift.board;
+			gift.Quantity = 10;
 			break;
 		}
-		return sDailyGift;
+		return gift;
 	}
 
 	private eBoardType CalcDailyGiftBoard ()
@@ -241,7 +241,7 @@ public class SurpriseManager
 		List<eBoardType> list = new List<eBoardType> ();
 		// Only board types 0-27 are checked. eBoardType.max is the sentinel meaning no board is
 		// left to give.
-		for (int i = 0; i < 28; i++) {
+		for (int i = 0; i < (int)eBoardType.max; i++) {
 			ProductBoard productBoard = MyStore.Instance.FindProductBoard ((eBoardType)i);
 			if (productBoard.Quantity == 0f) {
 				list.Add (productBoard.BoardType);
