@@ -282,7 +282,7 @@ public class GuiMissions : MonoBehaviour
 	void MainMenu()
 	{
 		// Game speed is set back to 1.1, not 1, before the scene reloads.
-		Time.timeScale = 1.1f;
+		Time.timeScale = Common.cTimeScale;
 		Game.Instance.LoadSceneIngame();
 	}
     

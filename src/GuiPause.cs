@@ -129,13 +129,13 @@ public class GuiPause : MonoBehaviour
 	{
         BxAds.GetInstance().EnterGame();
 		// Resuming from pause goes straight to the HUD at full speed, with no countdown.
-		Time.timeScale = 1.1f;
+		Time.timeScale = Common.cTimeScale;
 		Game.Instance.changeGui("GuiHud");
 	}
 	
 	void MainMenu()
 	{
-		Time.timeScale = 1.1f;
+		Time.timeScale = Common.cTimeScale;
 		Game.Instance.LoadSceneIngame();
 	}
     
@@ -146,7 +146,7 @@ public class GuiPause : MonoBehaviour
 
     void Store()
     {
-        Time.timeScale = 1.1f;
+        Time.timeScale = Common.cTimeScale;
         // Reloads the scene with the store set as the first screen to show.
         Configuration.Instance.InitialGui = eScene.store;
         Game.Instance.LoadSceneIngame();
