@@ -485,7 +485,7 @@ public class GuiBoardSelection : MonoBehaviour {
 		
 		if(pValue){
 			GuiFreeCoins gui1 = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
-			gui1.RewardCoinsQuantity = 300f;
+			gui1.RewardCoinsQuantity = Common.cFreeCoins;
 		}
 		
 		// Re-checked after the callback, since claiming free coins may use up their availability.

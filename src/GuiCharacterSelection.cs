@@ -959,7 +959,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 		{
 			GuiFreeCoins tGui = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
 			// Each reward from this path grants a fixed 300 coins.
-			tGui.RewardCoinsQuantity = 300;
+			tGui.RewardCoinsQuantity = Common.cFreeCoins;
 		}
 		
 		// The button is refreshed after every callback, so it hides once the offer is no longer

@@ -29,7 +29,7 @@ public class GuiGetFreeCoins : MonoBehaviour
         // "freecoins" amount, defaulting to 1500.
         textgetfreecoins.text = "" + string.Format(
             BxAds.GetInstance().GetLanguageValue("getfreecoins"), 
-            BxAds.GetInstance().GetIntProperty("freecoins", Mathf.FloorToInt(1500f)
+            BxAds.GetInstance().GetIntProperty("freecoins", Mathf.FloorToInt(Common.cFreeCoinsVideo)
         ));
     }
 	

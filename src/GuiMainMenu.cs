@@ -516,7 +516,7 @@ public class GuiMainMenu : MonoBehaviour
       if(pValue)
       {
          GuiFreeCoins guiFreeCoins = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
-         guiFreeCoins.RewardCoinsQuantity = 300f;
+         guiFreeCoins.RewardCoinsQuantity = Common.cFreeCoins;
       }
       // Refreshes the free-coins button whether or not the reward was granted, since it may no
       // longer be available.

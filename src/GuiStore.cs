@@ -673,7 +673,7 @@ public class GuiStore : MonoBehaviour
 		if (pValue) 
 		{
 			GuiFreeCoins _gui = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
-			_gui.RewardCoinsQuantity = 300f;
+			_gui.RewardCoinsQuantity = Common.cFreeCoins;
 		}
 		
 		btn_freecoins.SetActive(BxAds.GetInstance().IsGetCoinsAvailable());
