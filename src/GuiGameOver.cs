@@ -259,8 +259,8 @@ public class GuiGameOver : MonoBehaviour
 		// The rate screen appears only if the player has not answered yet, has played enough runs
 		// and has seen it no more than the allowed count.
 		if(state == ePlayerLikeState.Default && 
-		   Configuration.Instance.getGameRun() >= BxAds.GetInstance().GetIntProperty("showRateRuns",6) &&
-		   Configuration.Instance.GuiRateShowedTimes <= BxAds.GetInstance().GetIntProperty("ShowRateCount",1) )
+		   Configuration.Instance.getGameRun() >= BxAds.GetInstance().GetIntProperty("showRateRuns",Common.cShowRateRuns) &&
+		   Configuration.Instance.GuiRateShowedTimes <= BxAds.GetInstance().GetIntProperty("ShowRateCount",Common.cShowRateCount) )
 		{
 			showRate = true;
 		}
