@@ -647,7 +647,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 			btn_connectFacebook.SetActive(false);
 			
 			// Skin value 0 is the base skin. It is owned whenever the character is.
-			if((int)_skinType == 0) {
+			if(_skinType == eSkinType.skin0) {
 				boughtSkin = true;
 			} else {
 				boughtSkin = MyStore.Instance.FindProductCharacterSkin(_character.GetComponent<PlayerController>().getCharacterType(), _skinType).IsBought();
@@ -907,7 +907,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 
 	private void Buy() {
 		// Skin value 0 buys the character itself. Any other value buys that skin.
-		if ((int)_skinType == 0) {
+		if (_skinType == eSkinType.skin0) {
 			MyStore.Instance.BuyCharacter(_character.GetComponent<PlayerController>().getCharacterType(), 
 			                              new Market.TransactionHandler(BuyCharacterSuccess),
 			                              new Market.TransactionHandler(BuyFail));
