@@ -340,7 +340,7 @@ public class GuiBoardSelection : MonoBehaviour {
 		if(centerBoard==false){
 		if(index!=tempIndex){
 
-			_player.GetComponent<PlayerController>().setBoard((GameObject)Game.Instance.getPrefabsList().getBoard((eBoardType)index));
+			_player.GetComponent<PlayerController>().setBoard(Game.Instance.getPrefabsList().getBoard((eBoardType)index));
 			
 			_currentBoardType = (eBoardType)index;
 			tempIndex=index;
@@ -358,7 +358,7 @@ public class GuiBoardSelection : MonoBehaviour {
 		if(centerBoard==false){
 		if(index!=tempIndex){
 			
-			_player.GetComponent<PlayerController>().setBoard((GameObject)Game.Instance.getPrefabsList().getBoard((eBoardType)index));
+			_player.GetComponent<PlayerController>().setBoard(Game.Instance.getPrefabsList().getBoard((eBoardType)index));
 			
 			_currentBoardType = (eBoardType)index;
 			tempIndex=index;
@@ -399,7 +399,7 @@ public class GuiBoardSelection : MonoBehaviour {
 	
 	private IEnumerator ChangeCharacterBoardRoutine(){
 		yield return new WaitForEndOfFrame();
-		_player.GetComponent<PlayerController>().setBoard((GameObject)Game.Instance.getPrefabsList().getBoard((eBoardType)tempIndex));
+		_player.GetComponent<PlayerController>().setBoard(Game.Instance.getPrefabsList().getBoard((eBoardType)tempIndex));
 	}
 	
 	private void showButtons(){
@@ -461,17 +461,17 @@ public class GuiBoardSelection : MonoBehaviour {
 	private void Back(){
 		// Leaving the screen puts the saved board back on the game's player, dropping any board
 		// that was only previewed.
-		Game.Instance.getPlayerController().setBoard((GameObject)Game.Instance.getPrefabsList().getBoard(Configuration.Instance.getBoardType()));
+		Game.Instance.getPlayerController().setBoard(Game.Instance.getPrefabsList().getBoard(Configuration.Instance.getBoardType()));
 		Game.Instance.setMainMenu();
 	}
 	
 	private void GoCharacter(){
-		Game.Instance.getPlayerController().setBoard((GameObject)Game.Instance.getPrefabsList().getBoard(Configuration.Instance.getBoardType()));
+		Game.Instance.getPlayerController().setBoard(Game.Instance.getPrefabsList().getBoard(Configuration.Instance.getBoardType()));
 		Game.Instance.setCharacterSelection();
 	}
 	
 	private void GoStore(){
-		Game.Instance.getPlayerController().setBoard((GameObject)Game.Instance.getPrefabsList().getBoard(Configuration.Instance.getBoardType()));
+		Game.Instance.getPlayerController().setBoard(Game.Instance.getPrefabsList().getBoard(Configuration.Instance.getBoardType()));
 		Game.Instance.setStore();
 	}
 	

@@ -175,10 +175,10 @@ public class GuiMissions : MonoBehaviour
             else
             {
                 MissionReward nextMissionReward = (MissionReward)completedMission;
-                missionItem.GetComponent<ItemGuiMission>().SetTexts((MissionReward)completedMission, multiplierLevel);
+                missionItem.GetComponent<ItemGuiMission>().SetTexts(nextMissionReward, multiplierLevel);
                 if(nextMissionReward.Reward == eMissionReward.multiplier)
                 {
-                    multiplierLevel -= ((MissionReward)completedMission).RewardQuantity;
+                    multiplierLevel -= nextMissionReward.RewardQuantity;
                 }
             }
             position += _space;

@@ -509,7 +509,7 @@ public class GuiStore : MonoBehaviour
 	{
 		var hit = new RaycastHit();
 		this._buttonBeganPressed = null;
-		if ( Physics.Raycast( _camera.ScreenPointToRay( position ), out hit, 20, ( int ) _layer ) )
+		if ( Physics.Raycast( _camera.ScreenPointToRay( position ), out hit, 20, _layer ) )
 		{
 			this._buttonBeganPressed = hit.transform.gameObject;
 		}
@@ -520,7 +520,7 @@ public class GuiStore : MonoBehaviour
 		var hit = new RaycastHit();
 		// Taps are ignored while any of these popups exist, so a tap meant for the popup never
 		// reaches a store button underneath it.
-		if ( GameObject.Find( "GuiPurchaseBoards(Clone)" ) == null && GameObject.Find( "GuiPurchaseRuby(Clone)" ) == null && GameObject.Find( "GuiNoCoins(Clone)" ) == null && GameObject.Find( "GuiDailyGift(Clone)" ) == null && Physics.Raycast( _camera.ScreenPointToRay( position ), out hit, 20, ( int ) _layer ) )
+		if ( GameObject.Find( "GuiPurchaseBoards(Clone)" ) == null && GameObject.Find( "GuiPurchaseRuby(Clone)" ) == null && GameObject.Find( "GuiNoCoins(Clone)" ) == null && GameObject.Find( "GuiDailyGift(Clone)" ) == null && Physics.Raycast( _camera.ScreenPointToRay( position ), out hit, 20, _layer ) )
 		{
 			GameObject btn = hit.transform.gameObject;
 

@@ -112,7 +112,7 @@ public class GuiUnlockCharacter : MonoBehaviour {
 			this._buttonBeganPressed = null;
 			
 			// Only colliders on _layer within 20 units count as buttons.
-			if (Physics.Raycast(this._camera.ScreenPointToRay(position), out hit, 20f, (int)this._layer))
+			if (Physics.Raycast(this._camera.ScreenPointToRay(position), out hit, 20f, this._layer))
 			{
 					this._buttonBeganPressed = hit.transform.gameObject;
 			}
@@ -123,7 +123,7 @@ public class GuiUnlockCharacter : MonoBehaviour {
 			RaycastHit hit;
 			hit = new RaycastHit();
 			
-			if (Physics.Raycast(this._camera.ScreenPointToRay(position), out hit, 20f, (int)this._layer))
+			if (Physics.Raycast(this._camera.ScreenPointToRay(position), out hit, 20f, this._layer))
 			{
 					GameObject buttonPressed = hit.transform.gameObject;
 					// A press counts only when it starts and ends on the same button, so dragging
