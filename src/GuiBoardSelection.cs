@@ -81,7 +81,7 @@ public class GuiBoardSelection : MonoBehaviour {
 	/// Index of the focused board; -1 means no promoted board was found in loadBoards, and
 	/// InitBoard then uses the configured board.
 	/// </summary>
-	int tempIndex=-1;
+	int focusedIndex=-1;
 	// Use this for initialization
 	void Start () {
 		
@@ -151,7 +151,7 @@ public class GuiBoardSelection : MonoBehaviour {
 				child.gameObject.GetComponent<ObjectScaler>().OfferProducto.SetActive(true);
 				// When several boards are promoted, the last child visited becomes the initially
 				// focused board.
-				tempIndex = i;
+				focusedIndex = i;
 			}
 		}
 	}
@@ -164,11 +164,11 @@ public class GuiBoardSelection : MonoBehaviour {
 		// while this runs, taps and drags cannot change board.
 		if(centerBoard){
 			Vector3 newPosition = centerpoint.transform.position;
-			newPosition.x += btns_boards[tempIndex].transform.localPosition.x * -1f;			
+			newPosition.x += btns_boards[focusedIndex].transform.localPosition.x * -1f;			
 			// Exact float comparison; it ends because MoveTowards lands exactly on the target once
 			// it is within one step.
-			if(newPosition.x != (btns_boards[tempIndex].transform.parent).transform.position.x){
-				(btns_boards[tempIndex].transform.parent).transform.position = Vector3.MoveTowards((btns_boards[tempIndex].transform.parent).transform.position,newPosition,.1f);
+			if(newPosition.x != (btns_boards[focusedIndex].transform.parent).transform.position.x){
+				(btns_boards[focusedIndex].transform.parent).transform.position = Vector3.MoveTowards((btns_boards[focusedIndex].transform.parent).transform.position,newPosition,.1f);
 			}else{
 				centerBoard = false;
 			}
@@ -202,9 +202,9 @@ public class GuiBoardSelection : MonoBehaviour {
 	
 	private void SetCostBoardText(){
 		
-		int priceProduct = (int)MyStore.Instance.FindProductBoard((eBoardType)tempIndex).Price;
+		int priceProduct = (int)MyStore.Instance.FindProductBoard((eBoardType)focusedIndex).Price;
 		if(priceProduct>0){
-			int priceOffer = MyStore.Instance.gameObject.GetComponentInChildren<OfferHandler>().isOfferBoard( (eBoardType) tempIndex );
+			int priceOffer = MyStore.Instance.gameObject.GetComponentInChildren<OfferHandler>().isOfferBoard( (eBoardType) focusedIndex );
 			// A positive value from isOfferBoard is treated as the discount: text_priceOffer shows
 			// the current price, and text_price shows the higher pre-offer total in dark red.
 			if(priceOffer>0){
@@ -221,7 +221,7 @@ public class GuiBoardSelection : MonoBehaviour {
 		}else{
 			text_priceOffer.gameObject.SetActive(false);
 			// A free board shows its raw price.
-			text_price.text = MyStore.Instance.FindProductBoard((eBoardType)tempIndex).Price.ToString();
+			text_price.text = MyStore.Instance.FindProductBoard((eBoardType)focusedIndex).Price.ToString();
 			text_price.color = Color.white;
 		}
 	}
@@ -338,15 +338,15 @@ public class GuiBoardSelection : MonoBehaviour {
 	/// </summary>
 	public void createBoardInDrag(int index){
 		if(centerBoard==false){
-		if(index!=tempIndex){
+		if(index!=focusedIndex){
 
 			_player.GetComponent<PlayerController>().setBoard(Game.Instance.getPrefabsList().getBoard((eBoardType)index));
 			
 			_currentBoardType = (eBoardType)index;
-			tempIndex=index;
+			focusedIndex=index;
 			showButtons();
 			
-			OfferShowed(tempIndex);
+			OfferShowed(focusedIndex);
 			
 			_player.GetComponent<PlayerAnimator>().ShowBoard();
 		}
@@ -356,19 +356,19 @@ public class GuiBoardSelection : MonoBehaviour {
 	private void createBoard(int index)
 	{
 		if(centerBoard==false){
-		if(index!=tempIndex){
+		if(index!=focusedIndex){
 			
 			_player.GetComponent<PlayerController>().setBoard(Game.Instance.getPrefabsList().getBoard((eBoardType)index));
 			
 			_currentBoardType = (eBoardType)index;
-			tempIndex=index;
+			focusedIndex=index;
 			
 			// Unlike the drag path, a tapped board also starts the centering slide in Update.
 			centerBoard = true;
 			
 			showButtons();
 			
-			OfferShowed(tempIndex);
+			OfferShowed(focusedIndex);
 
 			_player.GetComponent<PlayerAnimator>().ShowBoard();
 		}
@@ -381,17 +381,17 @@ public class GuiBoardSelection : MonoBehaviour {
 		// setting up.
 		StartCoroutine(ChangeCharacterBoardRoutine());
 		
-		if(tempIndex != -1){
-			_currentBoardType = (eBoardType)tempIndex;
-			OfferShowed(tempIndex);
+		if(focusedIndex != -1){
+			_currentBoardType = (eBoardType)focusedIndex;
+			OfferShowed(focusedIndex);
 		}else{
-			tempIndex = (int)_currentBoardType;
+			focusedIndex = (int)_currentBoardType;
 		}
 		
 		Vector3 newPosition = centerpoint.transform.position;
-		newPosition.x += btns_boards[tempIndex].transform.localPosition.x * -1f;	
-		if(newPosition.x!=(btns_boards[tempIndex].transform.parent).transform.position.x){
-		(btns_boards[tempIndex].transform.parent).transform.position = Vector3.MoveTowards((btns_boards[tempIndex].transform.parent).transform.position,newPosition,50f);
+		newPosition.x += btns_boards[focusedIndex].transform.localPosition.x * -1f;	
+		if(newPosition.x!=(btns_boards[focusedIndex].transform.parent).transform.position.x){
+		(btns_boards[focusedIndex].transform.parent).transform.position = Vector3.MoveTowards((btns_boards[focusedIndex].transform.parent).transform.position,newPosition,50f);
 		}
 		
 		_player.GetComponent<PlayerAnimator>().ShowBoard();
@@ -399,12 +399,12 @@ public class GuiBoardSelection : MonoBehaviour {
 	
 	private IEnumerator ChangeCharacterBoardRoutine(){
 		yield return new WaitForEndOfFrame();
-		_player.GetComponent<PlayerController>().setBoard(Game.Instance.getPrefabsList().getBoard((eBoardType)tempIndex));
+		_player.GetComponent<PlayerController>().setBoard(Game.Instance.getPrefabsList().getBoard((eBoardType)focusedIndex));
 	}
 	
 	private void showButtons(){
 		
-		bool isBuy = MyStore.Instance.FindProductBoard((eBoardType)tempIndex).IsBought();
+		bool isBuy = MyStore.Instance.FindProductBoard((eBoardType)focusedIndex).IsBought();
 		if(isBuy == false){
 			btn_SelectBoard.SetActive(false);
 			btn_buyBoard.SetActive(true);
@@ -484,8 +484,8 @@ public class GuiBoardSelection : MonoBehaviour {
 	void CoinsPressedCallback(bool pValue){
 		
 		if(pValue){
-			GuiFreeCoins gui1 = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
-			gui1.RewardCoinsQuantity = Common.cFreeCoins;
+			GuiFreeCoins guiFreeCoins = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
+			guiFreeCoins.RewardCoinsQuantity = Common.cFreeCoins;
 		}
 		
 		// Re-checked after the callback, since claiming free coins may use up their availability.
