@@ -101,7 +101,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 	
 	//centerPoint
 	private float timer;
-	private bool centerBoard;
+	private bool centerCharacter;
 	
 	private GameObject[] _PicsArray;
 	
@@ -172,10 +172,10 @@ public class GuiCharacterSelection : MonoBehaviour {
 	/// extra slots stay null.
 	/// </summary>
 	private void loadPlayers() {
-		int num = Game.Instance.getPrefabsList().getPlayers().Length;
-		btn_characters = new GameObject[num];
-		_PicsArray = new GameObject[num];
-		_characterOrder = new eCharacterType[num];
+		int playerCount = Game.Instance.getPrefabsList().getPlayers().Length;
+		btn_characters = new GameObject[playerCount];
+		_PicsArray = new GameObject[playerCount];
+		_characterOrder = new eCharacterType[playerCount];
 		
 		int i = 0;
 		
@@ -294,7 +294,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 	/// when the x positions are exactly equal, and then resets timer.
 	/// </summary>
 	private void CenterPictures () {
-		if (centerBoard == true) {
+		if (centerCharacter == true) {
 			Vector3 pointTemp = centerpoint.transform.position;
 			// getButtonCharacterIndex falls back to 0, so an unknown type centers the first
 			// button.
@@ -304,7 +304,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 				slider_characters.transform.position = Vector3.MoveTowards (slider_characters.transform.position, pointTemp, timer);
 				timer += Time.deltaTime/3;
 			} else {
-				centerBoard = false;
+				centerCharacter = false;
 				timer = 0;
 			}
 		}
@@ -465,7 +465,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 		if(_character) {
 			Destroy(_character);
 		}
-		centerBoard = true;
+		centerCharacter = true;
 		
 		
 		
@@ -527,7 +527,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 	public void createCharacterInDrag (eCharacterType character) {
 		// Drag selection is ignored while the slider is still centering. Unlike createCharacter,
 		// it does not start a new centering.
-		if (centerBoard == false) {
+		if (centerCharacter == false) {
 			
 			if (character == _character.GetComponent<PlayerController>().getCharacterType()) {
 				return;
@@ -587,7 +587,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 	/// reapplies the first skin when the index is 0.
 	/// </summary>
 	public void createCharacter(eCharacterType character, bool borrar) {
-		if(!centerBoard) {
+		if(!centerCharacter) {
 			
 			if (character == _character.GetComponent<PlayerController>().getCharacterType() && borrar == false) {
 				
@@ -601,7 +601,7 @@ public class GuiCharacterSelection : MonoBehaviour {
 			if(_character) {
 				Destroy(_character);
 			}
-			centerBoard = true;
+			centerCharacter = true;
 			
 			Vector3 position = new Vector3(  0.0f, -0.39f, -4.77f );
 
@@ -957,9 +957,9 @@ public class GuiCharacterSelection : MonoBehaviour {
 	{
 		if ( pValue )
 		{
-			GuiFreeCoins tGui = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
+			GuiFreeCoins guiFreeCoins = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
 			// Each reward from this path grants a fixed 300 coins.
-			tGui.RewardCoinsQuantity = Common.cFreeCoins;
+			guiFreeCoins.RewardCoinsQuantity = Common.cFreeCoins;
 		}
 		
 		// The button is refreshed after every callback, so it hides once the offer is no longer
