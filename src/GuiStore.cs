@@ -166,10 +166,10 @@ public class GuiStore : MonoBehaviour
 	/// </summary>
 	Camera _camera;
 
-	float pack1cost;
-	float pack2cost;
-	float pack3cost;
-	float pack4cost;
+	float pack1Quantity;
+	float pack2Quantity;
+	float pack3Quantity;
+	float pack4Quantity;
 
 	GameObject _buttonBeganPressed;
 
@@ -256,10 +256,10 @@ public class GuiStore : MonoBehaviour
 			// The pack amounts are read from the scene's own text before SetTexts reformats those
 			// same texts. If this ran after formatting, a thousands separator could make
 			// Convert.ToInt32 throw.
-			pack1cost = Convert.ToInt32( text_pack1quantity.text );
-			pack2cost = Convert.ToInt32( text_pack2quantity.text );
-			pack3cost = Convert.ToInt32( text_pack3quantity.text );
-			pack4cost = Convert.ToInt32( text_pack4quantity.text );
+			pack1Quantity = Convert.ToInt32( text_pack1quantity.text );
+			pack2Quantity = Convert.ToInt32( text_pack2quantity.text );
+			pack3Quantity = Convert.ToInt32( text_pack3quantity.text );
+			pack4Quantity = Convert.ToInt32( text_pack4quantity.text );
 			if ( Configuration.Instance.OpenStoreCoinsTab == true )
 			{
 				ChangeTab( btn_tabStore );
@@ -361,10 +361,10 @@ public class GuiStore : MonoBehaviour
 		{
 			if ( !Configuration.Instance.TestVersion )
 			{
-				text_pack1quantity.text = Configuration.Instance.GetPointLanguage((int) pack1cost );
-				text_pack2quantity.text = Configuration.Instance.GetPointLanguage((int) pack2cost );
-				text_pack3quantity.text = Configuration.Instance.GetPointLanguage((int) pack3cost );
-				text_pack4quantity.text = Configuration.Instance.GetPointLanguage((int) pack4cost );
+				text_pack1quantity.text = Configuration.Instance.GetPointLanguage((int) pack1Quantity );
+				text_pack2quantity.text = Configuration.Instance.GetPointLanguage((int) pack2Quantity );
+				text_pack3quantity.text = Configuration.Instance.GetPointLanguage((int) pack3Quantity );
+				text_pack4quantity.text = Configuration.Instance.GetPointLanguage((int) pack4Quantity );
 
 				// The price texts are converted in place, so each call works on the output of the
 				// previous call rather than on the original value.
@@ -672,8 +672,8 @@ public class GuiStore : MonoBehaviour
 	{
 		if (pValue) 
 		{
-			GuiFreeCoins _gui = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
-			_gui.RewardCoinsQuantity = Common.cFreeCoins;
+			GuiFreeCoins guiFreeCoins = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
+			guiFreeCoins.RewardCoinsQuantity = Common.cFreeCoins;
 		}
 		
 		btn_freecoins.SetActive(BxAds.GetInstance().IsGetCoinsAvailable());
