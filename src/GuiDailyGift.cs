@@ -164,18 +164,18 @@ public class GuiDailyGift : MonoBehaviour, IBXListener {
 			// panel and its day label is fetched from the new copy, so SetTexts must run after
 			// this block.
 			if(dia4.Gift == eDailyGift.surprise){
-				GameObject tmpPanel = _panelBoard;
+				GameObject oldBoardPanel = _panelBoard;
 				_panelBoard = (GameObject) Instantiate(_panelSurprise, _panelBoard.transform.position, 	_panelBoard.transform.localRotation);
 				_panelBoard.transform.parent = transform;
 				_TextDay4 = _panelBoard.transform.FindChild("Text").gameObject.GetComponent<TextMesh>();
-				Destroy(tmpPanel);
+				Destroy(oldBoardPanel);
 			}
 			if(dia5.Gift == eDailyGift.surprise){
-				GameObject tmpPanel2 = _panelCharacter;
+				GameObject oldCharacterPanel = _panelCharacter;
 				_panelCharacter = (GameObject) Instantiate(_panelSurprise, _panelCharacter.transform.position, 	_panelCharacter.transform.localRotation);
 				_panelCharacter.transform.parent = transform;
 				_TextDay5 = _panelCharacter.transform.FindChild("Text").gameObject.GetComponent<TextMesh>();
-				Destroy(tmpPanel2);
+				Destroy(oldCharacterPanel);
 			}
 			// Index i holds the panel for day i+1; SetDaysPositions relies on this order to skip
 			// today's panel.
@@ -237,8 +237,8 @@ public class GuiDailyGift : MonoBehaviour, IBXListener {
 	}
 	private void SetDaysPositions(){
 	// Holds the four panels that are not today's, in day order, to place on the four side slots.
-	GameObject[] hola = new GameObject[4];
-	int w = 0;
+	GameObject[] sidePanels = new GameObject[4];
+	int sideCount = 0;
 	for(int i=0;giftsPanelsArray.Length>i;i++){
 		// Today's slot is index _dayNumber-1; a day number outside 1..5 matches no index, so
 		// nothing is created and the fifth panel overflows the four-slot array.
@@ -256,23 +256,23 @@ public class GuiDailyGift : MonoBehaviour, IBXListener {
 			}
 		}else{
 			
-			hola[w] = giftsPanelsArray[i];
-			w++;
+			sidePanels[sideCount] = giftsPanelsArray[i];
+			sideCount++;
 		}
 		
 		}
 		// Side panels show on days 1-4, and on day 5 only when it is a surprise; otherwise the
 		// quantity label's parent is hidden.
 		if(_dayNumber<5 || (_dayNumber==5 && gift.Gift == eDailyGift.surprise)){
-		for(int i=0;hola.Length>i;i++){
+		for(int i=0;sidePanels.Length>i;i++){
 			// Panels for days already passed get the inactive frame; with day 3, the first two
 			// side panels (days 1 and 2) are greyed.
 			if(i < (_dayNumber-1)){
-			(hola[i].transform.FindChild("frame")).GetComponent<SpriteRenderer>().sprite = _InactiveDay;
-			hola[i].GetComponent<PanelGiftScript>().SetInactive();
+			(sidePanels[i].transform.FindChild("frame")).GetComponent<SpriteRenderer>().sprite = _InactiveDay;
+			sidePanels[i].GetComponent<PanelGiftScript>().SetInactive();
 			}
-			hola[i].SetActive(true);
-			hola[i].transform.position = positionsArray[i].transform.position;
+			sidePanels[i].SetActive(true);
+			sidePanels[i].transform.position = positionsArray[i].transform.position;
 		}
 		}else{
 			_TextQuantityGift.transform.parent.gameObject.SetActive(false);
