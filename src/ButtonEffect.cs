@@ -84,9 +84,9 @@ public class ButtonEffect : MonoBehaviour
 		// Hits are limited to 20 units and to the _layer mask.
 		if (Physics.Raycast(_camera.ScreenPointToRay(pointer), out hit, 20f, _layer))
 		{
-			GameObject game = hit.transform.gameObject;
+			GameObject hitObject = hit.transform.gameObject;
 			
-			if (game == this.gameObject)
+			if (hitObject == this.gameObject)
 			{
 				SetButtonSpriteRenderersColor(_ColorRelease, _ColorPressed, 1);
 				SetButtonTextMeshsColor(_ColorRelease, _ColorPressed, 1);
@@ -110,9 +110,9 @@ public class ButtonEffect : MonoBehaviour
 
 		if (Physics.Raycast (_camera.ScreenPointToRay (pointer), out hit, 20f, _layer)) {
 
-			GameObject game = hit.transform.gameObject;
+			GameObject hitObject = hit.transform.gameObject;
 
-			if (game == this.gameObject) {
+			if (hitObject == this.gameObject) {
 
 				SetButtonSpriteRenderersColor (_ColorPressed, _ColorStay, 1);
 				SetButtonTextMeshsColor (_ColorPressed, _ColorStay, 1);

@@ -117,20 +117,20 @@ public class GuiContinue : MonoBehaviour {
 		hit = new RaycastHit();
 		
 		if(Physics.Raycast(_camera.ScreenPointToRay(position),out hit, 20f, _layer)){
-			GameObject hitProduct = hit.transform.gameObject;
+			GameObject hitButton = hit.transform.gameObject;
 
 			// A button fires only when the touch ends on the same object it began on, so dragging
 			// off a button cancels it.
-			if(hitProduct == _buttonBeganPressed){
-				if(hitProduct == btn_ruby){
+			if(hitButton == _buttonBeganPressed){
+				if(hitButton == btn_ruby){
 					ContinueRuby();
 				}
 				
-				if(hitProduct == btn_rewardedAd){
+				if(hitButton == btn_rewardedAd){
 					ContinueAd();
 				}
 				
-				if(hitProduct == btn_close){
+				if(hitButton == btn_close){
 					ShowReward();
 				}
 			}

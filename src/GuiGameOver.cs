@@ -219,26 +219,26 @@ public class GuiGameOver : MonoBehaviour
 		RaycastHit hit = new RaycastHit();
 		if (Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20f, _layer))
 		{
-			GameObject g = hit.transform.gameObject;
+			GameObject button = hit.transform.gameObject;
 			
 			// A button fires only when the touch began and ended on the same object, so sliding
 			// onto a button does not press it.
-			if(g == _buttonBeganPressed)
+			if(button == _buttonBeganPressed)
 			{
-				if(g == btn_restart)
+				if(button == btn_restart)
 				{
 					Restart();
 				}
-				if(g == btn_mainmenu)
+				if(button == btn_mainmenu)
 				{
 					MainMenu();
 				}
-				if(g == btn_doublecoins)
+				if(button == btn_doublecoins)
 				{
 					DoubleCoins();
 				}
 				
-				if(!Configuration.Instance.TestVersion && g == btn_morecoins)
+				if(!Configuration.Instance.TestVersion && button == btn_morecoins)
 				{
 					MoreCoins();
 				}

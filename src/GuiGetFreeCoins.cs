@@ -80,17 +80,17 @@ public class GuiGetFreeCoins : MonoBehaviour
 		RaycastHit hit = new RaycastHit();
 		if (Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20f, _layer))
 		{
-			GameObject g = hit.transform.gameObject;
+			GameObject button = hit.transform.gameObject;
 			
 			// A press counts only when the touch ends on the same button it began on.
-			if(g == _buttonBeganPressed)
+			if(button == _buttonBeganPressed)
 			{
-				if(g == btn_close)
+				if(button == btn_close)
 				{
 					Close();
 				}
 
-                if (g == btn_getfreecoins)
+                if (button == btn_getfreecoins)
                 {
                     FreeCoins();
                 }
