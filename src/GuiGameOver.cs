@@ -72,12 +72,12 @@ public class GuiGameOver : MonoBehaviour
 		}
 
 		bool isAvailableAds = BxAds.GetInstance().IsRewardedAdAvailableToShow();
-		bool isShowAds = !Configuration.Instance.getShowRewardDoubleCoins();
+		bool isDoubleCoinsTooSoon = !Configuration.Instance.getShowRewardDoubleCoins();
 
 		// The double-coins offer stays only when a rewarded ad is ready, the run earned coins, the
 		// run count is above the configured threshold and the double-coins flag is set; otherwise
 		// the panel drops and the button is removed.
-		if(!isAvailableAds || Game.Instance.getCoinsCount() == 0 || Configuration.Instance.getGameRun() <= Configuration.Instance.getCantRunRewardDoubleCoins() || isShowAds)
+		if(!isAvailableAds || Game.Instance.getCoinsCount() == 0 || Configuration.Instance.getGameRun() <= Configuration.Instance.getCantRunRewardDoubleCoins() || isDoubleCoinsTooSoon)
 		{
 			relocatePanel();
 		}
