@@ -89,11 +89,11 @@ public class GuiHud : MonoBehaviour
       SetTransparent_SpriteRenderers_Textmeshs();
 
       // If no camera is named "Gui Camera", _camera stays null and the next line throws.
-      foreach(Camera _camera in Camera.allCameras)
+      foreach(Camera cam in Camera.allCameras)
       {
-         if(_camera.name == "Gui Camera")
+         if(cam.name == "Gui Camera")
          {
-            this._camera = _camera;
+            this._camera = cam;
          }
       }
       // Places the HUD 10 units in front of the GUI camera, inside the 20-unit raycast range used

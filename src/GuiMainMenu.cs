@@ -77,11 +77,11 @@ public class GuiMainMenu : MonoBehaviour
    // Use this for initialization
    void Start()
    {
-      foreach(Camera _camera in Camera.allCameras)
+      foreach(Camera cam in Camera.allCameras)
       {
-         if(_camera.name == "Gui Camera")
+         if(cam.name == "Gui Camera")
          {
-            this._camera = _camera;
+            this._camera = cam;
          }
       }
 
