@@ -132,23 +132,23 @@ public class GuiMissions : MonoBehaviour
         missionCompleted.Sort(delegate(Mission x, Mission y) {
             return String.Compare( x.CompletedOrder.ToString("D3") , y.CompletedOrder.ToString("D3") );});
         
-        int p = 0;
-        int m = 0;
+        int rewardIndex = 0;
+        int missionsSinceReward = 0;
         foreach (Mission missionFinalized in missionCompleted)
         {
             completedMissions.Add(missionFinalized);
-            m++;
+            missionsSinceReward++;
             if (rewards != null)
             {
-                if (p < rewards.Count)
+                if (rewardIndex < rewards.Count)
                 {
                     // After every MissionQuantity missions the next reward is put into the list,
                     // so each reward follows the missions that earned it.
-                    if (m == rewards[p].MissionQuantity)
+                    if (missionsSinceReward == rewards[rewardIndex].MissionQuantity)
                     {
-                        completedMissions.Add(rewards[p]);
-                        m = 0;
-                        p++;
+                        completedMissions.Add(rewards[rewardIndex]);
+                        missionsSinceReward = 0;
+                        rewardIndex++;
                     }
                 }
             }
