@@ -151,13 +151,13 @@ public class GuiRewards : MonoBehaviour
 	/// </summary>
 	private string GetPointLanguage(int value)
 	{
-		string p=value.ToString();
-		if(BxAds.GetInstance().GetApplicationLanguaje()=="es"){p = value.ToString("#,#").Replace(",", ".");}
-		else if(BxAds.GetInstance().GetApplicationLanguaje()=="en"){p = value.ToString("#,#");}
-		else if(BxAds.GetInstance().GetApplicationLanguaje()=="ru"){p = value.ToString("#,#").Replace(",", ".");}
-		else if(BxAds.GetInstance().GetApplicationLanguaje()=="pt"){p = value.ToString("#,#").Replace(",", ".");}
-		else {p = value.ToString("#,#");}
-		return p;
+		string result=value.ToString();
+		if(BxAds.GetInstance().GetApplicationLanguaje()=="es"){result = value.ToString("#,#").Replace(",", ".");}
+		else if(BxAds.GetInstance().GetApplicationLanguaje()=="en"){result = value.ToString("#,#");}
+		else if(BxAds.GetInstance().GetApplicationLanguaje()=="ru"){result = value.ToString("#,#").Replace(",", ".");}
+		else if(BxAds.GetInstance().GetApplicationLanguaje()=="pt"){result = value.ToString("#,#").Replace(",", ".");}
+		else {result = value.ToString("#,#");}
+		return result;
 	}
 	
 	

@@ -61,14 +61,14 @@ public class GuiRubyPurchase : MonoBehaviour
 	
 	private string GetPointLanguage(int value)
 	{
-		string p=value.ToString();
+		string result=value.ToString();
 		// Thousands grouping with dots for es, ru and pt; zero becomes "" under "#,#".
-		if(BxAds.GetInstance().GetApplicationLanguaje()=="es"){p = value.ToString("#,#").Replace(",", ".");}
-		else if(BxAds.GetInstance().GetApplicationLanguaje()=="en"){p = value.ToString("#,#");}
-		else if(BxAds.GetInstance().GetApplicationLanguaje()=="ru"){p = value.ToString("#,#").Replace(",", ".");}
-		else if(BxAds.GetInstance().GetApplicationLanguaje()=="pt"){p = value.ToString("#,#").Replace(",", ".");}
-		else {p = value.ToString("#,#");}
-		return p;
+		if(BxAds.GetInstance().GetApplicationLanguaje()=="es"){result = value.ToString("#,#").Replace(",", ".");}
+		else if(BxAds.GetInstance().GetApplicationLanguaje()=="en"){result = value.ToString("#,#");}
+		else if(BxAds.GetInstance().GetApplicationLanguaje()=="ru"){result = value.ToString("#,#").Replace(",", ".");}
+		else if(BxAds.GetInstance().GetApplicationLanguaje()=="pt"){result = value.ToString("#,#").Replace(",", ".");}
+		else {result = value.ToString("#,#");}
+		return result;
 	}
 	
 	private void leerTouch()

@@ -13,9 +13,9 @@ public class SetRenderQueue : MonoBehaviour {
 	/// Only the first queue entry is used; an empty array throws here.
 	/// </summary>
 	protected void Awake () {
-		var renderer = GetComponentsInChildren<Renderer>();
+		var renderers = GetComponentsInChildren<Renderer>();
 
-		foreach(Renderer rend in renderer)
+		foreach(Renderer rend in renderers)
 			rend.material.renderQueue = m_queues[0];
 	}
 
@@ -23,9 +23,9 @@ public class SetRenderQueue : MonoBehaviour {
 	/// Reapplied each frame so renderers or materials added later also get the queue.
 	/// </summary>
 	void Update(){
-		var renderer = GetComponentsInChildren<Renderer>();
+		var renderers = GetComponentsInChildren<Renderer>();
 		
-		foreach(Renderer rend in renderer)
+		foreach(Renderer rend in renderers)
 			rend.material.renderQueue = m_queues[0];
 	}
 }

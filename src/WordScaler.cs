@@ -23,17 +23,17 @@ public class WordScaler : MonoBehaviour {
 		}
 	}
 
-	public void ResizeText(string str2){
+	public void ResizeText(string newText){
 		float characterSize = defaultCharacterSize;
 
 		// Size scales by the length ratio times m_factor, e.g. default 10 characters, new 20 and
 		// factor 1 gives half size; shorter text keeps the default.
-		if (str2.Length > defaultText.Length) {
-			characterSize = defaultCharacterSize*((float)defaultText.Length/(float)str2.Length*m_factor);
+		if (newText.Length > defaultText.Length) {
+			characterSize = defaultCharacterSize*((float)defaultText.Length/(float)newText.Length*m_factor);
 		} else {
 			characterSize = defaultCharacterSize;
 		}
-		myTextMesh.text = str2;            
+		myTextMesh.text = newText;            
 		myTextMesh.characterSize = characterSize;
 
 	}
