@@ -41,15 +41,15 @@ public class ObjectScaler : MonoBehaviour {
 	public GameObject IconSelect{
 		get {return _iconSelect;}}
 	
-	public void IconButton(Sprite valuess){
-		_iconButton.sprite=valuess;}
+	public void IconButton(Sprite sprite){
+		_iconButton.sprite=sprite;}
 	
 	[Header("Only Table")]
 	[SerializeField]
 	SpriteRenderer _glowBoard;
 
-	public void GlowBoard(Sprite valuess){
-		_glowBoard.sprite=valuess;}
+	public void GlowBoard(Sprite sprite){
+		_glowBoard.sprite=sprite;}
 
 	[SerializeField]
 	GameObject _iconLock;
@@ -61,7 +61,7 @@ public class ObjectScaler : MonoBehaviour {
 	Vector3 MAX_SCALE;
 	Vector3 MIN_SCALE;
 	Camera _camera;
-	Color c;
+	Color glowColor;
 
 	GuiCharacterSelection guicharacters;
 	GuiBoardSelection guiboards;
@@ -84,7 +84,7 @@ public class ObjectScaler : MonoBehaviour {
 		}
 		
 		if(_glowBoard!=null)
-			c = _glowBoard.color;
+			glowColor = _glowBoard.color;
 
 		// Exactly one of _characters or boards is expected; with neither, _guiParent stays null
 		// and Update fails.
@@ -117,7 +117,7 @@ public class ObjectScaler : MonoBehaviour {
 		
 		//Aplicamos brillo a la base del board.
 		if(_glowBoard!=null)
-			_glowBoard.color = new Color(c.r, c.g, c.b, scale.x);
+			_glowBoard.color = new Color(glowColor.r, glowColor.g, glowColor.b, scale.x);
 		
 		//Cutrez de bloqueo de escala
 		if(scale.magnitude > MAX_SCALE.magnitude)
@@ -148,22 +148,22 @@ public class ObjectScaler : MonoBehaviour {
 		foreach(Transform child in transform)
 		{
 			//Cogemos el color
-			Color _aux = child.renderer.material.color;
+			Color childColor = child.renderer.material.color;
 			
 			//Actualizamos el valor del alfa/transparency
-			float val = Mathf.Abs(_camera.transform.position.x - transform.position.x);
+			float distanceX = Mathf.Abs(_camera.transform.position.x - transform.position.x);
 			
 			// Children are opaque within 3 units horizontally of the camera, fade linearly up to
 			// 4, e.g. 3.25 gives alpha 0.75, and are hidden beyond.
-			if(val < 3)
-				_aux.a = 1;
-			else if(val < 4)
-				_aux.a = 4 - val;
+			if(distanceX < 3)
+				childColor.a = 1;
+			else if(distanceX < 4)
+				childColor.a = 4 - distanceX;
 			else
-				_aux.a = 0;
+				childColor.a = 0;
 			
 			//Aplicamos transparencia
-			child.renderer.material.color = _aux;
+			child.renderer.material.color = childColor;
 		}
 	}
 }
