@@ -25,7 +25,7 @@ public class DailyGiftBox : MonoBehaviour {
 	private Transform _PointShowGift = null;
 
 	private sDailyGift gift;
-	private sDailyGift gift2;
+	private sDailyGift secondGift;
 
 	private Camera _camera = null;
 
@@ -204,7 +204,7 @@ public class DailyGiftBox : MonoBehaviour {
 	/// cantBox at 2. The next accept then calls setCreateBox2, which shows "2/2" and sets cantBox
 	/// to 3. The accept after that closes the screen.
 	/// </summary>
-	public void setgift(sDailyGift gift, sDailyGift gift2)
+	public void setgift(sDailyGift gift, sDailyGift secondGift)
 	{
 		
 		GameObject instanceBoxprevious = _instanceBox;
@@ -233,7 +233,7 @@ public class DailyGiftBox : MonoBehaviour {
 		isClose = true;
 		
 		this.gift = gift;
-		this.gift2 = gift2;
+		this.secondGift = secondGift;
 		
 		// Russian shows the counter as "1-2", every other language as "1/2".
 		if(BxAds.GetInstance().GetApplicationLanguaje() == "ru")
@@ -249,7 +249,7 @@ public class DailyGiftBox : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Swaps gift2 in and replaces the chest with a fresh closed instance. The old prize and panel
+	/// Swaps secondGift in and replaces the chest with a fresh closed instance. The old prize and panel
 	/// are cleared first, and a reveal still pending for the first chest is called off, so nothing
 	/// from the first chest stays on screen.
 	/// </summary>
@@ -257,7 +257,7 @@ public class DailyGiftBox : MonoBehaviour {
 		CancelInvoke("CreateGift");
 		_panelvalue.SetActive(false);
 		text_quantity.text = string.Empty;
-		gift = gift2;
+		gift = secondGift;
 		
 		GameObject instancePrevious = _instanceSurprice;
 		if(instancePrevious != null)

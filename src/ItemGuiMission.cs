@@ -87,15 +87,15 @@ public class ItemGuiMission : MonoBehaviour
 	/// Fills the row for a completed reward instead of a mission, so the bar is full and the
 	/// surprise icon replaces the coin, board and ruby icons.
 	/// </summary>
-	public void SetTexts(MissionReward pMission,int multiplierlevel)
+	public void SetTexts(MissionReward pReward,int multiplierlevel)
 	{
-		int quantity = pMission.RewardQuantity;
+		int quantity = pReward.RewardQuantity;
 
 		// For a multiplier reward the shown quantity is the level passed in once rewarded,
 		// otherwise RewardQuantity plus the current score multiplier.
-		if (pMission.Reward==eMissionReward.multiplier)
+		if (pReward.Reward==eMissionReward.multiplier)
 		{
-			if(pMission.State==eMissionRewardState.rewarded)
+			if(pReward.State==eMissionRewardState.rewarded)
 			{
 				quantity = multiplierlevel;
 			}
@@ -106,10 +106,10 @@ public class ItemGuiMission : MonoBehaviour
 
 		//DESCRIPCION DE LA MISION 
 		_textDescription.text = BxAds.GetInstance().GetLanguageValue("mission_reward_title")+
-								" "+pMission.MissionQuantity+"/"+pMission.MissionQuantity;
+								" "+pReward.MissionQuantity+"/"+pReward.MissionQuantity;
 
 		//RECOMPENSA EN TEXTO, TIPO, Y PROGRESSBAR
-		_textReward.text = BxAds.GetInstance().GetLanguageValue("mission_reward_"+pMission.Reward)+ " x" + quantity ;
+		_textReward.text = BxAds.GetInstance().GetLanguageValue("mission_reward_"+pReward.Reward)+ " x" + quantity ;
 		_textLeft.text = BxAds.GetInstance().GetLanguageValue("mission_completed");
 
 		//Si esta completado o recompensado la barra esta completa
