@@ -50,8 +50,7 @@ public class DailyGiftBox : MonoBehaviour {
 
 	void Start () 
 	{
-		SurpriseManager sur = new SurpriseManager();
-		_TextDay.text += sur.getDayNumber().ToString();
+		_TextDay.text += new SurpriseManager().getDayNumber().ToString();
 
 		CenterOnCamera();
 

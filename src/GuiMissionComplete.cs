@@ -122,9 +122,7 @@ public class GuiMissionComplete : MonoBehaviour
         _board.SetActive(pMisionReward.Reward == eMissionReward.boards);
         _surprise.SetActive(pMisionReward.Reward == eMissionReward.multiplier);
         
-        string missionComplete = BxAds.GetInstance().GetLanguageValue("mission_reward_title");
-        
-        _textMissionComplete.text = missionComplete;
+        _textMissionComplete.text = BxAds.GetInstance().GetLanguageValue("mission_reward_title");
         _textReward.text = string.Empty;
         int quantity = pMisionReward.RewardQuantity;
         if (pMisionReward.Reward == eMissionReward.multiplier)
