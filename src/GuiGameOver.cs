@@ -72,12 +72,12 @@ public class GuiGameOver : MonoBehaviour
 		}
 
 		bool isAvailableAds = BxAds.GetInstance().IsRewardedAdAvailableToShow();
-		bool isShowAds = !Configuration.Instance.getShowRewardDoubleCoins();
+		bool isDoubleCoinsTooSoon = !Configuration.Instance.getShowRewardDoubleCoins();
 
 		// The double-coins offer stays only when a rewarded ad is ready, the run earned coins, the
 		// run count is above the configured threshold and the double-coins flag is set; otherwise
 		// the panel drops and the button is removed.
-		if(!isAvailableAds || Game.Instance.getCoinsCount() == 0 || Configuration.Instance.getGameRun() <= Configuration.Instance.getCantRunRewardDoubleCoins() || isShowAds)
+		if(!isAvailableAds || Game.Instance.getCoinsCount() == 0 || Configuration.Instance.getGameRun() <= Configuration.Instance.getCantRunRewardDoubleCoins() || isDoubleCoinsTooSoon)
 		{
 			relocatePanel();
 		}
@@ -219,26 +219,26 @@ public class GuiGameOver : MonoBehaviour
 		RaycastHit hit = new RaycastHit();
 		if (Physics.Raycast(_camera.ScreenPointToRay(position), out hit, 20f, _layer))
 		{
-			GameObject g = hit.transform.gameObject;
+			GameObject button = hit.transform.gameObject;
 			
 			// A button fires only when the touch began and ended on the same object, so sliding
 			// onto a button does not press it.
-			if(g == _buttonBeganPressed)
+			if(button == _buttonBeganPressed)
 			{
-				if(g == btn_restart)
+				if(button == btn_restart)
 				{
 					Restart();
 				}
-				if(g == btn_mainmenu)
+				if(button == btn_mainmenu)
 				{
 					MainMenu();
 				}
-				if(g == btn_doublecoins)
+				if(button == btn_doublecoins)
 				{
 					DoubleCoins();
 				}
 				
-				if(!Configuration.Instance.TestVersion && g == btn_morecoins)
+				if(!Configuration.Instance.TestVersion && button == btn_morecoins)
 				{
 					MoreCoins();
 				}
@@ -259,8 +259,8 @@ public class GuiGameOver : MonoBehaviour
 		// The rate screen appears only if the player has not answered yet, has played enough runs
 		// and has seen it no more than the allowed count.
 		if(state == ePlayerLikeState.Default && 
-		   Configuration.Instance.getGameRun() >= BxAds.GetInstance().GetIntProperty("showRateRuns",6) &&
-		   Configuration.Instance.GuiRateShowedTimes <= BxAds.GetInstance().GetIntProperty("ShowRateCount",1) )
+		   Configuration.Instance.getGameRun() >= BxAds.GetInstance().GetIntProperty("showRateRuns",Common.cShowRateRuns) &&
+		   Configuration.Instance.GuiRateShowedTimes <= BxAds.GetInstance().GetIntProperty("ShowRateCount",Common.cShowRateCount) )
 		{
 			showRate = true;
 		}

@@ -77,11 +77,11 @@ public class GuiMainMenu : MonoBehaviour
    // Use this for initialization
    void Start()
    {
-      foreach(Camera _camera in Camera.allCameras)
+      foreach(Camera cam in Camera.allCameras)
       {
-         if(_camera.name == "Gui Camera")
+         if(cam.name == "Gui Camera")
          {
-            this._camera = _camera;
+            this._camera = cam;
          }
       }
 
@@ -516,7 +516,7 @@ public class GuiMainMenu : MonoBehaviour
       if(pValue)
       {
          GuiFreeCoins guiFreeCoins = Game.Instance.addGui("GuiFreeCoins").GetComponent<GuiFreeCoins>();
-         guiFreeCoins.RewardCoinsQuantity = 300f;
+         guiFreeCoins.RewardCoinsQuantity = Common.cFreeCoins;
       }
       // Refreshes the free-coins button whether or not the reward was granted, since it may no
       // longer be available.

@@ -132,23 +132,23 @@ public class GuiMissions : MonoBehaviour
         missionCompleted.Sort(delegate(Mission x, Mission y) {
             return String.Compare( x.CompletedOrder.ToString("D3") , y.CompletedOrder.ToString("D3") );});
         
-        int p = 0;
-        int m = 0;
+        int rewardIndex = 0;
+        int missionsSinceReward = 0;
         foreach (Mission missionFinalized in missionCompleted)
         {
             completedMissions.Add(missionFinalized);
-            m++;
+            missionsSinceReward++;
             if (rewards != null)
             {
-                if (p < rewards.Count)
+                if (rewardIndex < rewards.Count)
                 {
                     // After every MissionQuantity missions the next reward is put into the list,
                     // so each reward follows the missions that earned it.
-                    if (m == rewards[p].MissionQuantity)
+                    if (missionsSinceReward == rewards[rewardIndex].MissionQuantity)
                     {
-                        completedMissions.Add(rewards[p]);
-                        m = 0;
-                        p++;
+                        completedMissions.Add(rewards[rewardIndex]);
+                        missionsSinceReward = 0;
+                        rewardIndex++;
                     }
                 }
             }
@@ -175,10 +175,10 @@ public class GuiMissions : MonoBehaviour
             else
             {
                 MissionReward nextMissionReward = (MissionReward)completedMission;
-                missionItem.GetComponent<ItemGuiMission>().SetTexts((MissionReward)completedMission, multiplierLevel);
+                missionItem.GetComponent<ItemGuiMission>().SetTexts(nextMissionReward, multiplierLevel);
                 if(nextMissionReward.Reward == eMissionReward.multiplier)
                 {
-                    multiplierLevel -= ((MissionReward)completedMission).RewardQuantity;
+                    multiplierLevel -= nextMissionReward.RewardQuantity;
                 }
             }
             position += _space;
@@ -282,7 +282,7 @@ public class GuiMissions : MonoBehaviour
 	void MainMenu()
 	{
 		// Game speed is set back to 1.1, not 1, before the scene reloads.
-		Time.timeScale = 1.1f;
+		Time.timeScale = Common.cTimeScale;
 		Game.Instance.LoadSceneIngame();
 	}
     
